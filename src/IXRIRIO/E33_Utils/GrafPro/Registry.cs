@@ -1,0 +1,25 @@
+using System;
+using System.Drawing;
+
+namespace IXRIRIO.E33_Utils.GrafPro
+{
+    /// <summary>
+    /// The program's settings, each with its default.
+    /// </summary>
+    public class Registry
+    {
+        public static readonly Registry Daten = new Registry();
+
+        /// <summary>Wait in ms after a dialog gave its access manager back to the connection.</summary>
+        public int WaitAfterDeleteAccessManager = 100;
+
+        /// <summary>Timing traces are written from this level on (0 = none).</summary>
+        public uint TraceFlagsAktualisierung = 0;
+
+        /// <summary>Background of a value that differs from the configuration.</summary>
+        public Color ColCfgErr = Color.LightCoral;
+
+        /// <summary>Timeout of an FTP transfer to the CPU, in seconds.</summary>
+        public int FTPtransmission_Timeout = 30;
+    }
+}
