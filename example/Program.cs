@@ -1,53 +1,105 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Windows.Forms;
-using IXRIRIO.GrafPro.HwForms;
+using IXRIRIO.E33_Utils;
+using IXRIRIO.E33_Utils.GrafPro;
+using IXRIRIO.GrafPro.BACnet;
+using IXRIRIO.GrafPro.DataBase;
+using IXRIRIO.GrafPro.HwUtils;
+using IXRIRIO.GrafPro.WmBibliothek;
 
 namespace IXRIRIO.GrafPro.HwForms.Example
 {
     /// <summary>
-    /// The one short example: does the host program's part and opens the dialog named on the
-    /// command line. HwFormsExample.exe &lt;Dialog&gt; [args]
+    /// The one short example: does the host program's part (loads the sample project, provides
+    /// the main window, goes online) and opens the dialog named on the command line.
+    /// HwFormsExample.exe &lt;Dialog&gt; [args] [--projekt folder] [--online]
     /// </summary>
     public static class Program
     {
         [STAThread]
         public static int Main(string[] args)
         {
-            if (args.Length == 0)
+            ArrayList rest = new ArrayList();
+            string pfad = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Projekt");
+            bool online = false;
+            for (int i = 0; i < args.Length; i++)
             {
-                Console.WriteLine("HwFormsExample.exe <Dialog> [args]");
+                if (args[i] == "--projekt" && i + 1 < args.Length) pfad = args[++i];
+                else if (args[i] == "--online") online = true;
+                else rest.Add(args[i]);
+            }
+            if (rest.Count == 0)
+            {
+                Console.WriteLine("HwFormsExample.exe <Dialog> [args] [--projekt folder] [--online]");
                 return 1;
             }
             Application.EnableVisualStyles();
 
-            switch (args[0])
+            Anlage anlage = Daten.OpenProjekt(pfad);
+            Globals.AppForm = new ExampleWindow();
+            Globals.Online = Globals.OnlineBetrieb = online;
+
+            string dialog = (string)rest[0];
+            rest.RemoveAt(0);
+            string[] a = (string[])rest.ToArray(typeof(string));
+            switch (dialog)
             {
-                case "AdrAuswahl":
-                    return ShowAdrAuswahl(args);
+                case "AdrAuswahl": return ShowAdrAuswahl(a);
+                case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
             }
-            Console.WriteLine("unknown dialog " + args[0]);
+            Console.WriteLine("unknown dialog " + dialog);
             return 1;
         }
 
-        /// <summary>AdrAuswahl &lt;addr&gt;... [--nummer N]: the addresses are the list, N the preselection.</summary>
-        private static int ShowAdrAuswahl(string[] args)
+        /// <summary>The device whose IdGeraet is the first argument.</summary>
+        private static XML_Geraet Geraet(string[] a)
         {
-            ArrayList liste = new ArrayList();
-            string nummer = "";
-            for (int i = 1; i < args.Length; i++)
+            uint id = a.Length > 0 ? GpConvert.ToUInt(a[0]) : 0;
+            foreach (XML_Geraet g in Daten.CurrentProjekt.AlleGeraete())
             {
-                if (args[i] == "--nummer" && i + 1 < args.Length) nummer = args[++i];
-                else liste.Add(args[i]);
+                if (g.IdGeraet == id) return g;
             }
+            throw new ArgumentException("no device " + id);
+        }
+
+        /// <summary>
+        /// AdrAuswahl [station]: the free CPU addresses of the station (default: the sample CPU's),
+        /// the station's own number preselected.
+        /// </summary>
+        private static int ShowAdrAuswahl(string[] a)
+        {
+            string station = a.Length > 0 ? a[0] : HwInfo.FindCpuByAsId(1).Station.ToString();
             using (AdrAuswahl dlg = new AdrAuswahl())
             {
-                dlg.Liste = liste;
-                dlg.Nummer = nummer;
+                dlg.Liste = ((Automationsstationen)Globals.AS_Liste).GetFreeCpuAdresses(station);
+                dlg.Nummer = station;
                 dlg.ShowDialog();
                 Console.WriteLine("Nummer=" + dlg.Nummer);
             }
             return 0;
+        }
+
+        private static int ShowFormChangeBACnetDeviceData(Anlage anlage, XML_Geraet geraet)
+        {
+            CSaGPItemBACnetObject obj = anlage.BACnet.GetBACnetObjFromGrafProID(geraet.IdGeraet);
+            using (FormChangeBACnetDeviceData dlg = new FormChangeBACnetDeviceData(obj != null ? obj.ObjectName : geraet.Bezeichnung, obj != null ? obj.IdDevice : 0, anlage.Name))
+            {
+                dlg.BACnetID = obj != null ? obj.IdBACnet : 0;
+                DialogResult res = dlg.ShowDialog();
+                Console.WriteLine("DialogResult=" + res + (res == DialogResult.OK ? " DeviceID=" + dlg.DeviceID + " ObjectName=" + dlg.ObjectName : ""));
+            }
+            return 0;
+        }
+    }
+
+    /// <summary>The host program's main window.</summary>
+    public class ExampleWindow : Form
+    {
+        public ExampleWindow()
+        {
+            Text = "HwFormsExample";
         }
     }
 }
