@@ -48,6 +48,8 @@ namespace IXRIRIO.E33_Utils.GrafPro
     /// </summary>
     public static class Globals
     {
+        public static readonly GpMessenger GrafProMessenger = new GpMessenger();
+
         /// <summary>The host's main window (a Form).</summary>
         public static object AppForm;
 
