@@ -224,34 +224,6 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     }
 
     /// <summary>
-    /// A Modbus slave device that the station's CPU polls.
-    /// </summary>
-    public class XML_ModbusGeraet : XML_Geraet
-    {
-        /// <summary>IdGeraet of the central device whose CPU polls this device.</summary>
-        public uint CpuID;
-
-        public override void ReadXml(XmlElement node)
-        {
-            base.ReadXml(node);
-            CpuID = GpConvert.ToUInt(node.GetAttribute("CpuID"));
-        }
-
-        public override void WriteXml(XmlElement node)
-        {
-            base.WriteXml(node);
-            node.SetAttribute("CpuID", CpuID.ToString());
-        }
-    }
-
-    /// <summary>
-    /// A modem of the station.
-    /// </summary>
-    public class XML_Modem : XML_Geraet
-    {
-    }
-
-    /// <summary>
     /// A terminal of a device; its number is the fixed name of the channel on it.
     /// </summary>
     public class XML_Klemme
