@@ -21,5 +21,11 @@ namespace IXRIRIO.E33_Utils.GrafPro
 
         /// <summary>Timeout of an FTP transfer to the CPU, in seconds.</summary>
         public int FTPtransmission_Timeout = 30;
+
+        /// <summary>TCP port of the CPU's command and datapoint channel.</summary>
+        public int CpuPort = 5700;
+
+        /// <summary>Time in ms a CPU has to connect and to answer a command before it counts as a timeout.</summary>
+        public int CpuTimeout = 5000;
     }
 }
