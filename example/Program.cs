@@ -7,6 +7,7 @@ using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.BACnet;
 using IXRIRIO.GrafPro.DataBase;
 using IXRIRIO.GrafPro.HwUtils;
+using IXRIRIO.GrafPro.Socket;
 using IXRIRIO.GrafPro.WmBibliothek;
 
 namespace IXRIRIO.GrafPro.HwForms.Example
@@ -40,6 +41,14 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             Anlage anlage = Daten.OpenProjekt(pfad);
             Globals.AppForm = new ExampleWindow();
             Globals.Online = Globals.OnlineBetrieb = online;
+            if (online)
+            {
+                // Going online connects to the CPU of every station (the controller stand-in at the sample's 127.0.0.1).
+                foreach (Automationsstation station in anlage.AS_Liste)
+                {
+                    if (station.Zentralgeraet != null) CpuConnectionManager.ModulConnectionManager.Connect(station.Zentralgeraet.StationUInt);
+                }
+            }
 
             string dialog = (string)rest[0];
             rest.RemoveAt(0);
