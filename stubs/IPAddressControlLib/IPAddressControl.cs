@@ -34,8 +34,8 @@ namespace IPAddressControlLib
                 tb.KeyPress += new KeyPressEventHandler(Field_KeyPress);
                 tb.TextChanged += new EventHandler(Field_TextChanged);
                 m_Fields[i] = tb;
-                Controls.Add(tb);
             }
+            Controls.AddRange(m_Fields);
             BackColor = SystemColors.Window;
         }
 
