@@ -56,6 +56,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             switch (dialog)
             {
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
+                case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
             }
             Console.WriteLine("unknown dialog " + dialog);
@@ -86,6 +87,16 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 dlg.Nummer = station;
                 dlg.ShowDialog();
                 Console.WriteLine("Nummer=" + dlg.Nummer);
+            }
+            return 0;
+        }
+
+        private static int ShowFormIpAdr(XML_Geraet geraet)
+        {
+            using (FormIpAdr dlg = new FormIpAdr(geraet.m_PropListStd.GetValue("IpAdr") ?? ""))
+            {
+                dlg.ShowDialog();
+                Console.WriteLine("DlgResult=" + dlg.DlgResult + " Modified=" + dlg.Modified + " IpAdresse=" + dlg.IpAdresse);
             }
             return 0;
         }
