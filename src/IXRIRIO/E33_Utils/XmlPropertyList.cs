@@ -23,13 +23,15 @@ namespace IXRIRIO.E33_Utils
         public static void Write(XmlElement parent, string elementName, SaPropertyList list)
         {
             if (list == null) return;
-            foreach (SaProperty prop in list)
-            {
-                XmlElement e = parent.OwnerDocument.CreateElement(elementName);
-                e.SetAttribute("Name", prop.Name);
-                foreach (SaPropertyItem item in prop.Items) e.SetAttribute(item.Name, item.Wert ?? "");
-                parent.AppendChild(e);
-            }
+            foreach (SaProperty prop in list) WriteProperty(parent, elementName, prop);
+        }
+
+        public static void WriteProperty(XmlElement parent, string elementName, SaProperty prop)
+        {
+            XmlElement e = parent.OwnerDocument.CreateElement(elementName);
+            e.SetAttribute("Name", prop.Name);
+            foreach (SaPropertyItem item in prop.Items) e.SetAttribute(item.Name, item.Wert ?? "");
+            parent.AppendChild(e);
         }
     }
 }

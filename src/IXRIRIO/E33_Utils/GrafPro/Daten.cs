@@ -8,7 +8,7 @@ namespace IXRIRIO.E33_Utils.GrafPro
     /// <summary>
     /// The loaded projects; the host opens one with OpenProjekt.
     /// </summary>
-    public static class Daten
+    public static partial class Daten
     {
         private static readonly Dictionary<string, Anlage> m_Projekte = new Dictionary<string, Anlage>();
 
@@ -46,7 +46,7 @@ namespace IXRIRIO.E33_Utils.GrafPro
     /// <summary>
     /// What the dialogs share with the host program and each other.
     /// </summary>
-    public static class Globals
+    public static partial class Globals
     {
         public static readonly GpMessenger GrafProMessenger = new GpMessenger();
 

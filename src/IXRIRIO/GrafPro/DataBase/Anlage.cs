@@ -12,7 +12,7 @@ namespace IXRIRIO.GrafPro.DataBase
     /// A project (plant): its automation stations with their devices and channels, its BACnet
     /// objects and its id counter, kept in the hardware configuration file of the project folder.
     /// </summary>
-    public class Anlage
+    public partial class Anlage
     {
         /// <summary>Where FindUniqueName looks: A = the plant's channel names, GLOBAL = these and the device names.</summary>
         public enum NameScope
@@ -30,6 +30,7 @@ namespace IXRIRIO.GrafPro.DataBase
             AS_Liste = new Automationsstationen();
             BACnet = new CSaGPBACnetManager();
             IdMgr = new IdMgr(0);
+            FbCfg = new FbKonfiguration();
             m_HwCfg = new HwKonfiguration(this);
         }
 
@@ -48,6 +49,9 @@ namespace IXRIRIO.GrafPro.DataBase
         public CSaGPBACnetManager BACnet { get; private set; }
 
         public IdMgr IdMgr { get; internal set; }
+
+        /// <summary>The function block objects of the project's plans.</summary>
+        public FbKonfiguration FbCfg { get; private set; }
 
         /// <summary>Names of the global flags that are set for this project (DispCondition of properties).</summary>
         public List<string> Flags = new List<string>();

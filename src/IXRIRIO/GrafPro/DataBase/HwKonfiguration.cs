@@ -12,11 +12,12 @@ namespace IXRIRIO.GrafPro.DataBase
     /// The hardware configuration file HwCfg.xml of a project folder:
     /// &lt;HwCfg Anlage="..." IdZaehler="..." Flags="a,b"&gt;
     ///   &lt;AS IdAS="1" Name="..."&gt; &lt;Geraet Klasse="Zentralgeraet|IoGeraet|ModbusGeraet|Modem" ...&gt; ... &lt;/AS&gt;
+    ///   &lt;FbCfg&gt; &lt;Objekt ID="..." .../&gt; &lt;/FbCfg&gt;
     ///   &lt;BACnet&gt; &lt;Objekt IdBACnet="..." .../&gt; &lt;/BACnet&gt;
     /// &lt;/HwCfg&gt;
     /// Every Save... writes the whole file.
     /// </summary>
-    public class HwKonfiguration
+    public partial class HwKonfiguration
     {
         public const string DateiName = "HwCfg.xml";
 
@@ -72,6 +73,9 @@ namespace IXRIRIO.GrafPro.DataBase
                 m_Anlage.AS_Liste.Add(station);
             }
 
+            XmlElement fbCfg = root["FbCfg"];
+            if (fbCfg != null) m_Anlage.FbCfg.ReadXml(fbCfg);
+
             foreach (XmlNode oNode in root.SelectNodes("BACnet/Objekt"))
             {
                 CSaGPItemBACnetObject obj = new CSaGPItemBACnetObject();
@@ -104,6 +108,10 @@ namespace IXRIRIO.GrafPro.DataBase
                 }
                 root.AppendChild(asNode);
             }
+
+            XmlElement fbCfg = doc.CreateElement("FbCfg");
+            m_Anlage.FbCfg.WriteXml(fbCfg);
+            root.AppendChild(fbCfg);
 
             XmlElement bacnet = doc.CreateElement("BACnet");
             foreach (CSaGPItemBACnetObject obj in m_Anlage.BACnet.Objekte)

@@ -9,7 +9,7 @@ namespace IXRIRIO.GrafPro.HwUtils
     /// <summary>
     /// The CPU of an automation station, read from its central device.
     /// </summary>
-    public class CpuInfo
+    public partial class CpuInfo
     {
         private readonly XML_Zentralgeraet m_Geraet;
 
@@ -66,7 +66,7 @@ namespace IXRIRIO.GrafPro.HwUtils
     /// <summary>
     /// Finds the CPUs and devices of the current project.
     /// </summary>
-    public class HwInfo
+    public partial class HwInfo
     {
         private static IEnumerable<Automationsstation> Stationen()
         {

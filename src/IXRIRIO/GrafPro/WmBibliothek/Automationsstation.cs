@@ -9,7 +9,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     /// <summary>
     /// One automation station: its central device (the CPU) and all other devices.
     /// </summary>
-    public class Automationsstation
+    public partial class Automationsstation
     {
         public uint IdAS;
         public string Name = "";

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using IXRIRIO.E33_Utils;
+using IXRIRIO.E33_Utils.GrafPro;
 
 namespace IXRIRIO.GrafPro.WmBibliothek
 {
@@ -46,7 +47,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     /// present value), internID the calculated value and zwangshandID the forced (manual) value.
     /// Name, comment, off/on texts and the other per-channel settings are properties of m_PropList.
     /// </summary>
-    public class XML_EA
+    public partial class XML_EA
     {
         /// <summary>All channels of the loaded project by PIO.</summary>
         public static Hashtable eaTab = new Hashtable();
@@ -65,6 +66,10 @@ namespace IXRIRIO.GrafPro.WmBibliothek
         public string Check = "";
         public Kanaltyp Kanaltyp = new Kanaltyp();
         public SaPropertyList m_PropList = new SaPropertyList();
+        /// <summary>Measuring range of an analog channel: sMin, sMax, sDim (unit), decimals.</summary>
+        public SaZahlenwert Messbereich = new SaZahlenwert(new SaProperty("Messbereich"));
+        /// <summary>Process value range the measuring range is scaled to.</summary>
+        public SaProzesswert Prozesswert = new SaProzesswert(new SaProperty("Prozesswert"));
 
         public XML_EA()
         {
@@ -173,6 +178,11 @@ namespace IXRIRIO.GrafPro.WmBibliothek
             Kanaltyp.Wert = node.GetAttribute("Typ");
             Kanaltyp.StrTyp = node.GetAttribute("StrTyp");
             m_PropList = XmlPropertyList.Read(node, "Property");
+            foreach (XmlNode child in node.ChildNodes)
+            {
+                if (child.Name == "Messbereich") Messbereich = new SaZahlenwert(new SaProperty(child));
+                else if (child.Name == "Prozesswert") Prozesswert = new SaProzesswert(new SaProperty(child));
+            }
         }
 
         public void WriteXml(XmlElement node)
@@ -189,6 +199,8 @@ namespace IXRIRIO.GrafPro.WmBibliothek
             node.SetAttribute("Typ", Kanaltyp.Wert);
             node.SetAttribute("StrTyp", Kanaltyp.StrTyp);
             XmlPropertyList.Write(node, "Property", m_PropList);
+            XmlPropertyList.WriteProperty(node, "Messbereich", Messbereich);
+            XmlPropertyList.WriteProperty(node, "Prozesswert", Prozesswert);
         }
         #endregion
 
@@ -196,6 +208,8 @@ namespace IXRIRIO.GrafPro.WmBibliothek
         {
             Kanaltyp = new Kanaltyp(src.Kanaltyp);
             m_PropList = new SaPropertyList(src.m_PropList);
+            Messbereich = new SaZahlenwert(src.Messbereich);
+            Prozesswert = new SaProzesswert(src.Prozesswert);
             Check = src.Check;
             if (mitVerknuepfung)
             {

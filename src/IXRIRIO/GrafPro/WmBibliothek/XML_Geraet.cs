@@ -10,7 +10,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     /// properties (m_PropListStd: "Station"/"LogAdr", "Io_Adr", "IpAdr", "KommSperre",
     /// "Kommentar", ...) and its I/O channels.
     /// </summary>
-    public class XML_Geraet
+    public partial class XML_Geraet
     {
         public uint IdAS;
         public uint IdGeraet;
