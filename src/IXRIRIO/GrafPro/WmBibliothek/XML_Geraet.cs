@@ -201,7 +201,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     /// <summary>
     /// The central device of an automation station: the CPU with its own channels.
     /// </summary>
-    public class XML_Zentralgeraet : XML_Geraet
+    public partial class XML_Zentralgeraet : XML_Geraet
     {
         /// <summary>Channel count as text; "0" for a CPU without channels.</summary>
         public string Kanaele
