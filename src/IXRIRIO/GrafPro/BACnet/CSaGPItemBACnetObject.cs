@@ -9,7 +9,7 @@ namespace IXRIRIO.GrafPro.BACnet
     /// A BACnet object of the project. A device object belongs to a central device (IdGeraet) and
     /// carries the BACnet device instance (IdDevice).
     /// </summary>
-    public class CSaGPItemBACnetObject
+    public partial class CSaGPItemBACnetObject
     {
         public uint IdBACnet { get; set; }
         public uint IdDevice { get; set; }
@@ -25,6 +25,7 @@ namespace IXRIRIO.GrafPro.BACnet
             IdGeraet = GpConvert.ToUInt(node.GetAttribute("IdGeraet"));
             ObjectName = node.GetAttribute("ObjectName");
             ObjectDescription = node.GetAttribute("ObjectDescription");
+            ReadXmlProperties(node);
         }
 
         public void WriteXml(XmlElement node)
@@ -34,13 +35,14 @@ namespace IXRIRIO.GrafPro.BACnet
             node.SetAttribute("IdGeraet", IdGeraet.ToString());
             node.SetAttribute("ObjectName", ObjectName);
             node.SetAttribute("ObjectDescription", ObjectDescription);
+            WriteXmlProperties(node);
         }
     }
 
     /// <summary>
     /// The BACnet objects of a project (Anlage.BACnet).
     /// </summary>
-    public class CSaGPBACnetManager
+    public partial class CSaGPBACnetManager
     {
         private readonly List<CSaGPItemBACnetObject> m_Objekte = new List<CSaGPItemBACnetObject>();
 

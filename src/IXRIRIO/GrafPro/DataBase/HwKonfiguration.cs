@@ -12,7 +12,8 @@ namespace IXRIRIO.GrafPro.DataBase
     /// The hardware configuration file HwCfg.xml of a project folder:
     /// &lt;HwCfg Anlage="..." IdZaehler="..." Flags="a,b"&gt;
     ///   &lt;AS IdAS="1" Name="..."&gt; &lt;Geraet Klasse="Zentralgeraet|IoGeraet|ModbusGeraet|Modem" ...&gt; ... &lt;/AS&gt;
-    ///   &lt;FbCfg&gt; &lt;Objekt ID="..." .../&gt; &lt;/FbCfg&gt;
+    ///   &lt;FbCfg&gt; &lt;Objekt ID="..." .../&gt; &lt;Parameter ID="..." .../&gt; &lt;/FbCfg&gt;
+    ///   &lt;DataSetProjekt&gt; &lt;Table Name="..."&gt; &lt;Row .../&gt; &lt;/Table&gt; &lt;/DataSetProjekt&gt;
     ///   &lt;BACnet&gt; &lt;Objekt IdBACnet="..." .../&gt; &lt;/BACnet&gt;
     /// &lt;/HwCfg&gt;
     /// Every Save... writes the whole file.
@@ -75,6 +76,8 @@ namespace IXRIRIO.GrafPro.DataBase
 
             XmlElement fbCfg = root["FbCfg"];
             if (fbCfg != null) m_Anlage.FbCfg.ReadXml(fbCfg);
+            if (fbCfg != null) m_Anlage.FbCfg.ReadParameter(fbCfg);
+            m_Anlage.DataSetProjekt.ReadXml(root["DataSetProjekt"]);
 
             foreach (XmlNode oNode in root.SelectNodes("BACnet/Objekt"))
             {
@@ -111,7 +114,12 @@ namespace IXRIRIO.GrafPro.DataBase
 
             XmlElement fbCfg = doc.CreateElement("FbCfg");
             m_Anlage.FbCfg.WriteXml(fbCfg);
+            m_Anlage.FbCfg.WriteParameter(fbCfg);
             root.AppendChild(fbCfg);
+
+            XmlElement dataSet = doc.CreateElement("DataSetProjekt");
+            m_Anlage.DataSetProjekt.WriteXml(dataSet);
+            root.AppendChild(dataSet);
 
             XmlElement bacnet = doc.CreateElement("BACnet");
             foreach (CSaGPItemBACnetObject obj in m_Anlage.BACnet.Objekte)
