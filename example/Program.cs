@@ -115,7 +115,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
     }
 
     /// <summary>The host program's main window.</summary>
-    public class ExampleWindow : Form
+    public partial class ExampleWindow : Form
     {
         public ExampleWindow()
         {
