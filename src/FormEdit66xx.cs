@@ -1196,6 +1196,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                     MessageBox.Show(strInfo.ToString(), LangUtils.Translate("GrafPro.FullTitle"));
 
                                     FormChangeBACnetDeviceData frmChange = new FormChangeBACnetDeviceData(oItem.ObjectName, oItem.IdDevice, proj.Name);
+                                    frmChange.BACnetID = oItem.IdBACnet;
                                     if (frmChange.ShowDialog() != DialogResult.OK) {
                                         e.Cancel = true;
                                         return;
@@ -1250,14 +1251,14 @@ namespace IXRIRIO.GrafPro.HwForms {
                             if (cb.Value.Contains("Modbus RTU Master") || 
                                 cb.Value.Contains("Modbus TCP Client")
                                 ) {
-                                if (!FindTab(tabControl1.TabPages, "Modbus")) {
+                                if (!tabControl1.TabPages.Contains(tabPage4)) {
                                     if (tabControl1.TabPages.Contains(tabPage_ModbusEx))
                                         tabControl1.TabPages.Remove(tabPage_ModbusEx);
                                     tabControl1.TabPages.Add(tabPage4);
                                     tabControl1.SelectedTab = tabPage4;
                                 }
                             } else if (cb.Value.Contains("Modbus RTU Slave") && n == 0) {
-                                if (!FindTab(tabControl1.TabPages, "Modbus")) {
+                                if (!tabControl1.TabPages.Contains(tabPage4)) {
                                     if (tabControl1.TabPages.Contains(tabPage_ModbusEx))
                                         tabControl1.TabPages.Remove(tabPage_ModbusEx);
                                     tabControl1.TabPages.Add(tabPage4);
@@ -1270,7 +1271,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                     tabControl1.TabPages.Add(tabPage_ModbusEx);
                                     tabControl1.SelectedTab = tabPage_ModbusEx;
                                 }
-                            } else {
+                            } else if (!cb.Value.Contains("Modbus RTU Slave")) {
                                 if (tabControl1.TabPages.Contains(tabPage4))
                                     tabControl1.TabPages.Remove(tabPage4);
                                 if (tabControl1.TabPages.Contains(tabPage_ModbusEx))
