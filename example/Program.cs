@@ -58,6 +58,8 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
                 case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
+                case "FormAHand": return ShowFormAHand(GpConvert.ToUInt(a.Length > 0 ? a[0] : ""));
+                case "FormBHand": return ShowFormBHand(GpConvert.ToUInt(a.Length > 0 ? a[0] : ""));
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -109,6 +111,27 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 dlg.BACnetID = obj != null ? obj.IdBACnet : 0;
                 DialogResult res = dlg.ShowDialog();
                 Console.WriteLine("DialogResult=" + res + (res == DialogResult.OK ? " DeviceID=" + dlg.DeviceID + " ObjectName=" + dlg.ObjectName : ""));
+            }
+            return 0;
+        }
+
+        /// <summary>FormAHand &lt;pio&gt;: manual value of an analog output, opened as the channel grid does.</summary>
+        private static int ShowFormAHand(uint pio)
+        {
+            using (FormAHand dlg = new FormAHand(pio, true))
+            {
+                dlg.ShowDialog();
+            }
+            return 0;
+        }
+
+        /// <summary>FormBHand &lt;pio&gt;: manual value of a binary output.</summary>
+        private static int ShowFormBHand(uint pio)
+        {
+            using (FormBHand dlg = new FormBHand(pio, true))
+            {
+                dlg.ShowDialog();
+                Console.WriteLine("Value=" + dlg.Value);
             }
             return 0;
         }

@@ -105,12 +105,15 @@ namespace IXRIRIO.GrafPro.HwForms
 			HwUtils.CpuInfo cpuinfo = HwUtils.HwInfo.FindCpuByAsId(geraet.IdAS);
 			CpuStation = cpuinfo.Station;
 
-			// The connection is opened before the points are advised on it below.
+			// The connection is opened before the points are advised on it below; offline there is none.
 			KommInit();		// Kommunikationsanmeldung
 			InitializeComponent();
-			Boolean b1 = m_mgr.AdviseDP(m_ea.PIO);
-			Boolean b2 = m_mgr.AdviseDP(m_ea.internID);
-			Boolean b3 = m_mgr.AdviseDP(m_ea.zwangshandID);
+			if (m_mgr != null)
+			{
+				Boolean b1 = m_mgr.AdviseDP(m_ea.PIO);
+				Boolean b2 = m_mgr.AdviseDP(m_ea.internID);
+				Boolean b3 = m_mgr.AdviseDP(m_ea.zwangshandID);
+			}
 			// timer1 exists only after InitializeComponent. Polling starts once all three points
 			// are advised.
 			timer1.Enabled = true;
