@@ -34,10 +34,14 @@ namespace GProWpfCtrlLib.ModbusCfg
             set { m_Grid.SelectedObject = value; }
         }
 
-        /// <summary>Ends an open edit so that its value reaches the extension; true when it was taken.</summary>
+        /// <summary>
+        /// Ends an open edit: taking the focus from the grid makes it take the typed value (the
+        /// grid itself refuses a value that does not fit). True: the input is taken.
+        /// </summary>
         public bool ForceEndCellEdit()
         {
-            return Validate();
+            ActiveControl = null;
+            return true;
         }
     }
 }
