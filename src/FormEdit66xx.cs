@@ -1423,6 +1423,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                     case "aktiv":
                                     case "256": { m_uiModbusState = 256u; break; }
                                 }
+                                if (tabControl1.SelectedTab == tabPage4) UpdateMsGrid4();
                             }
                         }
                     }
