@@ -8,6 +8,7 @@ namespace IXRIRIO.Fb.BasisDaten { }
 namespace IXRIRIO.E33_Utils.FileSys { }
 namespace IXRIRIO.E33_Utils.Resource { }
 namespace IXRIRIO.GrafPro.ArtUtils { }
+namespace IXRIRIO.GrafPro.Bibliothek { }
 namespace IXRIRIO.GrafPro.Datentypen { }
 namespace IXRIRIO.GrafPro.Ftp { }
 namespace IXRIRIO.GrafPro.HwConfigDlg { }

@@ -82,6 +82,8 @@ namespace IXRIRIO.GrafPro.DataBase
                 obj.ReadXml((XmlElement)oNode);
                 m_Anlage.BACnet.Objekte.Add(obj);
             }
+
+            LoadModbus(root);
         }
 
         public void store()
@@ -121,6 +123,8 @@ namespace IXRIRIO.GrafPro.DataBase
                 bacnet.AppendChild(oNode);
             }
             root.AppendChild(bacnet);
+
+            StoreModbus(root);
 
             doc.Save(Datei);
             m_Anlage.Modified = false;
