@@ -58,6 +58,8 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
                 case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
+                case "FormEditModbus": return ShowFormEditModbus((XML_ModbusGeraet)Geraet(a), a);
+                case "FormSelectModbus": return ShowFormSelectModbus(a);
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -112,14 +114,59 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             }
             return 0;
         }
+
+        /// <summary>
+        /// FormEditModbus &lt;device&gt; [register]: the Modbus device, opened on the register if given;
+        /// prints the device's datapoints (register=ID) and the host's datapoint list afterwards.
+        /// </summary>
+        private static int ShowFormEditModbus(XML_ModbusGeraet geraet, string[] a)
+        {
+            FormEditModbus dlg;
+            if (a.Length > 1)
+            {
+                uint reg = GpConvert.ToUInt(a[1]);
+                ModbusDpkt dpkt = SaHwTabUtils.GetModbusDpkt(geraet, reg);
+                dlg = new FormEditModbus(new ModInfo(geraet, reg, dpkt != null ? dpkt.IsAnalog : geraet.IsAnalogReg(reg)));
+            }
+            else dlg = new FormEditModbus(geraet);
+            dlg.ShowDialog();
+            foreach (ModbusDpkt d in SaHwTabUtils.ModbusDpktRegListe(geraet).Values)
+                Console.WriteLine("Register " + d.Register + "=" + GpConvert.ToHex(d.ID) + (d.IDLink != 0 ? " Link=" + GpConvert.ToHex(d.IDLink) : ""));
+            Console.WriteLine("StationsNr=" + geraet.StationsNr + " Dpkt_ID_Liste=" + (Globals.Dpkt_ID_Liste == null ? "" : string.Join(",", ((IdListe)Globals.Dpkt_ID_Liste).ConvertAll(GpConvert.ToHex))));
+            return 0;
+        }
+
+        /// <summary>FormSelectModbus &lt;adminId&gt; &lt;cpuId&gt; &lt;type&gt;: prints the chosen datapoint ID and length.</summary>
+        private static int ShowFormSelectModbus(string[] a)
+        {
+            using (FormSelectModbus dlg = new FormSelectModbus(GpConvert.ToUInt(a[0]), GpConvert.ToUInt(a[1]), a[2]))
+            {
+                DialogResult res = dlg.ShowDialog();
+                Console.Write("DialogResult=" + res);
+                if (res == DialogResult.Yes)
+                {
+                    uiUnion id = dlg.ModbusDpktID;
+                    Console.Write(" DpktID=" + GpConvert.ToHex(id.Upper32) + " Len=" + id.Lower32);
+                }
+                Console.WriteLine();
+            }
+            return 0;
+        }
     }
 
-    /// <summary>The host program's main window.</summary>
-    public class ExampleWindow : Form
+    /// <summary>The host program's main window; it prints the hints the dialogs send it.</summary>
+    public class ExampleWindow : Form, IMessengerNotify
     {
         public ExampleWindow()
         {
             Text = "HwFormsExample";
+            Globals.GrafProMessenger.CreateClient(this);
+        }
+
+        public uint ClientMessengerNotify(object source, SaPlugInEventArgs args, bool bUseInvokeRequired)
+        {
+            Console.WriteLine("Hint=" + args.Hint + (args.Hint == EventHint.SelectPlan ? " Anlage=" + args.Daten + " PlanID=" + args.PlanID + " ID=" + GpConvert.ToHex((uint)args.ID) : ""));
+            return 0;
         }
     }
 }
