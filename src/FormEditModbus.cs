@@ -1412,8 +1412,6 @@ namespace IXRIRIO.GrafPro.HwForms
                         MsGridUtils.SetValue(cell, value);
                         b_modified = true;
                         m_ctrlApplyButton.Enabled = true;
-
-                        m_pList.SetValue(key, wert);
                     }
                 }
             }
