@@ -1156,7 +1156,7 @@ namespace IXRIRIO.GrafPro.HwForms
             msGrid3.beginUpdate();
             MsGridUtils.Clear(msGrid3);
             MsGridUtils.SetDefault(msGrid3);
-            msGrid3.Text = LangUtils.TranslateCond("$modHR-Nummer");
+            msGrid3.Text = LangUtils.TranslateCond("$modCoil-Nummer");
             CGridColumnHeader cbz = new CGridColumnHeader(LangUtils.TranslateCond("$modBezeichnung"));
             msGrid3.columnHeaders.Add(cbz);
             CGridColumnHeader cko = new CGridColumnHeader(LangUtils.TranslateCond("$modKommentar"));
