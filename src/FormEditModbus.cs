@@ -2030,7 +2030,7 @@ namespace IXRIRIO.GrafPro.HwForms
             }
 
             ctm.Items.AddRange(new ToolStripItem[] { m6, s6, m1, m2, m7, m8, s8, m5 });
-            Point pt = PointToScreen(new Point(e.X + 2, e.Y + 2));
+            Point pt = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
             ctm.Show(pt);
         }
 
