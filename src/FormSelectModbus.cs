@@ -466,6 +466,7 @@ namespace IXRIRIO.GrafPro.HwForms
         // second grid is clicked.
         m_ctrlOKButton.Enabled = false;
         m_SelectedDpkt = null;
+        m_SelectedProp = null;
       }
     }
 
