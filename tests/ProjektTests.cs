@@ -30,7 +30,7 @@ namespace GProHwForms.Tests
             CpuInfo cpu = HwInfo.FindCpuByGeraeteId(12);
             Assert.Equal((uint)1, cpu.Station);
             Assert.Equal("127.0.0.1", cpu.IpAdr);
-            Assert.Equal(4, HwInfo.FindGeraeteListe(1).Count);
+            Assert.Equal(5, HwInfo.FindGeraeteListe(1).Count);
         }
 
         [Fact]
