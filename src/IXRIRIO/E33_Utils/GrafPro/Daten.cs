@@ -34,6 +34,7 @@ namespace IXRIRIO.E33_Utils.GrafPro
             Globals.AS_Liste = anlage.AS_Liste;
             Globals.AnlageName = anlage.Name;
             Globals.IdMgr = anlage.IdMgr;
+            Globals.Geraete_Liste = new IXRIRIO.GrafPro.HwUtils.HwGeraete(anlage);
             XML_EA.eaTab.Clear();
             foreach (XML_Geraet g in anlage.AlleGeraete())
             {
