@@ -12,6 +12,7 @@ using IXRIRIO.GrafPro.HwUtils;
 using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.WmBibliothek;
+using IXRIRIO.ResourceManager;
 
 namespace IXRIRIO.GrafPro.HwForms
 {
