@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.BACnet;
@@ -58,6 +59,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
                 case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
+                case "FormModbusProCfg": return ShowFormModbusProCfg();
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -109,6 +111,24 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 dlg.BACnetID = obj != null ? obj.IdBACnet : 0;
                 DialogResult res = dlg.ShowDialog();
                 Console.WriteLine("DialogResult=" + res + (res == DialogResult.OK ? " DeviceID=" + dlg.DeviceID + " ObjectName=" + dlg.ObjectName : ""));
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// FormModbusProCfg: the project's Modbus Pro devices; prints the device types that the
+        /// project's configuration holds afterwards.
+        /// </summary>
+        private static int ShowFormModbusProCfg()
+        {
+            using (FormModbusProCfg dlg = new FormModbusProCfg())
+            {
+                DialogResult res = dlg.ShowDialog();
+                ModbusHwConfig cfg = new ModbusHwConfig();
+                cfg.Load(DriveUtil.XMLModbusProHwConfig());
+                string typen = "";
+                foreach (XmlElement g in XmlUtil.FindChildren(cfg.GetModbusGeraete(), "Geraet")) typen += " " + g.GetAttribute("Name");
+                Console.WriteLine("DialogResult=" + res + " Geraete:" + typen);
             }
             return 0;
         }
