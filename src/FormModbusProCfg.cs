@@ -76,6 +76,9 @@ namespace IXRIRIO.GrafPro.HwForms
             // Lösche gelöschte Temmplatedateien im Verzeichnis sofern nicht benutzt
             DeleteUnusedRemovedFiles();
 
+            // Nothing was loaded (LoadSpezData gave up), so there is nothing to save.
+            if (ConfigListe == null) { this.Close(); return; }
+
             // Alle Änderungen nach Modbusconfigpro übernehmen
             // Alle XML-Änderungen von Geräten speichern
             foreach (ModbusConfigPro cfg in ConfigListe)
