@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.BACnet;
@@ -62,6 +63,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "FormBHand": return ShowFormBHand(GpConvert.ToUInt(a.Length > 0 ? a[0] : ""));
                 case "FormEditModbus": return ShowFormEditModbus((XML_ModbusGeraet)Geraet(a), a);
                 case "FormSelectModbus": return ShowFormSelectModbus(a);
+                case "FormModbusProCfg": return ShowFormModbusProCfg();
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -172,6 +174,24 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                     Console.Write(" DpktID=" + GpConvert.ToHex(id.Upper32) + " Len=" + id.Lower32);
                 }
                 Console.WriteLine();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// FormModbusProCfg: the project's Modbus Pro devices; prints the device types that the
+        /// project's configuration holds afterwards.
+        /// </summary>
+        private static int ShowFormModbusProCfg()
+        {
+            using (FormModbusProCfg dlg = new FormModbusProCfg())
+            {
+                DialogResult res = dlg.ShowDialog();
+                ModbusHwConfig cfg = new ModbusHwConfig();
+                cfg.Load(DriveUtil.XMLModbusProHwConfig());
+                string typen = "";
+                foreach (XmlElement g in XmlUtil.FindChildren(cfg.GetModbusGeraete(), "Geraet")) typen += " " + g.GetAttribute("Name");
+                Console.WriteLine("DialogResult=" + res + " Geraete:" + typen);
             }
             return 0;
         }

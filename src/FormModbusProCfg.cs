@@ -12,6 +12,7 @@ using IXRIRIO.GrafPro.HwUtils;
 using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.WmBibliothek;
+using IXRIRIO.ResourceManager;
 
 namespace IXRIRIO.GrafPro.HwForms
 {
@@ -74,6 +75,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
             // Lösche gelöschte Temmplatedateien im Verzeichnis sofern nicht benutzt
             DeleteUnusedRemovedFiles();
+
+            // Nothing was loaded (LoadSpezData gave up), so there is nothing to save.
+            if (ConfigListe == null) { this.Close(); return; }
 
             // Alle Änderungen nach Modbusconfigpro übernehmen
             // Alle XML-Änderungen von Geräten speichern
