@@ -18,3 +18,4 @@ namespace IXRIRIO.GrafPro.SocketMessages { }
 namespace IXRIRIO.GrafPro.WSGlobals { }
 namespace IXRIRIO.GrafPro.WinGraFX { }
 namespace IXRIRIO.GrafPro.WmBibliothek.HardwareManager { }
+namespace SaPluginInterface { }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using IXRIRIO.ResourceManager;
@@ -37,6 +38,18 @@ namespace IXRIRIO.E33_Utils.GrafPro
             string text = Translate(key);
             for (int i = 0; i < args.Length; i++) text = text.Replace("{" + i + "}", args[i]);
             return text;
+        }
+
+        /// <summary>A stored value as shown; mode 2 is a substitute text (a key is translated, a plain text stays).</summary>
+        public static string Translate(string value, int mode)
+        {
+            return TranslateCond(value);
+        }
+
+        /// <summary>All entries of a substitute text list as shown.</summary>
+        public static List<string> Translate(Ersatztexte list, int mode)
+        {
+            return list.GetTranslatedErsatztexte(null);
         }
 
         /// <summary>

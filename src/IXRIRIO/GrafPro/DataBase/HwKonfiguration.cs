@@ -75,6 +75,7 @@ namespace IXRIRIO.GrafPro.DataBase
 
             XmlElement fbCfg = root["FbCfg"];
             if (fbCfg != null) m_Anlage.FbCfg.ReadXml(fbCfg);
+            ReadErsatztexte(root);
 
             foreach (XmlNode oNode in root.SelectNodes("BACnet/Objekt"))
             {
@@ -121,6 +122,7 @@ namespace IXRIRIO.GrafPro.DataBase
                 bacnet.AppendChild(oNode);
             }
             root.AppendChild(bacnet);
+            WriteErsatztexte(root);
 
             doc.Save(Datei);
             m_Anlage.Modified = false;

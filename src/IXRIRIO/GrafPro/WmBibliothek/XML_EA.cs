@@ -11,7 +11,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
     /// The type of a channel: a bit pattern ("Wert", e.g. "0x00000001" for binary) and the key of
     /// its name (StrTyp).
     /// </summary>
-    public class Kanaltyp
+    public partial class Kanaltyp
     {
         public string StrTyp = "";
         public string Wert = "0x00000000";
@@ -24,6 +24,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
         {
             StrTyp = src.StrTyp;
             Wert = src.Wert;
+            Property = new SaProperty(src.Property);
         }
 
         public uint uiBitmuster
@@ -177,6 +178,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
             Check = node.GetAttribute("Check");
             Kanaltyp.Wert = node.GetAttribute("Typ");
             Kanaltyp.StrTyp = node.GetAttribute("StrTyp");
+            Kanaltyp.Property["Typlist"] = node.GetAttribute("Typlist");
             m_PropList = XmlPropertyList.Read(node, "Property");
             foreach (XmlNode child in node.ChildNodes)
             {
@@ -198,6 +200,7 @@ namespace IXRIRIO.GrafPro.WmBibliothek
             node.SetAttribute("Check", Check);
             node.SetAttribute("Typ", Kanaltyp.Wert);
             node.SetAttribute("StrTyp", Kanaltyp.StrTyp);
+            if (Kanaltyp.Property["Typlist"] != "") node.SetAttribute("Typlist", Kanaltyp.Property["Typlist"]);
             XmlPropertyList.Write(node, "Property", m_PropList);
             XmlPropertyList.WriteProperty(node, "Messbereich", Messbereich);
             XmlPropertyList.WriteProperty(node, "Prozesswert", Prozesswert);
