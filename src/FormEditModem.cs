@@ -389,6 +389,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // and 3. The menu disables this on the last row.
                 this.m_modem.Rufnummern.Reverse(this.currRowIndex, 2);
                 this.m_ctrlApplyButton.Enabled = true;
+                this.b_modified = true;
                 this.UpdateMsGrid2(false);
             }
         }
@@ -402,6 +403,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // menu the start index is never -1.
                 this.m_modem.Rufnummern.Reverse(this.currRowIndex - 1, 2);
                 this.m_ctrlApplyButton.Enabled = true;
+                this.b_modified = true;
                 this.UpdateMsGrid2(false);
             }
         }
