@@ -58,6 +58,9 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
                 case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
+                case "FormEditEa": return ShowFormEditEa(a);
+                case "FormEAClipboard": return ShowFormEAClipboard(Geraet(a));
+                case "FormEditModem": return ShowFormEditModem((XML_Modem)Geraet(a));
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -109,6 +112,62 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 dlg.BACnetID = obj != null ? obj.IdBACnet : 0;
                 DialogResult res = dlg.ShowDialog();
                 Console.WriteLine("DialogResult=" + res + (res == DialogResult.OK ? " DeviceID=" + dlg.DeviceID + " ObjectName=" + dlg.ObjectName : ""));
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// FormEditEa &lt;pio&gt;: the channel dialog. Like the device dialog it reopens on the
+        /// neighbouring channel of the device as long as the dialog steps with &lt; or &gt;.
+        /// </summary>
+        private static int ShowFormEditEa(string[] a)
+        {
+            XML_EA ea = a.Length > 0 ? (XML_EA)XML_EA.eaTab[GpConvert.ToUInt(a[0])] : null;
+            if (ea == null) throw new ArgumentException("no channel " + (a.Length > 0 ? a[0] : ""));
+            while (ea != null)
+            {
+                int step;
+                using (FormEditEa dlg = new FormEditEa(ea))
+                {
+                    dlg.Knoten = Daten.CurrentProjekt.Name + " / " + ea.Parent.Bezeichnung;
+                    dlg.StepEnabled = true;
+                    dlg.ShowDialog();
+                    step = dlg.StepTo;
+                    Console.WriteLine(ea.FixName + ": Modified=" + dlg.Modified + " SymModified=" + dlg.SymModified + " StepTo=" + step +
+                                      " Typ=" + ea.Kanaltyp.StrTyp + " Eigenname=" + ea.Eigenname);
+                }
+                if (step > 0) ea = ea.Parent.FindNextEA(ea.FixName);
+                else if (step < 0) ea = ea.Parent.FindPrevEA(ea.FixName);
+                else ea = null;
+            }
+            return 0;
+        }
+
+        /// <summary>FormEAClipboard &lt;device&gt;: the device's channels copied to the channel clipboard; one is picked to paste.</summary>
+        private static int ShowFormEAClipboard(XML_Geraet geraet)
+        {
+            SaEaClipboard clipboard = new SaEaClipboard();
+            foreach (XML_EA ea in geraet.EaListe) clipboard.AddEA(new XML_EA(ea));
+            Globals.EaClipboard = clipboard;
+            using (FormEAClipboard dlg = new FormEAClipboard(clipboard.EA_List, null))
+            {
+                DialogResult res = dlg.ShowDialog();
+                Console.WriteLine("DialogResult=" + res + (res == DialogResult.OK && dlg.SelectedEA != null ? " SelectedEA=" + dlg.SelectedEA.FixName + " " + dlg.SelectedEA.Eigenname : ""));
+            }
+            return 0;
+        }
+
+        private static int ShowFormEditModem(XML_Modem modem)
+        {
+            using (FormEditModem dlg = new FormEditModem(modem))
+            {
+                dlg.ShowDialog();
+            }
+            foreach (SaProperty p in modem.Verbindungen.ListAll()) Console.WriteLine(p.Name + "=" + p.Wert);
+            foreach (ListObject o in modem.Rufnummern.Listen)
+            {
+                SaPropertyList num = (SaPropertyList)o.MyObject;
+                Console.WriteLine("Rufnummer=" + num.GetValue("Rufnummer") + " IP=" + num.GetValue("IP") + " Name=" + num.GetValue("Name"));
             }
             return 0;
         }
