@@ -75,6 +75,7 @@ namespace IXRIRIO.GrafPro.DataBase
 
             XmlElement fbCfg = root["FbCfg"];
             if (fbCfg != null) m_Anlage.FbCfg.ReadXml(fbCfg);
+            ReadErsatztexte(root);
 
             foreach (XmlNode oNode in root.SelectNodes("BACnet/Objekt"))
             {
@@ -123,6 +124,7 @@ namespace IXRIRIO.GrafPro.DataBase
                 bacnet.AppendChild(oNode);
             }
             root.AppendChild(bacnet);
+            WriteErsatztexte(root);
 
             StoreModbus(root);
 
