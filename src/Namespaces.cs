@@ -9,7 +9,6 @@ namespace IXRIRIO.E33_Utils.FileSys { }
 namespace IXRIRIO.E33_Utils.Resource { }
 namespace IXRIRIO.GrafPro.ArtUtils { }
 namespace IXRIRIO.GrafPro.Datentypen { }
-namespace IXRIRIO.GrafPro.Ftp { }
 namespace IXRIRIO.GrafPro.HwConfigDlg { }
 namespace IXRIRIO.GrafPro.Mnemo { }
 namespace IXRIRIO.GrafPro.PgSil { }

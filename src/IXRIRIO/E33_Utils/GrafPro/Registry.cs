@@ -22,6 +22,13 @@ namespace IXRIRIO.E33_Utils.GrafPro
         /// <summary>Timeout of an FTP transfer to the CPU, in seconds.</summary>
         public int FTPtransmission_Timeout = 30;
 
+        /// <summary>FTP port of the CPUs (their address is the CPU's IpAdr).</summary>
+        public int FtpPort = 2121;
+
+        /// <summary>FTP login at the CPUs.</summary>
+        public string FtpUser = "gpro";
+        public string FtpPassword = "gpro";
+
         /// <summary>TCP port of the CPU's command and datapoint channel.</summary>
         public int CpuPort = 5700;
 
