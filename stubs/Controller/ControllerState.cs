@@ -103,7 +103,10 @@ namespace ControllerStandIn
         private const uint TYP_DP_WRITE = 101;
         private const uint TYP_DP_VALUES = 102;
 
+        private const string SYMTAB_FILE = "symtab.txt";
+
         private readonly List<Section> m_Sections;
+        private string m_FtpDir = null;
         private readonly List<Client> m_Clients = new List<Client>();
 
         private ControllerState(List<Section> sections)
@@ -119,6 +122,16 @@ namespace ControllerStandIn
         public static ControllerState Load(string file)
         {
             return new ControllerState(Section.Parse(File.ReadAllText(file, Latin1), true));
+        }
+
+        /// <summary>
+        /// The folder the FTP side serves; a plant symbol table uploaded there (symtab.txt) is
+        /// taken over before the next request. One left from an earlier run is dropped.
+        /// </summary>
+        public void UseFtpDir(string dir)
+        {
+            m_FtpDir = dir;
+            File.Delete(Path.Combine(dir, SYMTAB_FILE));
         }
 
         public string Station
@@ -141,6 +154,7 @@ namespace ControllerStandIn
         {
             lock (this)
             {
+                ApplyUpload();
                 uint typ = typData;
                 string reply;
                 switch (typData)
@@ -152,7 +166,9 @@ namespace ControllerStandIn
                     case 7:
                         foreach (Section s in Group("status"))
                         {
-                            if (s.Name == "SYSTEM") s.Set("t", Now());
+                            if (s.Name != "SYSTEM") continue;
+                            s.Set("t", Now());
+                            s.Set("symtab_crc", SymtabCrc());
                         }
                         reply = Sections("status");
                         break;
@@ -368,6 +384,51 @@ namespace ControllerStandIn
                     sb.Append("  <Symbol id=\"").Append(SecurityElement.Escape(item[0])).Append("\" name=\"").Append(SecurityElement.Escape(item[1])).Append("\" />\n");
             }
             return sb.Append("</DynSymTab>\n").ToString();
+        }
+
+        /// <summary>
+        /// An uploaded plant symbol table: its [SYMTAB] section replaces the static symbol table,
+        /// the items of its other sections are taken over like a written symbol section.
+        /// </summary>
+        private void ApplyUpload()
+        {
+            string file = m_FtpDir != null ? Path.Combine(m_FtpDir, SYMTAB_FILE) : null;
+            if (file == null || !File.Exists(file)) return;
+            string text = File.ReadAllText(file, Latin1);
+            File.Delete(file);
+            foreach (Section s in Section.Parse(text, false))
+            {
+                if (s.Name != "SYMTAB")
+                {
+                    WriteSymSec(s.ToText());
+                    continue;
+                }
+                m_Sections.RemoveAll(delegate (Section old) { return old.Group == "symtab"; });
+                s.Group = "symtab";
+                m_Sections.Add(s);
+            }
+        }
+
+        /// <summary>
+        /// CRC-32 (IEEE) of the static symbol table as the lines "0x&lt;id&gt;=&lt;name&gt;\n" in
+        /// ascending id order, "0x" and eight hex digits.
+        /// </summary>
+        private string SymtabCrc()
+        {
+            SortedDictionary<uint, string> symbole = new SortedDictionary<uint, string>();
+            foreach (Section s in Group("symtab"))
+            {
+                foreach (string[] item in s.Items) symbole[ToUInt(item[0])] = item[1].Trim();
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (KeyValuePair<uint, string> sym in symbole) sb.Append("0x").Append(sym.Key.ToString("X8")).Append('=').Append(sym.Value).Append('\n');
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in Latin1.GetBytes(sb.ToString()))
+            {
+                crc ^= b;
+                for (int i = 0; i < 8; i++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return "0x" + (~crc).ToString("X8");
         }
 
         #endregion

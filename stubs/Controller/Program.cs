@@ -1,7 +1,8 @@
 // Stand-in for the controller device (the CPU of an automation station), which is not here.
 // It listens on 127.0.0.1, speaks the frame protocol of src/IXRIRIO/GrafPro/Socket (described at
 // the top of CpuConnectionManager.cs), answers from the state in controller_state.txt and applies
-// what it is sent. Its FTP side is Debian's pyftpdlib serving this program's folder.
+// what it is sent. Its FTP side is Debian's pyftpdlib serving this program's folder; a plant
+// symbol table uploaded there as symtab.txt is taken over (factory settings).
 //
 //   mono Controller.exe [port] [--ftp-port N] [--ftp-user U] [--ftp-pass P] [--state FILE]
 //
@@ -40,6 +41,7 @@ namespace ControllerStandIn
             }
 
             ControllerState state = ControllerState.Load(stateFile);
+            state.UseFtpDir(dir);
             Process ftp = ftpPort > 0 ? StartFtp(dir, ftpPort, ftpUser, ftpPass) : null;
             Console.CancelKeyPress += delegate { StopFtp(ftp); };
 
