@@ -6,9 +6,11 @@ using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.BACnet;
 using IXRIRIO.GrafPro.DataBase;
+using IXRIRIO.GrafPro.FormUtils;
 using IXRIRIO.GrafPro.HwUtils;
 using IXRIRIO.GrafPro.Socket;
 using IXRIRIO.GrafPro.WmBibliothek;
+using SaPluginInterface;
 
 namespace IXRIRIO.GrafPro.HwForms.Example
 {
@@ -58,6 +60,9 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "AdrAuswahl": return ShowAdrAuswahl(a);
                 case "FormIpAdr": return ShowFormIpAdr(Geraet(a));
                 case "FormChangeBACnetDeviceData": return ShowFormChangeBACnetDeviceData(anlage, Geraet(a));
+                case "HwKommunikation": return ShowHwKommunikation(Cpu(a));
+                case "FormModulAdr": return ShowFormModulAdr(Cpu(a));
+                case "FrmDetailStatus": return ShowFrmDetailStatus(Cpu(a));
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -72,6 +77,15 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 if (g.IdGeraet == id) return g;
             }
             throw new ArgumentException("no device " + id);
+        }
+
+        /// <summary>The CPU whose station number is the first argument.</summary>
+        private static CpuInfo Cpu(string[] a)
+        {
+            uint station = a.Length > 0 ? GpConvert.ToUInt(a[0]) : 0;
+            CpuInfo cpu = HwInfo.FindCpuByAdr(station);
+            if (cpu == null) throw new ArgumentException("no station " + station);
+            return cpu;
         }
 
         /// <summary>
@@ -112,14 +126,53 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             }
             return 0;
         }
+
+        private static int ShowHwKommunikation(CpuInfo cpu)
+        {
+            using (HwKommunikation dlg = new HwKommunikation(cpu.Station)) dlg.ShowDialog();
+            return 0;
+        }
+
+        private static int ShowFormModulAdr(CpuInfo cpu)
+        {
+            using (FormModulAdr dlg = new FormModulAdr(cpu))
+            {
+                dlg.ShowDialog();
+                Console.WriteLine("ModulAdrChanged=" + dlg.ModulAdrChanged + " KommError=" + dlg.KommError);
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Like the host program, checks the station's status every 5 s while the dialog is open;
+        /// a change raises AS_CFG_MODUL_GEWECHSELT, on which the dialog refreshes.
+        /// </summary>
+        private static int ShowFrmDetailStatus(CpuInfo cpu)
+        {
+            using (FrmDetailStatus dlg = new FrmDetailStatus(cpu))
+            using (System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer())
+            {
+                poll.Interval = 5000;
+                poll.Tick += delegate { HwStatus.GetModulStatus(cpu.Station).CheckStatus(); };
+                poll.Start();
+                dlg.ShowDialog();
+            }
+            return 0;
+        }
     }
 
     /// <summary>The host program's main window.</summary>
-    public class ExampleWindow : Form
+    public class ExampleWindow : Form, IProjektDaten
     {
         public ExampleWindow()
         {
             Text = "HwFormsExample";
+        }
+
+        public string GetIpAdrFromLogAdr(uint logAdr)
+        {
+            CpuInfo cpu = HwInfo.FindCpuByAdr(logAdr);
+            return cpu != null ? cpu.IpAdr : "";
         }
     }
 }
