@@ -76,9 +76,9 @@ namespace IXRIRIO.GrafPro.HwForms
             // The tick count makes this value differ between calls.
             slCmd.Add("lfdnr=" + Environment.TickCount.ToString());
             slCmd.Add("[]");
-            ulong tn = SendCommand(slCmd.ToString(), 0);
+            m_tn = SendCommand(slCmd.ToString(), 0);
             // The polling timer is started only if the send was accepted.
-            if (tn != 0) tiCheckCpuResponse.Enabled = true;
+            if (m_tn != 0) tiCheckCpuResponse.Enabled = true;
             return true;
         }
 
