@@ -1746,7 +1746,7 @@ namespace IXRIRIO.GrafPro.HwForms
             Point ptFocusedCell = msGrid2.focusedCellPosition;
             if ( ptFocusedCell.X != 1 )      return;
             int row = ptFocusedCell.Y;
-            if (row > 0 )
+            if (row >= 0 )
                 DeleteLogAdr(row);
         }
 
