@@ -25,7 +25,8 @@ namespace GProHwForms.Tests
             while (!Directory.Exists(Path.Combine(dir, "stubs"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             string exe = Path.Combine(dir, "stubs/Controller/bin/Debug/net48/Controller.exe");
             int port = FreePort();
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " --ftp-port " + FreePort());
+            int ftpPort = FreePort();
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " --ftp-port " + ftpPort);
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.RedirectStandardError = true;
@@ -36,6 +37,7 @@ namespace GProHwForms.Tests
             Assert.StartsWith("Controller stand-in", banner ?? "");
 
             Registry.Daten.CpuPort = port;
+            Registry.Daten.FtpPort = ftpPort;
             TestProjekt.Open();
         }
 
