@@ -1156,7 +1156,7 @@ namespace IXRIRIO.GrafPro.HwForms
             msGrid3.beginUpdate();
             MsGridUtils.Clear(msGrid3);
             MsGridUtils.SetDefault(msGrid3);
-            msGrid3.Text = LangUtils.TranslateCond("$modHR-Nummer");
+            msGrid3.Text = LangUtils.TranslateCond("$modCoil-Nummer");
             CGridColumnHeader cbz = new CGridColumnHeader(LangUtils.TranslateCond("$modBezeichnung"));
             msGrid3.columnHeaders.Add(cbz);
             CGridColumnHeader cko = new CGridColumnHeader(LangUtils.TranslateCond("$modKommentar"));
@@ -1412,8 +1412,6 @@ namespace IXRIRIO.GrafPro.HwForms
                         MsGridUtils.SetValue(cell, value);
                         b_modified = true;
                         m_ctrlApplyButton.Enabled = true;
-
-                        m_pList.SetValue(key, wert);
                     }
                 }
             }
@@ -2032,7 +2030,7 @@ namespace IXRIRIO.GrafPro.HwForms
             }
 
             ctm.Items.AddRange(new ToolStripItem[] { m6, s6, m1, m2, m7, m8, s8, m5 });
-            Point pt = PointToScreen(new Point(e.X + 2, e.Y + 2));
+            Point pt = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
             ctm.Show(pt);
         }
 

@@ -8,8 +8,8 @@ namespace IXRIRIO.Fb.BasisDaten { }
 namespace IXRIRIO.E33_Utils.FileSys { }
 namespace IXRIRIO.E33_Utils.Resource { }
 namespace IXRIRIO.GrafPro.ArtUtils { }
+namespace IXRIRIO.GrafPro.Bibliothek { }
 namespace IXRIRIO.GrafPro.Datentypen { }
-namespace IXRIRIO.GrafPro.Ftp { }
 namespace IXRIRIO.GrafPro.HwConfigDlg { }
 namespace IXRIRIO.GrafPro.Mnemo { }
 namespace IXRIRIO.GrafPro.PgSil { }
@@ -18,3 +18,4 @@ namespace IXRIRIO.GrafPro.SocketMessages { }
 namespace IXRIRIO.GrafPro.WSGlobals { }
 namespace IXRIRIO.GrafPro.WinGraFX { }
 namespace IXRIRIO.GrafPro.WmBibliothek.HardwareManager { }
+namespace SaPluginInterface { }

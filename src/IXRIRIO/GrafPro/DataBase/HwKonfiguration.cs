@@ -78,6 +78,7 @@ namespace IXRIRIO.GrafPro.DataBase
             if (fbCfg != null) m_Anlage.FbCfg.ReadXml(fbCfg);
             if (fbCfg != null) m_Anlage.FbCfg.ReadParameter(fbCfg);
             m_Anlage.DataSetProjekt.ReadXml(root["DataSetProjekt"]);
+            ReadErsatztexte(root);
 
             foreach (XmlNode oNode in root.SelectNodes("BACnet/Objekt"))
             {
@@ -85,6 +86,8 @@ namespace IXRIRIO.GrafPro.DataBase
                 obj.ReadXml((XmlElement)oNode);
                 m_Anlage.BACnet.Objekte.Add(obj);
             }
+
+            LoadModbus(root);
         }
 
         public void store()
@@ -129,6 +132,9 @@ namespace IXRIRIO.GrafPro.DataBase
                 bacnet.AppendChild(oNode);
             }
             root.AppendChild(bacnet);
+            WriteErsatztexte(root);
+
+            StoreModbus(root);
 
             doc.Save(Datei);
             m_Anlage.Modified = false;
