@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -72,6 +73,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 case "HwKommunikation": return ShowHwKommunikation(Cpu(a));
                 case "FormModulAdr": return ShowFormModulAdr(Cpu(a));
                 case "FrmDetailStatus": return ShowFrmDetailStatus(Cpu(a));
+                case "FormEdit66xx": return ShowFormEdit66xx(Geraet(a));
             }
             Console.WriteLine("unknown dialog " + dialog);
             return 1;
@@ -298,6 +300,30 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                 poll.Tick += delegate { HwStatus.GetModulStatus(cpu.Station).CheckStatus(); };
                 poll.Start();
                 dlg.ShowDialog();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// FormEdit66xx &lt;device&gt;: the device dialog; &lt; and &gt; step to the station's previous or
+        /// next central or I/O device, as the host does with StepTo.
+        /// </summary>
+        private static int ShowFormEdit66xx(XML_Geraet geraet)
+        {
+            while (geraet != null)
+            {
+                int step;
+                using (FormEdit66xx dlg = new FormEdit66xx(geraet))
+                {
+                    dlg.DocName = Globals.AnlageName + "\\" + Automationsstationen.FindAs(geraet.IdAS).Name;
+                    dlg.StepEnabled = true;
+                    dlg.ShowDialog();
+                    step = dlg.StepTo;
+                }
+                Console.WriteLine("Geraet=" + geraet.IdGeraet + " StepTo=" + step);
+                List<XML_Geraet> liste = Automationsstationen.FindAs(geraet.IdAS).Geraete.FindAll(g => g.IsZentralgeraet || g.IsIoGeraet);
+                int i = liste.IndexOf(geraet) + step;
+                geraet = step != 0 && i >= 0 && i < liste.Count ? liste[i] : null;
             }
             return 0;
         }
