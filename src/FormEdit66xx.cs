@@ -497,6 +497,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
             if (b_BACnetDataChanged || b_modified) {
                 Globals.GrafProMessenger.RaiseSyncNotify(this, new SaPlugInEventArgs(EventHint.HWC1504, null));
+                if (b_BACnetDataChanged) proj.HwCfg.store();
                 b_BACnetDataChanged = false;
             }
 
@@ -1758,7 +1759,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                             mItemCheckSet,
                                             mItemCheckReset
                                         });
-            Point screenPoint = PointToScreen(new Point(e.X + 2, e.Y + 2));
+            Point screenPoint = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
             contextMenu.Show(screenPoint);
 
 

@@ -423,6 +423,7 @@ namespace GProHwForms.Tests
 
             Klick(dlg, "m_ctrlOKButton");
             Assert.Equal("AS01 Nord", anlage.BACnet.GetBACnetObject(0x42000001).ObjectName);
+            Assert.Contains("ObjectName=\"AS01 Nord\"", File.ReadAllText(anlage.HwCfg.Datei));
             Assert.Equal((uint)1001, ((IBACnetDeviceObject)dlg).IdDevice);
         }
 
