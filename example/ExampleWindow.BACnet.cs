@@ -5,6 +5,8 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using IXRIRIO.E33_Utils.GrafPro;
+using IXRIRIO.GrafPro.BACnet;
 using SaInterface;
 
 namespace IXRIRIO.GrafPro.HwForms.Example
@@ -68,13 +70,17 @@ namespace IXRIRIO.GrafPro.HwForms.Example
 
         /// <summary>
         /// A plain editor of the texts: the four schedule texts of a schedule, the date list of a
-        /// calendar (tabCalendarName null). The known calendars are listed for a schedule.
+        /// calendar (tabCalendarName null; the editor reads it from the project's calendar of that
+        /// id). The known calendars are listed for a schedule.
         /// </summary>
         public bool EditBACnetZpgmObject(uint uiID, string strName, string strDescription, ref string strEffectivePeriod, ref string strWeeklySchedule, ref string strExceptionSchedule, ref string strScheduleDefault, ref string strCalendar, Hashtable tabCalendarName, Hashtable tabCalendarDateList)
         {
             bool schedule = tabCalendarName != null;
             string[] namen = schedule ? new string[] { "EffectivePeriod", "WeeklySchedule", "ExceptionSchedule", "ScheduleDefault" } : new string[] { "DateList" };
-            string[] werte = schedule ? new string[] { strEffectivePeriod, strWeeklySchedule, strExceptionSchedule, strScheduleDefault } : new string[] { strCalendar };
+            string dateList = "";
+            CSaGPItemBACnetObject calendar = schedule ? null : Daten.CurrentProjekt.BACnet.GetBACnetObject(uiID);
+            if (calendar != null) calendar.GetObjectProperties(out dateList, "DateList");
+            string[] werte = schedule ? new string[] { strEffectivePeriod, strWeeklySchedule, strExceptionSchedule, strScheduleDefault } : new string[] { dateList };
 
             using (Form dlg = new Form())
             {
