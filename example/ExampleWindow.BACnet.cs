@@ -3,10 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Text;
 using System.Windows.Forms;
 using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.BACnet;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
+using PdfSharp.Pdf;
+using PdfSharp.Snippets.Font;
 using SaInterface;
 
 namespace IXRIRIO.GrafPro.HwForms.Example
@@ -16,9 +19,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
     /// </summary>
     public partial class ExampleWindow : IAppFormFunc
     {
-        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
-
-        /// <summary>Writes the CSV file's lines as a plain PDF beside it, 50 lines a page.</summary>
+        /// <summary>Writes the CSV file's lines as a PDF beside it (PDFsharp), 50 lines a page.</summary>
         public bool MakePDFfromCSVfile(string strKind, string strCSVfilename, CSVTyp typ)
         {
             if (!File.Exists(strCSVfilename)) return false;
@@ -27,45 +28,19 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             zeilen.Add("");
             foreach (string z in File.ReadAllLines(strCSVfilename)) zeilen.Add(z.Replace(";", "   "));
 
-            List<string> objekte = new List<string>();
-            List<string> seiten = new List<string>();
-            for (int i = 0; i < zeilen.Count; i += 50)
+            if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new FailsafeFontResolver();
+            PdfDocument pdf = new PdfDocument();
+            XFont font = new XFont("Arial", 10);
+            XGraphics g = null;
+            for (int i = 0; i < zeilen.Count; i++)
             {
-                StringBuilder text = new StringBuilder("BT /F1 10 Tf 40 800 Td 14 TL\n");
-                for (int j = i; j < Math.Min(i + 50, zeilen.Count); j++)
-                    text.Append("(").Append(zeilen[j].Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '\n");
-                text.Append("ET\n");
-                seiten.Add((objekte.Count + 4) + " 0 R");
-                objekte.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (objekte.Count + 5) + " 0 R >>");
-                objekte.Add("<< /Length " + Latin1.GetByteCount(text.ToString()) + " >>\nstream\n" + text + "endstream");
+                if (i % 50 == 0) g = XGraphics.FromPdfPage(pdf.AddPage());
+                g.DrawString(zeilen[i], font, XBrushes.Black, 40, 40 + 14 * (i % 50));
             }
-            objekte.Insert(0, "<< /Type /Catalog /Pages 2 0 R >>");
-            objekte.Insert(1, "<< /Type /Pages /Kids [" + string.Join(" ", seiten.ToArray()) + "] /Count " + seiten.Count + " >>");
-            objekte.Insert(2, "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>");
-
-            Encoding enc = Latin1;
-            MemoryStream pdf = new MemoryStream();
-            List<long> offsets = new List<long>();
-            Schreibe(pdf, enc, "%PDF-1.4\n");
-            for (int i = 0; i < objekte.Count; i++)
-            {
-                offsets.Add(pdf.Length);
-                Schreibe(pdf, enc, (i + 1) + " 0 obj\n" + objekte[i] + "\nendobj\n");
-            }
-            long xref = pdf.Length;
-            Schreibe(pdf, enc, "xref\n0 " + (objekte.Count + 1) + "\n0000000000 65535 f \n");
-            foreach (long o in offsets) Schreibe(pdf, enc, o.ToString("D10") + " 00000 n \n");
-            Schreibe(pdf, enc, "trailer\n<< /Size " + (objekte.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
             string datei = Path.ChangeExtension(strCSVfilename, ".pdf");
-            File.WriteAllBytes(datei, pdf.ToArray());
+            pdf.Save(datei);
             Console.WriteLine("PDF=" + datei);
             return true;
-        }
-
-        private static void Schreibe(Stream s, Encoding enc, string text)
-        {
-            byte[] b = enc.GetBytes(text);
-            s.Write(b, 0, b.Length);
         }
 
         /// <summary>

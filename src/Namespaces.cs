@@ -8,7 +8,6 @@ namespace IXRIRIO.Fb.BasisDaten { }
 namespace IXRIRIO.E33_Utils.FileSys { }
 namespace IXRIRIO.E33_Utils.Resource { }
 namespace IXRIRIO.GrafPro.ArtUtils { }
-namespace IXRIRIO.GrafPro.Bibliothek { }
 namespace IXRIRIO.GrafPro.Datentypen { }
 namespace IXRIRIO.GrafPro.HwConfigDlg { }
 namespace IXRIRIO.GrafPro.Mnemo { }
@@ -18,4 +17,3 @@ namespace IXRIRIO.GrafPro.SocketMessages { }
 namespace IXRIRIO.GrafPro.WSGlobals { }
 namespace IXRIRIO.GrafPro.WinGraFX { }
 namespace IXRIRIO.GrafPro.WmBibliothek.HardwareManager { }
-namespace SaPluginInterface { }

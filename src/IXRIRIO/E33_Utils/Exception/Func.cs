@@ -4,26 +4,18 @@ using System.Windows.Forms;
 namespace IXRIRIO.E33_Utils.Exception
 {
     /// <summary>
-    /// An error of the program itself, with its error number.
+    /// An error of the program itself; its text starts with the error number.
     /// </summary>
     public class GPException : System.Exception
     {
-        private readonly int m_Code;
-
         public GPException(int code, string message)
-            : base(message)
+            : base(code + ": " + message)
         {
-            m_Code = code;
         }
 
         public GPException(string message, System.Exception inner)
             : base(message, inner)
         {
-        }
-
-        public int Code
-        {
-            get { return m_Code; }
         }
 
         /// <summary>The exception itself when it is a GPException, else one that wraps it with the context.</summary>
