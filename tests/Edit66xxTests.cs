@@ -251,6 +251,7 @@ namespace GProHwForms.Tests
         {
             Anlage anlage = TestProjekt.Open();
             FormEdit66xx io = Oeffnen(12);
+            Assert.Contains(LangUtils.Translate("$Automationsstation") + "_01", io.Text);
             CGridComboBoxCell logAdr = (CGridComboBoxCell)Zelle(Tab(io, "tabPage1", "msGrid1"), "LogAdr");
             Assert.Equal("2", logAdr.Value);
             Assert.Equal(Automationsstationen.MaxIoAdr, logAdr.items.Count);

@@ -57,10 +57,17 @@ namespace IXRIRIO.GrafPro.WmBibliothek
             get { return Std("LogAdr"); }
         }
 
-        /// <summary>Station number of the automation station's CPU.</summary>
+        /// <summary>
+        /// Station number of the automation station's CPU; a device without its own "Station"
+        /// gives its station's central device's.
+        /// </summary>
         public string Station
         {
-            get { return Std("Station"); }
+            get
+            {
+                Automationsstation station = Std("Station") == "" ? Automationsstationen.FindAs(IdAS) : null;
+                return station != null && station.Zentralgeraet != null ? station.Zentralgeraet.Station : Std("Station");
+            }
         }
 
         public uint StationUInt
