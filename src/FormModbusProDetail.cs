@@ -621,7 +621,7 @@ namespace IXRIRIO.GrafPro.HwForms
 					case "ModbusPro.WarnSymbol_24":
 					case "ModbusPro.PauseSymbol_24":
 						title = LangUtils.Translate("ModbusPro.DlgGrafik");
-						initDir = config.SrcPath + @"\" + config.SymbolPfad;
+						initDir = Path.Combine(config.SrcPath, config.SymbolPfad);
 						filter = LangUtils.Translate(prop.Name) + " (*.jpg; *.png; *.bmp; *.gif; *.wmf)" + @"|*.jpg;*.png;*.bmp;*.gif;*.wmf";
 						bStart = true;
 						break;

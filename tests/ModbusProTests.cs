@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using IXRIRIO.E33_Utils;
 using IXRIRIO.E33_Utils.GrafPro;
@@ -48,14 +49,14 @@ namespace GProHwForms.Tests
             FormDriver.Call(dlg, handler, null, EventArgs.Empty);
         }
 
-        /// <summary>Runs open, which shows a modal dialog of type T, and drives that dialog once it is shown.</summary>
+        /// <summary>Runs open, which shows a modal dialog of type T, and drives the newest such dialog once it is shown.</summary>
         private static void Modal<T>(Action open, Action<T> drive) where T : Form
         {
             Timer timer = new Timer();
             timer.Interval = 20;
             timer.Tick += delegate
             {
-                foreach (Form f in Application.OpenForms)
+                foreach (Form f in Application.OpenForms.Cast<Form>().Reverse())
                 {
                     if (!(f is T) || !f.Visible) continue;
                     timer.Stop();
@@ -146,13 +147,26 @@ namespace GProHwForms.Tests
         {
             Anlage anlage = TestProjekt.Open();
             TypAendern(anlage, "ANDERS");
+            string bild = Path.Combine(DriveUtil.ModbusProjPath(), "Symbole", "wp_bild.png");
+            long laenge = new FileInfo(bild).Length;
             FormModbusProCfg dlg = OpenCfg();
             Modal<FormModbusProDetail>(() => Menu(dlg, 0, "EditDevice"), det =>
             {
+                // picking the picture that is already in the symbol folder leaves it as it is
+                CMSGrid grid = Grid(det);
+                MouseEventArgs bildZeile = new MouseEventArgs(MouseButtons.Left, 2, grid.rowHeadersWidth + 5, grid.columnHeaderHeight + grid.rowHeight * 7 / 2, 0);
+                Modal<Form>(() => FormDriver.Call(grid, "OnMouseDoubleClick", bildZeile), datei =>
+                {
+                    datei.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = bild;
+                    // Mono's file view makes its thumbnails first: Open while it does so never returns
+                    for (int i = 0; i < 25; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                    datei.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                });
                 ((CGridTextBoxCell)Grid(det).rows[0].cells[0]).Value = "WP_NORD";
                 ((CGridTextBoxCell)Grid(det, "msGrid2").rows[2].cells[0]).Value = "500";
                 FormDriver.Find<Button>(det, "m_ctrlOKButton").PerformClick();
             });
+            Assert.Equal(laenge, new FileInfo(bild).Length);
             Assert.Equal("WP_NORD", Text(Grid(dlg), 0, 0));
 
             Ok(dlg);
