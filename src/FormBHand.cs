@@ -297,7 +297,7 @@ namespace IXRIRIO.GrafPro.HwForms
 			if (dpk == null)
 				return;
 			strValue = dpk.sValue;
-			iVal = dpk.iValue;
+			m_iVal = iVal = dpk.iValue;
 			lblValue.Text = iVal.ToString();
 			strText = iVal == 0 ? str_0 : str_1;
 			lblErsatztext.Text = strText;

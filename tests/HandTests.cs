@@ -118,6 +118,7 @@ namespace GProHwForms.Tests
 
                 FormDriver.Call(ein, "OnClick", EventArgs.Empty);
                 WaitFor(() => value.Text == "1" && text.Text == "Ein");
+                Assert.Equal(1, dlg.Value);
                 Assert.True(Forced(komm, ea));
 
                 // a dialog opened on the forced output shows the forced state
