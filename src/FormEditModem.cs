@@ -518,7 +518,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     }
                     ToolStripItem[] items = new ToolStripItem[] { item, item2, item3, separator, item4, item5 };
                     strip.Items.AddRange(items);
-                    Point location = base.PointToScreen(new Point(e.X + 2, e.Y + 2));
+                    Point location = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
                     strip.Show(location);
                 }
             }

@@ -1703,7 +1703,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // the clicked position.
                 ToolStripMenuItem cme1 = new ToolStripMenuItem(LangUtils.Translate("ModulHwAdrClr"), null, new EventHandler(RemoveHwAdr));
                 cms.Items.Add(cme1);
-                Point p = this.PointToScreen(new Point(e.X + 2, e.Y + 2));
+                Point p = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
                 cms.Show(p);
             }
         }
