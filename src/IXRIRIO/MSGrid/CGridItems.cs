@@ -57,8 +57,8 @@ namespace IXRIRIO.MSGrid
     }
 
     /// <summary>
-    /// A data column. minWidth/maxWidth bound the width that optimizeColumnWidths finds
-    /// (maxWidth 0 = no bound); a column that is not resizeable keeps the width it was given.
+    /// A data column. minWidth/maxWidth bound its width (maxWidth 0 = no bound); a column that is
+    /// not resizeable keeps the width it was given, within those bounds.
     /// </summary>
     public class CGridColumnHeader
     {
@@ -86,7 +86,7 @@ namespace IXRIRIO.MSGrid
 
         public int width
         {
-            get { return m_width; }
+            get { return Math.Max(m_minWidth, m_maxWidth > 0 ? Math.Min(m_width, m_maxWidth) : m_width); }
             set { m_width = Math.Max(0, value); Changed(); }
         }
 
