@@ -218,10 +218,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 }
                 if (eaList != null)
                 {
-                    // The template channel is the one of the same FixName, so A1 takes the
-                    // template's A1 (Kanalnummer counts inputs and outputs separately).
-                    XML_EA vorlage = eaList.Find(delegate (XML_EA v) { return v.FixName == tmp_ea.FixName; });
-                    SaPropertyList mergeList = new SaPropertyList(vorlage.m_PropList); 
+                    // Kanalnummer is 1-based and the template list is 0-based, so channel 3 takes
+                    // eaList[2].
+                    int kanalindex = GpConvert.ToInt(tmp_ea.Kanalnummer);
+                    SaPropertyList mergeList = new SaPropertyList(eaList[kanalindex - 1].m_PropList); 
                     foreach (SaProperty prop in mergeList)
                     {
                         if (tmp_ea.FindProp(prop.Name) == null)

@@ -57,13 +57,15 @@ namespace IXRIRIO.GrafPro.WmBibliothek
 
         /// <summary>
         /// Recomputes the datapoint ids from the channel's place: PIO = 0x01000000 | the device's
-        /// Io_Adr | 0x100 for an output | the channel number; internID = PIO | 0x1000,
+        /// Io_Adr | 0x100 for an output | the channel's number among the device's inputs or outputs
+        /// (Kanalnummer counts both, outputs after inputs); internID = PIO | 0x1000,
         /// zwangshandID = PIO | 0x2000.
         /// </summary>
         public void UpdatePIO()
         {
             if (Parent == null) return;
-            PIO = 0x01000000 | GpConvert.ToUInt(Parent.io_addr) | (IsOutput ? 0x100u : 0u) | (uint)iKanal;
+            int nr = iKanal - (IsOutput ? Parent.GetMinOutputKanal() : Parent.GetMinInputKanal()) + 1;
+            PIO = 0x01000000 | GpConvert.ToUInt(Parent.io_addr) | (IsOutput ? 0x100u : 0u) | (uint)nr;
             internID = PIO | 0x1000;
             zwangshandID = PIO | 0x2000;
         }
