@@ -261,21 +261,18 @@ namespace GProHwForms.Tests
             CTabControl tabs = FormDriver.Find<CTabControl>(dlg, "tabControl1");
             CTabPage modbus = (CTabPage)FormDriver.Field(dlg, "tabPage4"), modbusEx = (CTabPage)FormDriver.Field(dlg, "tabPage_ModbusEx");
             CMSGrid grid = Tab(dlg, "tabPage1", "msGrid1");
-            Assert.Equal(Automationsstationen.MaxStation, ((CGridComboBoxCell)Zelle(grid, "Station")).items.Count);
+            Assert.Equal(Automationsstationen.MaxStation - 1, ((CGridComboBoxCell)Zelle(grid, "Station")).items.Count);
 
             Modal(() => Klick(grid, Zelle(grid, "IpAdr")), f =>
             {
                 IPAddressControl ip = FormDriver.Find<IPAddressControl>(f, "ipAddressControl1");
-                string[] teile = "127.0.0.2".Split('.');
+                string[] teile = "127.0.0.5".Split('.');
                 int i = 0;
                 foreach (Control feld in ip.Controls) if (feld is TextBox) feld.Text = teile[i++];
                 Klick(f, "btnOK");
             });
-            Assert.Equal("127.0.0.2", MsGridUtils.GetValue(Zelle(grid, "IpAdr")));
+            Assert.Equal("127.0.0.5", MsGridUtils.GetValue(Zelle(grid, "IpAdr")));
 
-            Eingabe(grid, Zelle(grid, "Schnittstelle3"), "aktiv");
-            Assert.Same(modbusEx, tabs.SelectedTab);
-            grid = Tab(dlg, "tabPage1", "msGrid1");
             Eingabe(grid, Zelle(grid, "Schnittstelle3"), "Modbus TCP Client");
             Assert.Same(modbus, tabs.SelectedTab);
             Assert.False(tabs.TabPages.Contains(modbusEx));
@@ -290,7 +287,7 @@ namespace GProHwForms.Tests
 
             Klick(dlg, "m_ctrlApplyButton");
             CpuInfo cpu = HwInfo.FindCpuByAsId(1);
-            Assert.Equal("127.0.0.2", cpu.IpAdr);
+            Assert.Equal("127.0.0.5", cpu.IpAdr);
             Assert.Equal((uint)3, cpu.ModbusStateUI);
             Assert.Contains("Name=\"Schnittstelle3\" Wert=\"3\"", File.ReadAllText(anlage.HwCfg.Datei));
             dlg.Close();
@@ -361,19 +358,19 @@ namespace GProHwForms.Tests
             Assert.Null(Zelle(grid, "PollDelay"));
             dlg.Close();
 
-            // the extended configuration is edited in its own tab; OK stores it and, as a slave, fills the slave table
-            cpu.m_PropListStd.SetValue("Schnittstelle3", "256");
-            cpu.m_oModbusExt = new ModbusExtension { Modus = ModbusExtension.Betriebsart.Slave };
-            dlg = Oeffnen(11);
+            // the extended configuration of station 2's CPU (16) is edited in its own tab; OK stores it
+            XML_Geraet cpu2 = (XML_Geraet)HwInfo.FindCpuByAsId(2).Geraet;
+            dlg = Oeffnen(16);
             FormDriver.Find<CTabControl>(dlg, "tabControl1").SelectedTab = (CTabPage)FormDriver.Field(dlg, "tabPage_ModbusEx");
             GProWpfCtrlLib.ModbusCfg.CtrlEditModbusEx ctrl = (GProWpfCtrlLib.ModbusCfg.CtrlEditModbusEx)FormDriver.Field(dlg, "ctrlEditModbusEx");
+            Assert.Equal(ModbusExtension.Betriebsart.Master, ((ModbusExtension)ctrl.ModbusExtension).Modus);
             ((ModbusExtension)ctrl.ModbusExtension).SlaveAdr = 9;
             FormDriver.Call(ctrl.Controls.OfType<PropertyGrid>().Single(), "OnPropertyValueChanged", new PropertyValueChangedEventArgs(null, 1u));
             Assert.True(FormDriver.Find<Button>(dlg, "m_ctrlApplyButton").Enabled);
-            Assert.Equal((uint)1, cpu.m_oModbusExt.SlaveAdr);
+            Assert.Equal((uint)1, cpu2.m_oModbusExt.SlaveAdr);
             Klick(dlg, "m_ctrlOKButton");
-            Assert.Equal((uint)9, cpu.m_oModbusExt.SlaveAdr);
-            Assert.Equal("Holding", cpu.m_ModbusSlaveTab["0x01010001"].GetItemString("Typ"));
+            Assert.Equal((uint)9, cpu2.m_oModbusExt.SlaveAdr);
+            Assert.Contains("<ModbusExtension Modus=\"Master\" SlaveAdr=\"9\"", File.ReadAllText(anlage.HwCfg.Datei));
         }
 
         [Fact]

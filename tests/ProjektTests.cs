@@ -41,7 +41,8 @@ namespace GProHwForms.Tests
 
             ArrayList cpu = stationen.GetFreeCpuAdresses("1");
             Assert.Equal("1", cpu[0]);
-            Assert.Equal(Automationsstationen.MaxStation, cpu.Count);
+            Assert.Equal(Automationsstationen.MaxStation - 1, cpu.Count);
+            Assert.False(cpu.Contains("2"));
 
             ArrayList io = stationen.GetFreeIoAddresses(1, "");
             Assert.False(io.Contains("2"));

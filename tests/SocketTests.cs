@@ -145,21 +145,20 @@ namespace GProHwForms.Tests
         [Fact]
         public void SilentCpuTimesOutAndRefusedConnectionGivesErrorText()
         {
-            // station 2 accepts the connection and never answers; nothing listens for station 3
+            // station 3 accepts the connection and never answers; nothing listens for the sample's station 2 (127.0.0.2)
             TcpListener silent = new TcpListener(IPAddress.Parse("127.0.0.3"), Registry.Daten.CpuPort);
             silent.Start();
-            Station(2, "127.0.0.3");
-            Station(3, "127.0.0.2");
+            Station(3, "127.0.0.3");
             int timeout = Registry.Daten.CpuTimeout;
             Registry.Daten.CpuTimeout = 300;
             try
             {
                 AccessHandleCmdManager mgr = Mgr.CreateAccessCmdManager(this);
                 TcpProtData data;
-                Assert.Equal(CpuConnectionManager.ReadDataState.Timeout, Poll(mgr, 2, 7, "", out data));
+                Assert.Equal(CpuConnectionManager.ReadDataState.Timeout, Poll(mgr, 3, 7, "", out data));
                 Assert.Null(data);
 
-                Assert.Equal(CpuConnectionManager.ReadDataState.Ready, Poll(mgr, 3, 7, "", out data));
+                Assert.Equal(CpuConnectionManager.ReadDataState.Ready, Poll(mgr, 2, 7, "", out data));
                 Assert.Contains("127.0.0.2", data.ErrorText);
                 Assert.Null(data.RecTkata);
                 Mgr.DeleteAccessManager(mgr);
