@@ -138,11 +138,19 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             return 0;
         }
 
+        /// <summary>The FixName of the channel with that PIO, as the device dialog puts it in the manual-value dialogs' captions.</summary>
+        private static string FixName(uint pio)
+        {
+            XML_EA ea = (XML_EA)XML_EA.eaTab[pio];
+            return ea != null ? ea.FixName : "";
+        }
+
         /// <summary>FormAHand &lt;pio&gt;: manual value of an analog output, opened as the channel grid does.</summary>
         private static int ShowFormAHand(uint pio)
         {
             using (FormAHand dlg = new FormAHand(pio, true))
             {
+                dlg.Text = LangUtils.Translate("Dlg_Set_ZH_AA") + FixName(pio);
                 dlg.ShowDialog();
             }
             return 0;
@@ -153,6 +161,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
         {
             using (FormBHand dlg = new FormBHand(pio, true))
             {
+                dlg.Text = LangUtils.Translate("Dlg_Set_ZH_BA") + FixName(pio);
                 dlg.ShowDialog();
                 Console.WriteLine("Value=" + dlg.Value);
             }
@@ -176,8 +185,14 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             dlg.ShowDialog();
             foreach (ModbusDpkt d in SaHwTabUtils.ModbusDpktRegListe(geraet).Values)
                 Console.WriteLine("Register " + d.Register + "=" + GpConvert.ToHex(d.ID) + (d.IDLink != 0 ? " Link=" + GpConvert.ToHex(d.IDLink) : ""));
-            Console.WriteLine("StationsNr=" + geraet.StationsNr + " Dpkt_ID_Liste=" + (Globals.Dpkt_ID_Liste == null ? "" : string.Join(",", ((IdListe)Globals.Dpkt_ID_Liste).ConvertAll(GpConvert.ToHex))));
+            Console.WriteLine("StationsNr=" + geraet.StationsNr + " Dpkt_ID_Liste=" + DpktIdListe());
             return 0;
+        }
+
+        /// <summary>The host's datapoint list, as the dialogs fill it.</summary>
+        private static string DpktIdListe()
+        {
+            return Globals.Dpkt_ID_Liste == null ? "" : string.Join(",", ((IdListe)Globals.Dpkt_ID_Liste).ConvertAll(GpConvert.ToHex));
         }
 
         /// <summary>FormSelectModbus &lt;adminId&gt; &lt;cpuId&gt; &lt;type&gt;: prints the chosen datapoint ID and length.</summary>
@@ -320,7 +335,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
                     dlg.ShowDialog();
                     step = dlg.StepTo;
                 }
-                Console.WriteLine("Geraet=" + geraet.IdGeraet + " StepTo=" + step);
+                Console.WriteLine("Geraet=" + geraet.IdGeraet + " StepTo=" + step + " Dpkt_ID_Liste=" + DpktIdListe());
                 List<XML_Geraet> liste = Automationsstationen.FindAs(geraet.IdAS).Geraete.FindAll(g => g.IsZentralgeraet || g.IsIoGeraet);
                 int i = liste.IndexOf(geraet) + step;
                 geraet = step != 0 && i >= 0 && i < liste.Count ? liste[i] : null;
@@ -340,7 +355,7 @@ namespace IXRIRIO.GrafPro.HwForms.Example
 
         public uint ClientMessengerNotify(object source, SaPlugInEventArgs args, bool bUseInvokeRequired)
         {
-            Console.WriteLine("Hint=" + args.Hint + (args.Hint == EventHint.SelectPlan ? " Anlage=" + args.Daten + " PlanID=" + args.PlanID + " ID=" + GpConvert.ToHex((uint)args.ID) : ""));
+            Console.WriteLine("Hint=" + args.Hint + (args.Hint == EventHint.SelectPlan || args.Hint == EventHint.HWC117 ? " Anlage=" + args.Daten + " PlanID=" + args.PlanID + " ID=" + GpConvert.ToHex((uint)args.ID) : ""));
             return 0;
         }
 
