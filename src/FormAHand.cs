@@ -55,12 +55,9 @@ public partial class FormAHand : Form
 
         XML_EA ea = (XML_EA)XML_EA.eaTab[pio];
 
-        // With no channel for this pio, the dialog closes without connecting.
+        // With no channel for this pio, the dialog connects nothing and closes on loading.
         if (ea == null)
-        {
-            Close();
             return;
-        }
 
         this.m_ea = ea;
         XML_Geraet ger = ea.Parent;
@@ -130,6 +127,12 @@ public partial class FormAHand : Form
     #region Events
     private void FormAHand_Load(object sender, EventArgs e)
     {
+        if (m_ea == null)
+        {
+            Close();
+            return;
+        }
+
         this.lblWert.Text = LangUtils.Translate("GrafPro.AnaVal_TextPresentValue");
         this.radioButton0.Text = LangUtils.Translate("ZH_Auto");
         this.radioButton2.Text = LangUtils.Translate("ZH_Zwangshand");

@@ -89,16 +89,14 @@ namespace IXRIRIO.GrafPro.HwForms
 		}
 
 		/// <summary>
-		/// If the point number is not in eaTab, the form closes without connecting or polling.
+		/// If the point number is not in eaTab, the form closes on loading without connecting or polling.
 		/// </summary>
 		private void Init(uint pio)
 		{
+			InitializeComponent();
 			XML_EA ea = (XML_EA)XML_EA.eaTab[pio];
 			if (ea == null)
-			{
-				Close();
 				return;
-			}
 			m_ea = ea;
 			XML_Geraet geraet = ea.Parent;
 
@@ -107,7 +105,6 @@ namespace IXRIRIO.GrafPro.HwForms
 
 			// The connection is opened before the points are advised on it below; offline there is none.
 			KommInit();		// Kommunikationsanmeldung
-			InitializeComponent();
 			if (m_mgr != null)
 			{
 				Boolean b1 = m_mgr.AdviseDP(m_ea.PIO);
@@ -160,6 +157,12 @@ namespace IXRIRIO.GrafPro.HwForms
 
 		private void FormBHand_Load(object sender, System.EventArgs e)
 		{
+			if (m_ea == null)
+			{
+				Close();
+				return;
+			}
+
 			// Text-Objekte initialisieren
 			lblWert.Text = LangUtils.Translate("GrafPro.BinVal_TextPresentValue");
 			rbAuto.Text = LangUtils.Translate("ZH_Auto");

@@ -166,6 +166,10 @@ namespace GProHwForms.Tests
             bh.Close();
             Assert.Equal(a1, Status(komm, Ea(A1)).ToString());
             Assert.Equal(a2, Status(komm, Ea(A2)).ToString());
+
+            // a pio with no channel: both dialogs close as they open
+            using (FormAHand keinKanal = new FormAHand(0x01019999)) Assert.Equal(DialogResult.Cancel, keinKanal.ShowDialog());
+            using (FormBHand keinKanal = new FormBHand(0x01019999)) Assert.Equal(DialogResult.Cancel, keinKanal.ShowDialog());
         }
 
         [Fact]
