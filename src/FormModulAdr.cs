@@ -79,6 +79,8 @@ namespace IXRIRIO.GrafPro.HwForms
         public  bool                    KommError             = true;
         private bool                    WinkCmdAktiv          = false;
         private bool                    WinkStatus            = false;
+        /// <summary>The last grid context menu; the next right click releases it.</summary>
+        private ContextMenuStrip        m_ContextMenu         = null;
 
         #endregion
 
@@ -321,6 +323,9 @@ namespace IXRIRIO.GrafPro.HwForms
                             {
                                 if      (td.TN == m_uiTNWinkReq)
                                 {
+                                    // A grid 2 rebuilt meanwhile holds no pending row, and nothing
+                                    // is left to confirm.
+                                    WinkCmdAktiv = false;
                                     foreach ( CGridRow row in msGrid2.rows )
                                     {
                                         CGridCell cell = row.cells[3];
@@ -342,12 +347,16 @@ namespace IXRIRIO.GrafPro.HwForms
                                             // blink command is in flight at a time because of
                                             // WinkCmdAktiv.
                                             m_uiTNWinkStatNewSolution = Send_PDP_RESPONSE_Kommando();
+                                            WinkCmdAktiv = true;
                                             break;
                                         }
                                     }
                                 }
                                 else if ( td.TN == m_uiTNWinkStatNewSolution )
                                 {
+                                    // The reply lists every module's last request, so the whole
+                                    // reply counts as one try: it confirms the command or not.
+                                    bool found = false;
                                     foreach ( SaProperty prop in pList )
                                     {
                                         uint   id      = prop.GetItemUInt("io_addr");
@@ -358,7 +367,12 @@ namespace IXRIRIO.GrafPro.HwForms
                                         bool   wink    = strWink.Contains("WINK_OFF") ? false : true;
                                         int    LfdNr   = GpConvert.ToInt(strLfdNr);
 
-                                        bool found = false;
+                                        // Only an entry carrying the lfdnr of the latest
+                                        // command confirms it. Entries echoing an older
+                                        // command, of this or another module, tell nothing.
+                                        if ( LfdNr != lfdnr )
+                                            continue;
+
                                         foreach ( CGridRow row in msGrid2.rows )
                                         {
                                             if (row.cells[3] is CGridCheckBoxCell )
@@ -371,60 +385,39 @@ namespace IXRIRIO.GrafPro.HwForms
 
                                                 found = true;
 
-                                                // Only an entry carrying the lfdnr of the latest
-                                                // command confirms it. Entries echoing an older
-                                                // command count as "no answer yet".
-                                                if ( LfdNr == lfdnr )
-                                                {
-                                                    // Re-enabling the checkbox marks the row as settled.
-                                                    // Clearing WinkCmdAktiv lets SetzeWinken send the
-                                                    // next pending row on the following tick.
-                                                    cb.enabled = true;
-                                                    WinkCmdAktiv = false;
-                                                    m_iTimeoutNewSolution = -1;
-                                                }
-                                                else // kein Antwort auf WINK Kommando, erneut senden
-                                                {
-                                                    // Each retry sleeps 500 ms on the UI thread before
-                                                    // resending. With 20 starting at the first poll,
-                                                    // resends happen at counts 19 down to 0, and -1 ends
-                                                    // the attempt.
-                                                    m_iTimeoutNewSolution--;
-                                                    if ( m_iTimeoutNewSolution >= 0 )
-                                                    {
-                                                        Thread.Sleep(500);
-                                                        m_uiTNWinkStatNewSolution = Send_PDP_RESPONSE_Kommando();
-                                                    }
-                                                    else      // nach 20 Versuchen aufgeben   
-                                                    {
-                                                        // After giving up, the checkbox stays disabled and
-                                                        // WinkCmdAktiv is cleared. SetzeWinken therefore
-                                                        // picks the same row again and sends a fresh command
-                                                        // with a new lfdnr.
-                                                        WinkCmdAktiv = false;
-                                                        m_iTimeoutNewSolution = -1;
-                                                        GProTraceMsg.Debug.Send("FormModulAdr::CheckReceive: WINK Timeout 1");
-                                                    }
-                                                }
-                                            }
-                                        }
-                                        // An entry whose io_addr matches no row in grid 2 uses up
-                                        // an attempt the same way as a mismatched lfdnr.
-                                        if ( !found )
-                                        {
-                                            m_iTimeoutNewSolution--;
-                                            if ( m_iTimeoutNewSolution >= 0 )
-                                            {
-                                                Thread.Sleep(500);
-                                                m_uiTNWinkStatNewSolution = Send_PDP_RESPONSE_Kommando();
-                                            }
-                                            else 
-                                            {
+                                                // Re-enabling the checkbox marks the row as settled.
+                                                // Clearing WinkCmdAktiv lets SetzeWinken send the
+                                                // next pending row on the following tick.
+                                                cb.enabled = true;
                                                 WinkCmdAktiv = false;
                                                 m_iTimeoutNewSolution = -1;
-                                                GProTraceMsg.Debug.Send("FormModulAdr::CheckReceive: WINK Timeout 2");
                                             }
-                                        }    
+                                        }
+                                    }
+                                    // A reply with no confirmation, or with one whose io_addr
+                                    // matches no row in grid 2, uses up an attempt.
+                                    if ( !found ) // kein Antwort auf WINK Kommando, erneut senden
+                                    {
+                                        // Each retry sleeps 500 ms on the UI thread before
+                                        // resending. With 20 starting at the first poll,
+                                        // resends happen at counts 19 down to 0, and -1 ends
+                                        // the attempt.
+                                        m_iTimeoutNewSolution--;
+                                        if ( m_iTimeoutNewSolution >= 0 )
+                                        {
+                                            Thread.Sleep(500);
+                                            m_uiTNWinkStatNewSolution = Send_PDP_RESPONSE_Kommando();
+                                        }
+                                        else      // nach 20 Versuchen aufgeben   
+                                        {
+                                            // After giving up, the checkbox stays disabled and
+                                            // WinkCmdAktiv is cleared. SetzeWinken therefore
+                                            // picks the same row again and sends a fresh command
+                                            // with a new lfdnr.
+                                            WinkCmdAktiv = false;
+                                            m_iTimeoutNewSolution = -1;
+                                            GProTraceMsg.Debug.Send("FormModulAdr::CheckReceive: WINK Timeout 1");
+                                        }
                                     }
                                 }    
 
@@ -466,9 +459,9 @@ namespace IXRIRIO.GrafPro.HwForms
                             }
                             case 8:
                             {
-                                // m_strAnlage stays "" when the reply has no 0x01000000 section.
-                                // SetModuleNr then refuses to address modules.
-                                SaProperty prop = pList.Find("0x01000000");
+                                // m_strAnlage stays "" when the reply has no data or no 0x01000000
+                                // section. SetModuleNr then refuses to address modules.
+                                SaProperty prop = ( pList != null ) ? pList.Find("0x01000000") : null;
                                 if ( prop != null )
                                     strErr = prop.GetItemString("NAME");
                                 m_strAnlage = strErr;   // fuer Moduladressierung merken
@@ -622,7 +615,9 @@ namespace IXRIRIO.GrafPro.HwForms
                 }
                 else
                 {
-                    val = gi.geraet.m_PropListStd["Io_Adr"].Wert;
+                    // A device without Io_Adr has no address, as in LoadGeraeteInfos.
+                    SaProperty ioAdr = gi.geraet.m_PropListStd["Io_Adr"];
+                    val = ( ioAdr != null ) ? ioAdr.Wert : "0x00000000";
                     if ( val == "0x00000000" ) val = " --- ";
                 }
                 cell_3 = new CGridTextCell(val);
@@ -965,6 +960,9 @@ namespace IXRIRIO.GrafPro.HwForms
                                 Modify(gi.geraet);
                                 String Titel = LangUtils.Translate("DLG_TITLE_Moduladressierung");
                                 String Key   = LangUtils.Translate("Adr_Cpu_adressieren",newHw);
+                                // Refresh(false) ran DefineCpu again through RefreshGrid2, with the
+                                // new address, and that call did the rest.
+                                return;
                             }
                             // The CPU module must carry number 0. If it does not, it is set to 0
                             // and the method returns with bFirst still true. RefreshGrid2 then
@@ -1082,8 +1080,8 @@ namespace IXRIRIO.GrafPro.HwForms
          */
         private void SetModuleNr( String strID, int nr )
         {
-            // A null m_strAnlage, before any name reply, does not match either test.
-            if ( m_strAnlage == "" || m_strAnlage == "0" ) return; // wenn Anlage unbekannt nicht adressieren
+            // A null m_strAnlage, before any name reply, counts as unknown too.
+            if ( String.IsNullOrEmpty(m_strAnlage) || m_strAnlage == "0" ) return; // wenn Anlage unbekannt nicht adressieren
 
             Cursor.Current = Cursors.WaitCursor;
             StrList cmd           = new StrList();
@@ -1240,7 +1238,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     wink_ein(id);
                 else
                     wink_aus(id);
-                WinkCmdAktiv = true;
+                // A command that could not be sent awaits no reply; the next tick sends it again.
+                WinkCmdAktiv = ( m_uiTNWinkReq != 0 );
                 break;
             }
         }
@@ -1698,7 +1697,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     GpConvert.ToInt(((XML_Zentralgeraet)gi.geraet).Kanaele) <= 0)
                     return;
 
-                ContextMenuStrip cms = new ContextMenuStrip();
+                if ( m_ContextMenu != null ) m_ContextMenu.Dispose();
+                ContextMenuStrip cms = m_ContextMenu = new ContextMenuStrip(components);
                 // The menu clears the HW address of the focused cell through RemoveHwAdr, not of
                 // the clicked position.
                 ToolStripMenuItem cme1 = new ToolStripMenuItem(LangUtils.Translate("ModulHwAdrClr"), null, new EventHandler(RemoveHwAdr));
@@ -1724,7 +1724,8 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (!(e.Button == MouseButtons.Right)) return;
 
-            ContextMenuStrip    cms = new ContextMenuStrip();
+            if ( m_ContextMenu != null ) m_ContextMenu.Dispose();
+            ContextMenuStrip    cms = m_ContextMenu = new ContextMenuStrip(components);
             ToolStripMenuItem   cme = new ToolStripMenuItem(LangUtils.Translate("ModulNummerClr"), null, new EventHandler(RemoveLogAdr));
             Point p = ((CMSGrid)sender).focusedCellPosition;
             

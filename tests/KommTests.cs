@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -234,12 +235,18 @@ namespace GProHwForms.Tests
                 Assert.Equal("0x00020000", IoAdrInFile(anlage));
                 Komm.Pump(() => g1.rows[1].backColor == Color.LightGreen && g2.rows[1].backColor == Color.LightGreen);
 
-                // blinking on, confirmed by the module, then all off
+                // blinking on, confirmed by the module, then all off; the other module's entry in
+                // the confirming reply costs no try, so no poll runs out into a timeout
+                StringWriter trace = new StringWriter();
+                TextWriterTraceListener listener = new TextWriterTraceListener(trace);
+                System.Diagnostics.Trace.Listeners.Add(listener);
                 Point cb = Komm.CellPoint(g2, 2, 3);
                 FormDriver.Call(g2, "OnMouseDown", FormDriver.LeftClick(cb.X, cb.Y));
                 FormDriver.Call(g2, "OnMouseClick", FormDriver.LeftClick(cb.X, cb.Y));
                 Assert.False(g2.rows[2].cells[3].enabled);
                 Komm.Pump(() => g2.rows[2].cells[3].enabled && Idle(dlg));
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+                Assert.DoesNotContain("WINK Timeout", trace.ToString());
                 Assert.Contains("wink=1", Komm.Ask(1, ""));
                 FormDriver.Find<Button>(dlg, "btnWinkAus").PerformClick();
                 Komm.Pump(() => g2.rows[2].cells[3].enabled && Idle(dlg));
@@ -253,6 +260,17 @@ namespace GProHwForms.Tests
                 Komm.Pump(() => Komm.Cell(g2, 0, 1) == "---");
                 dlg.Close();
                 Assert.True(dlg.ModulAdrChanged);
+            }
+
+            // a project device without Io_Adr shows no HW address
+            XML_Geraet io = SaHwTabUtils.FindXmlGeraet(12);
+            io.m_PropListStd.Remove(io.m_PropListStd["Io_Adr"]);
+            using (FormModulAdr dlg = new FormModulAdr(HwInfo.FindCpuByAdr(1)))
+            {
+                dlg.Show();
+                CMSGrid g1 = FormDriver.Find<CMSGrid>(dlg, "msGrid1");
+                Komm.Pump(() => FormDriver.Find<CMSGrid>(dlg, "msGrid2").rows.Count == 3 && Idle(dlg));
+                Assert.Equal("---", Komm.Cell(g1, 1, 2));
             }
         }
     }
