@@ -276,7 +276,12 @@ namespace IXRIRIO.GrafPro.HwForms
                 if (data.ErrorText.Length == 0)
                 {
                     uint dataSize = data.RecTkata.nData;
-                    if (dataSize == 0) return;
+                    // A reply without data shows nothing new, but ends the wait like any other.
+                    if (dataSize == 0)
+                    {
+                        StatusButton(true);
+                        return;
+                    }
                     switch (data.RecTkata.TypData)
                     {
                         case 0:     // KK_txt
