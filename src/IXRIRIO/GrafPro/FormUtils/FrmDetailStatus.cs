@@ -40,14 +40,19 @@ namespace IXRIRIO.GrafPro.FormUtils
             InitializeComponent();
             m_Cpu = cpu;
 
-            // When no status exists for the station, m_ModStat stays null and CheckStatus is
-            // skipped.
+            // When no status exists for the station, m_ModStat stays null, CheckStatus is
+            // skipped and the form closes on loading.
             m_ModStat = HwStatus.GetModulStatus(cpu.Station);
             if (m_ModStat == null) return;
             m_ModStat.CheckStatus();
         }
         private void FrmDetailStatus_Load(object sender, EventArgs e)
         {
+            if (m_ModStat == null)
+            {
+                Close();
+                return;
+            }
             this.Text = LangUtils.Translate("DLG_TITLE_AS_StatusDetails", m_ModStat.Cfg_Station.ToString(), m_ModStat.m_Cpu.IpAdr);
             this.m_ctrlOKButton.Text = LangUtils.Translate("$btnSchliessen");
             // The client is created only once, so a repeated Load does not register a second
