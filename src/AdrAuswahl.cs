@@ -43,9 +43,9 @@ namespace IXRIRIO.GrafPro.HwForms
             foreach (string adr in m_List) AdrList.Items.Add(adr);
             if(strLogAdr.Length > 0)
             {
-                // FindString selects the first item that starts with the text, ignoring case. With
-                // "1", the first entry beginning with "1" is selected.
-                int index = AdrList.FindString(strLogAdr);
+                // FindStringExact selects the item equal to the text, ignoring case. With "1",
+                // "1" is selected, not an earlier "12".
+                int index = AdrList.FindStringExact(strLogAdr);
                 if (index >= 0) AdrList.SelectedIndex = index;
             }
         }
