@@ -2337,7 +2337,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     bool defect = false;
                     if (dp.Status_Komm_Fehler || dp.Status_Modul_Fehler)
                         val.status_cell.backColor = Color.Red;
-                    else if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
+                    else if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
                         val.status_cell.backColor = Color.Yellow;
                     else
                         val.status_cell.backColor = val.value_cell.backColor;
@@ -2353,7 +2353,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                         wert = GpFormat.Format(wert, zAna);
                     }
 
-                    if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected) {
+                    if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected) {
                         MsGridUtils.SetValue(val.status_cell, LangUtils.Translate("status.AS_IP_ERROR"));
                     } else
                         MsGridUtils.SetValue(val.status_cell, strError);
@@ -2375,7 +2375,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                             if (zwh.Status_Komm_Fehler || zwh.Status_Modul_Fehler)
                                 val.status_cell.backColor = Color.Red;
-                            else if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
+                            else if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
                                 val.status_cell.backColor = Color.Yellow;
                             else
                                 val.status_cell.backColor = val.value_cell.backColor;
