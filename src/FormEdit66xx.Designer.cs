@@ -474,6 +474,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
 
             if (m_pModbus == null) {
+                msGrid4.endUpdate();
                 return;
             }
 

@@ -371,6 +371,14 @@ namespace GProHwForms.Tests
             Klick(dlg, "m_ctrlOKButton");
             Assert.Equal((uint)9, cpu2.m_oModbusExt.SlaveAdr);
             Assert.Contains("<ModbusExtension Modus=\"Master\" SlaveAdr=\"9\"", File.ReadAllText(anlage.HwCfg.Datei));
+
+            // a classic mode picked there shows the Modbus tab; its grid (16 has no classic list) is shown, not left mid-update
+            dlg = Oeffnen(16);
+            grid = Tab(dlg, "tabPage1", "msGrid1");
+            Eingabe(grid, Zelle(grid, "Schnittstelle3"), "Modbus RTU Master");
+            Assert.Same(FormDriver.Field(dlg, "tabPage4"), FormDriver.Find<CTabControl>(dlg, "tabControl1").SelectedTab);
+            Assert.False((bool)FormDriver.Field(FormDriver.Find<CMSGrid>(dlg, "msGrid4"), "m_Updating"));
+            dlg.Close();
         }
 
         [Fact]
