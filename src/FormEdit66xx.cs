@@ -74,6 +74,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         CMSGrid currGrid = null;
         CGridRow currRow = null;
         CGridCell currCell = null;
+        ContextMenuStrip m_ContextMenu = null;
 
         /// <summary>
         /// Wert-Änderung in MsGrid1 (Allgemein) laufend !!!
@@ -1347,6 +1348,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                         b_modified = b_SymModified = true;
                     }
                 }
+                Func.CHECK_DISPOSE(frm, MethodInfo.GetCurrentMethod());
                 e.Cancel = true;
             }
         }
@@ -1658,14 +1660,15 @@ namespace IXRIRIO.GrafPro.HwForms {
 
         /// <summary>
         /// The context menu is built on every right-click, so its entries always reflect the
-        /// current selection and online state.
+        /// current selection and online state. The previous one is disposed.
         /// </summary>
         private void msGrid_MouseClick(object sender, MouseEventArgs e) {
             if (e.Button != MouseButtons.Right) return;
 
             GetCurrRowCell(sender, e);
 
-            ContextMenuStrip contextMenu = new ContextMenuStrip();
+            if (m_ContextMenu != null) m_ContextMenu.Dispose();
+            ContextMenuStrip contextMenu = m_ContextMenu = new ContextMenuStrip();
 
             ToolStripMenuItem mItemEA_Edit_Command = new ToolStripMenuItem(LangUtils.Translate("DLG_TITLE_EA_Eigenschaften_aendern"), ImageLib.GetInstanceImage("16_document_gear.png"), new System.EventHandler(Edit_Command));
             ToolStripMenuItem mItemEA_ListAdd_Command = new ToolStripMenuItem(LangUtils.Translate("Liste.Dpkt_hinzu"), ImageLib.GetInstanceImage("16_scroll_add.png"), new System.EventHandler(ListAdd_Command));
