@@ -666,16 +666,16 @@ namespace IXRIRIO.GrafPro.HwForms
         zw.CopyVorlage(vorlageZw);
       }
 
-      // Bedingung is split on space or ';'. The first token is the operator and the second a
-      // property name whose value becomes the reference. For example, "<= Sollwert" with Sollwert
-      // at 125 gives Operator "<=" and RefVal "125". Fewer than two tokens or an unknown name
-      // leaves both unset.
+      // Bedingung is split on spaces or ';', and extra spaces are ignored. The first token is the
+      // operator and the second a property name whose value becomes the reference. For example,
+      // "<= Sollwert" (or " <=  Sollwert") with Sollwert at 125 gives Operator "<=" and RefVal
+      // "125". Fewer than two tokens or an unknown name leaves both unset.
       string strbedingung = zw.Bedingung;
       if (strbedingung != "")
       {
-        strbedingung.Trim();
+        strbedingung = strbedingung.Trim();
         char[] sep = new char[2] { ' ', ';' };
-        string[] bedingung = strbedingung.Split(sep);
+        string[] bedingung = strbedingung.Split(sep, StringSplitOptions.RemoveEmptyEntries);
         if (bedingung.Length > 1) // Format "<Oper> <Wert>" ==> z.B "<=  4000"
         {
           string strOper = bedingung[0].ToUpper();

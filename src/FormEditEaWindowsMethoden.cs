@@ -22,7 +22,7 @@ namespace IXRIRIO.GrafPro.HwForms
         /// <summary>
         /// Builds grid 1 in this order: the channel type row, the Pos "1" properties valid for the
         /// current type, a blank row, then read-only signal id and FB in hex. makeNew clears the
-        /// grid and adds cells; false updates the existing cells instead.
+        /// grid and adds cells; false updates the existing property cells and keeps the other rows.
         /// </summary>
         private void UpdateGrid1(bool makeNew)
         {
@@ -151,25 +151,29 @@ namespace IXRIRIO.GrafPro.HwForms
             CGridTextCell cell = null;
             CGridRow newRow = null;
 
-            MsGridUtils.Leerzeile(msGrid1);
+            // The blank, signal id and FB rows are added with the grid; an update keeps them.
+            if (makeNew)
+            {
+                MsGridUtils.Leerzeile(msGrid1);
 
-            // ------------------
-            newRow = MsGridUtils.AddRow(msGrid1, LangUtils.Translate("m_ctrl_EA_SigId"));
+                // ------------------
+                newRow = MsGridUtils.AddRow(msGrid1, LangUtils.Translate("m_ctrl_EA_SigId"));
 
-            string strvalsigIndex = GpConvert.ToHex(tmp_ea.PIO);
-            cell = MsGridUtils.AddTextCell(newRow, strvalsigIndex);
-            cell.readOnly = true;
-            cell.backColor = MsGridUtils.CELL_COLOR_ReadOnly;
-            cell.selectable = false;
+                string strvalsigIndex = GpConvert.ToHex(tmp_ea.PIO);
+                cell = MsGridUtils.AddTextCell(newRow, strvalsigIndex);
+                cell.readOnly = true;
+                cell.backColor = MsGridUtils.CELL_COLOR_ReadOnly;
+                cell.selectable = false;
 
-            // ------------------
-            newRow = MsGridUtils.AddRow(msGrid1, LangUtils.Translate("m_ctrl_EA_FB"));
-            string strvalFB = GpConvert.ToHex(tmp_ea.FB);
+                // ------------------
+                newRow = MsGridUtils.AddRow(msGrid1, LangUtils.Translate("m_ctrl_EA_FB"));
+                string strvalFB = GpConvert.ToHex(tmp_ea.FB);
 
-            cell = MsGridUtils.AddTextCell(newRow, strvalFB);
-            cell.readOnly = true;
-            cell.backColor = MsGridUtils.CELL_COLOR_ReadOnly;
-            cell.selectable = false;
+                cell = MsGridUtils.AddTextCell(newRow, strvalFB);
+                cell.readOnly = true;
+                cell.backColor = MsGridUtils.CELL_COLOR_ReadOnly;
+                cell.selectable = false;
+            }
 
             // -----------------
             msGrid1.rowHeadersWidth = 120;

@@ -106,10 +106,20 @@ namespace GProHwForms.Tests
             Assert.Equal(new[] { "Ein", "offen", "Kesselalarm" }, Anlage.Load(anlage.Pfad).Ersatztexte_1);
             Assert.Equal(2, Globals.Ersatztexte_0.Count);
 
+            // the filter time may not exceed the channel's MaxFilterzeit; the condition is written with extra spaces
+            XML_EA kanal = (XML_EA)XML_EA.eaTab[0x01010001u];
+            kanal.m_PropList.Add(new SaProperty("MaxFilterzeit", "", "30"));
+            kanal.m_PropList["Filterzeit"].SetItemValue("Bedingung", " <=  MaxFilterzeit");
             dlg = Open(0x01010001, out grid1, out grid2);
+            // an update of the first grid keeps its rows
+            int zeilen = grid1.rows.Count;
+            FormDriver.Call(dlg, "UpdateGrid1", false);
+            Assert.Equal(zeilen, grid1.rows.Count);
             Tab2(dlg);
             Assert.Equal("Der Wert 500 ist größer als der größte zulässige Wert 150.", Edit(grid2, Cell(grid2, "MbMax"), "500").Single());
             Assert.Equal("150.0", MsGridUtils.GetValue(Cell(grid2, "MbMax")));
+            Assert.Equal(LangUtils.Translate("SaZahlenwert.Bedingung", "40", "<=", "30"), Edit(grid2, Cell(grid2, "Filterzeit"), "40").Single());
+            Assert.Equal("5", MsGridUtils.GetValue(Cell(grid2, "Filterzeit")));
             Assert.False(dlg.Modified);
             Assert.Contains("keine gültige Zahl", Edit(grid2, Cell(grid2, "ProzMin"), "kalt").Single());
             Assert.Empty(Edit(grid2, Cell(grid2, "MbMax"), "120"));
