@@ -410,9 +410,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
     private void msGrid_cellValueChanged(object sender, System.ComponentModel.CancelEventArgs e)
     {
-      // Apply is enabled on any raw change, before validation. A cancelled edit resets it to
-      // b_modified.
-      this.m_ctrlApplyButton.Enabled = true;
+      // Apply is enabled on any raw change, before validation, except with call type "Klemmen". A
+      // cancelled edit resets it to b_modified.
+      this.m_ctrlApplyButton.Enabled = m_Aufruftyp != "Klemmen";
     }
 
 
@@ -427,7 +427,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
       if (e.Cancel)
       {
-        this.m_ctrlApplyButton.Enabled = b_modified;
+        this.m_ctrlApplyButton.Enabled = b_modified && m_Aufruftyp != "Klemmen";
         return;
       }
       CGridCell cell = currCell;
@@ -714,6 +714,7 @@ namespace IXRIRIO.GrafPro.HwForms
       else
       {
         MessageBox.Show(zw.Status, LangUtils.TranslateCond("$Bereichsverletzung"));
+        zw.Wert = prev_text;
         MsGridUtils.SetValue(cell, prev_text);
       }
 
