@@ -169,7 +169,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 switch (ret)
                 {
                     case DialogResult.Yes:
-                        SaveData();
+                        // Yes takes the address as OK does, once this close is over: OK checks it
+                        // and closes the dialog, or keeps it open after its error message.
+                        e.Cancel = true;
+                        BeginInvoke(new MethodInvoker(btnOK.PerformClick));
                         break;
                     case DialogResult.No:
                         break;

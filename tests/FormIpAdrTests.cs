@@ -61,10 +61,20 @@ namespace GProHwForms.Tests
             FormIpAdr dlg = new FormIpAdr("127.0.0.1");
             dlg.Show();
             Type(dlg, "192.168.1.20");
-            var texte = FormDriver.AnswerMessageBoxes(() => dlg.Close(), DialogResult.Yes);
+            var texte = FormDriver.AnswerMessageBoxes(() => { dlg.Close(); Application.DoEvents(); }, DialogResult.Yes);
             Assert.Equal(LangUtils.Translate("MsgBox.Frage.AenderungenUebernehmen"), texte[0]);
             Assert.True(dlg.Modified);
             Assert.Equal("192.168.1.20", dlg.IpAdresse);
+
+            // Yes checks the address as OK does: a malformed one is refused and the dialog stays open
+            dlg = new FormIpAdr("127.0.0.1");
+            dlg.Show();
+            Type(dlg, "10.0.0.300");
+            texte = FormDriver.AnswerMessageBoxes(() => { dlg.Close(); Application.DoEvents(); }, DialogResult.Yes);
+            Assert.Equal(new[] { LangUtils.Translate("MsgBox.Frage.AenderungenUebernehmen"), LangUtils.Translate("FormIpAdr.MsgBoxIpAddressFormatError") }, texte.ToArray());
+            Assert.Equal("127.0.0.1", dlg.IpAdresse);
+            Assert.True(dlg.Visible);
+            dlg.Close();
         }
     }
 }
