@@ -74,6 +74,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         CMSGrid currGrid = null;
         CGridRow currRow = null;
         CGridCell currCell = null;
+        ContextMenuStrip m_ContextMenu = null;
 
         /// <summary>
         /// Wert-Änderung in MsGrid1 (Allgemein) laufend !!!
@@ -1347,6 +1348,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                         b_modified = b_SymModified = true;
                     }
                 }
+                Func.CHECK_DISPOSE(frm, MethodInfo.GetCurrentMethod());
                 e.Cancel = true;
             }
         }
@@ -1658,14 +1660,15 @@ namespace IXRIRIO.GrafPro.HwForms {
 
         /// <summary>
         /// The context menu is built on every right-click, so its entries always reflect the
-        /// current selection and online state.
+        /// current selection and online state. The previous one is disposed.
         /// </summary>
         private void msGrid_MouseClick(object sender, MouseEventArgs e) {
             if (e.Button != MouseButtons.Right) return;
 
             GetCurrRowCell(sender, e);
 
-            ContextMenuStrip contextMenu = new ContextMenuStrip();
+            if (m_ContextMenu != null) m_ContextMenu.Dispose();
+            ContextMenuStrip contextMenu = m_ContextMenu = new ContextMenuStrip();
 
             ToolStripMenuItem mItemEA_Edit_Command = new ToolStripMenuItem(LangUtils.Translate("DLG_TITLE_EA_Eigenschaften_aendern"), ImageLib.GetInstanceImage("16_document_gear.png"), new System.EventHandler(Edit_Command));
             ToolStripMenuItem mItemEA_ListAdd_Command = new ToolStripMenuItem(LangUtils.Translate("Liste.Dpkt_hinzu"), ImageLib.GetInstanceImage("16_scroll_add.png"), new System.EventHandler(ListAdd_Command));
@@ -2337,7 +2340,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     bool defect = false;
                     if (dp.Status_Komm_Fehler || dp.Status_Modul_Fehler)
                         val.status_cell.backColor = Color.Red;
-                    else if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
+                    else if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
                         val.status_cell.backColor = Color.Yellow;
                     else
                         val.status_cell.backColor = val.value_cell.backColor;
@@ -2353,7 +2356,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                         wert = GpFormat.Format(wert, zAna);
                     }
 
-                    if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected) {
+                    if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected) {
                         MsGridUtils.SetValue(val.status_cell, LangUtils.Translate("status.AS_IP_ERROR"));
                     } else
                         MsGridUtils.SetValue(val.status_cell, strError);
@@ -2375,7 +2378,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                             if (zwh.Status_Komm_Fehler || zwh.Status_Modul_Fehler)
                                 val.status_cell.backColor = Color.Red;
-                            else if (m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
+                            else if (m_CpuStatus != null && m_CpuStatus.m_AsStatus == HwStationStatus.CAsStatus.HmiAsStatusDisconnected)
                                 val.status_cell.backColor = Color.Yellow;
                             else
                                 val.status_cell.backColor = val.value_cell.backColor;

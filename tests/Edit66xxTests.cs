@@ -371,6 +371,14 @@ namespace GProHwForms.Tests
             Klick(dlg, "m_ctrlOKButton");
             Assert.Equal((uint)9, cpu2.m_oModbusExt.SlaveAdr);
             Assert.Contains("<ModbusExtension Modus=\"Master\" SlaveAdr=\"9\"", File.ReadAllText(anlage.HwCfg.Datei));
+
+            // a classic mode picked there shows the Modbus tab; its grid (16 has no classic list) is shown, not left mid-update
+            dlg = Oeffnen(16);
+            grid = Tab(dlg, "tabPage1", "msGrid1");
+            Eingabe(grid, Zelle(grid, "Schnittstelle3"), "Modbus RTU Master");
+            Assert.Same(FormDriver.Field(dlg, "tabPage4"), FormDriver.Find<CTabControl>(dlg, "tabControl1").SelectedTab);
+            Assert.False((bool)FormDriver.Field(FormDriver.Find<CMSGrid>(dlg, "msGrid4"), "m_Updating"));
+            dlg.Close();
         }
 
         [Fact]
@@ -525,6 +533,14 @@ namespace GProHwForms.Tests
                 CGridCell status = FormDriver.Find<CMSGrid>(dlg, "msGrid2").rows[0].cells[7];
                 WaitFor(() => MsGridUtils.GetValue(status) == LangUtils.Translate("Dpkt.Komm_Fehler"));
                 Assert.Equal(Color.Red, status.backColor);
+                dlg.Close();
+
+                // no station status found when the dialog was made: the live values are shown all the same
+                dlg = new FormEdit66xx(Daten.CurrentProjekt.AlleGeraete().First(g => g.IdGeraet == 11));
+                typeof(FormEdit66xx).GetField("m_CpuStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, null);
+                dlg.Show();
+                eingaenge = FormDriver.Find<CMSGrid>(dlg, "msGrid2");
+                WaitFor(() => MsGridUtils.GetValue(eingaenge.rows[0].cells[4]) == "21.5");
                 dlg.Close();
             }
             finally
