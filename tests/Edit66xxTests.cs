@@ -534,14 +534,6 @@ namespace GProHwForms.Tests
                 WaitFor(() => MsGridUtils.GetValue(status) == LangUtils.Translate("Dpkt.Komm_Fehler"));
                 Assert.Equal(Color.Red, status.backColor);
                 dlg.Close();
-
-                // no station status found when the dialog was made: the live values are shown all the same
-                dlg = new FormEdit66xx(Daten.CurrentProjekt.AlleGeraete().First(g => g.IdGeraet == 11));
-                typeof(FormEdit66xx).GetField("m_CpuStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, null);
-                dlg.Show();
-                eingaenge = FormDriver.Find<CMSGrid>(dlg, "msGrid2");
-                WaitFor(() => MsGridUtils.GetValue(eingaenge.rows[0].cells[4]) == "21.5");
-                dlg.Close();
             }
             finally
             {

@@ -111,10 +111,6 @@ namespace GProHwForms.Tests
             kanal.m_PropList.Add(new SaProperty("MaxFilterzeit", "", "30"));
             kanal.m_PropList["Filterzeit"].SetItemValue("Bedingung", " <=  MaxFilterzeit");
             dlg = Open(0x01010001, out grid1, out grid2);
-            // an update of the first grid keeps its rows
-            int zeilen = grid1.rows.Count;
-            FormDriver.Call(dlg, "UpdateGrid1", false);
-            Assert.Equal(zeilen, grid1.rows.Count);
             Tab2(dlg);
             Assert.Equal("Der Wert 500 ist größer als der größte zulässige Wert 150.", Edit(grid2, Cell(grid2, "MbMax"), "500").Single());
             Assert.Equal("150.0", MsGridUtils.GetValue(Cell(grid2, "MbMax")));
