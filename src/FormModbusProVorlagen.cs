@@ -211,8 +211,8 @@ namespace IXRIRIO.GrafPro.HwForms
 			{
 				// Datenbankblock kopieren
 				ModbusConfigPro cfgItem = (ModbusConfigPro)currRow.tag;
-				CopyVorlage(cfgItem);
-				DialogResult = DialogResult.OK;
+				if (CopyVorlage(cfgItem))
+					DialogResult = DialogResult.OK;
 				
 				Close();
 			}
@@ -529,7 +529,7 @@ namespace IXRIRIO.GrafPro.HwForms
 			// m_ctrlOKButton
 			//
 			this.m_ctrlOKButton.AccessibleName = "btnOK1";
-			this.m_ctrlOKButton.DialogResult = DialogResult.OK;
+			this.m_ctrlOKButton.DialogResult = DialogResult.None;
 			this.m_ctrlOKButton.Enabled = false;
 			this.m_ctrlOKButton.Location = new System.Drawing.Point(589, 571);
 			this.m_ctrlOKButton.Name = "m_ctrlOKButton";

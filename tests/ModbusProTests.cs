@@ -227,6 +227,23 @@ namespace GProHwForms.Tests
             Assert.Equal(new[] { dir + "\\HWMODBUS_2.xml", dir + "\\MODMODBUS_2.xml" }, vor.CopiedFiles.ToArray());
             Assert.True(File.Exists(Path.Combine(dir, "HWMODBUS_2.xml")));
             Assert.True(File.Exists(Path.Combine(dir, "MODMODBUS_2.xml")));
+            Assert.Equal(DialogResult.OK, vor.DialogResult);
+
+            // Without its data point description the device copies nothing: neither OK nor a
+            // double-click reports OK.
+            File.Delete(Path.Combine(dir, "MODMODBUS.xml"));
+            vor = new FormModbusProVorlagen();
+            vor.CopiedFiles = new SaList<string>();
+            vor.Show();
+            Pick(vor, 4);
+            Assert.NotEqual(DialogResult.OK, vor.DialogResult);
+            Assert.Null(vor.neuesGeraet);
+            vor = new FormModbusProVorlagen();
+            vor.CopiedFiles = new SaList<string>();
+            vor.Show();
+            FormDriver.Call(Grid(vor), "OnMouseDoubleClick", Maus(MouseButtons.Left, 4));
+            Assert.NotEqual(DialogResult.OK, vor.DialogResult);
+            Assert.Empty(vor.CopiedFiles);
         }
 
         [Fact]
