@@ -465,11 +465,11 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     uint id = m_Modbus.IdAS;
                     if (id == 0)
-                        return;
+                        continue;
 
                     Automationsstation as1 = Automationsstationen.FindAs(id);
                     if (as1 == null)
-                        return;
+                        continue;
 
                     List<int> ints = as1.GetFreeModbusAdresses(m_Modbus);
 
@@ -770,8 +770,12 @@ namespace IXRIRIO.GrafPro.HwForms
 
             this.msGrid3.Text = LangUtils.TranslateCond("$modCoil-Nummer");
 
-            if (m_Xml_Coils.Count <= 0)
+            // A Romutec device lists the points of its register table, with or without template coils.
+            if (m_Xml_Coils.Count <= 0 && !m_Modbus.IsRomutec)
+            {
+                msGrid3.endUpdate();
                 return;
+            }
 
             foreach (SaProperty prop in m_Modbus.m_BinFields)
             {

@@ -199,6 +199,14 @@ namespace GProHwForms.Tests
                 Assert.Equal("MBB", IdMgr.GetKennerGroupFromID(GpConvert.ToUInt(Prop(neu, 13, "CheckDpID"))));
                 Assert.Same(Geraet(13), host.Find(EventHint.reloadHW_Modb_StationNo).Daten);
                 Assert.NotNull(host.Find(EventHint.Modified));
+
+                // without its station the device gets no station number list, but all its other properties
+                Geraet(13).IdAS = 99;
+                dlg = new FormEditModbus(Geraet(13));
+                dlg.Show();
+                Assert.Equal(new[] { "Bezeichnung", "Kommentar", "Baudrate", "Timeout", "CheckDP" },
+                    FormDriver.Find<CMSGrid>(dlg, "msGrid1").rows.Select(r => MsGridUtils.GetStrTag(r.cells[0])));
+                dlg.Close();
             }
         }
 
@@ -251,6 +259,13 @@ namespace GProHwForms.Tests
             XML_ModbusGeraet gespeichert = (XML_ModbusGeraet)neu.AlleGeraete().First(g => g.IdGeraet == 15);
             Assert.Equal("DE4", gespeichert.m_Typen.GetValue("Steckplatz2"));
             Assert.Null(gespeichert.m_ListenParameter);
+
+            // a template without coils of its own still shows the card's binary points
+            Geraet(15).st_Coils.Clear();
+            dlg = new FormEditModbus(Geraet(15));
+            dlg.Show();
+            Assert.Equal(new uint[] { 200, 201, 202, 203 }, FormDriver.Find<CMSGrid>(dlg, "msGrid3").rows.Select(r => ((ModbusDpkt)r.tag).Register));
+            dlg.Close();
         }
 
         [Fact]
