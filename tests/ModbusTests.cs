@@ -349,6 +349,17 @@ namespace GProHwForms.Tests
             Assert.Equal(0x4D000031u, id.Upper32);
             Assert.Equal(3u, id.Lower32);
             Assert.Equal(new uint[] { 1, 40001, 40002, 40003 }, Register(Gespeichert(a), 13));
+
+            // picking another device drops the list chosen on the first one
+            dlg = new FormSelectModbus(0x05000004, 11, "ANALOG_LIST");
+            dlg.Show();
+            grid1 = FormDriver.Find<CMSGrid>(dlg, "msGrid1");
+            grid2 = FormDriver.Find<CMSGrid>(dlg, "msGrid2");
+            FormDriver.Call(dlg, "msGrid1_MouseDown", grid1, At(grid1, 0));
+            FormDriver.Call(dlg, "msGrid2_MouseDown", grid2, At(grid2, 0));
+            FormDriver.Call(dlg, "msGrid1_MouseDown", grid1, At(grid1, 1));
+            FormDriver.Call(dlg, "msGrid2_DoubleClick", grid2, EventArgs.Empty);
+            Assert.NotEqual(DialogResult.Yes, dlg.DialogResult);
         }
         #endregion
     }
