@@ -2689,7 +2689,7 @@ namespace IXRIRIO.GrafPro.HwForms
             // 
             // m_ctrlCancelButton
             // 
-            this.m_ctrlCancelButton.AccessibleName = "btnOK1";
+            this.m_ctrlCancelButton.AccessibleName = "btnCancel1";
             this.m_ctrlCancelButton.Location = new System.Drawing.Point(1071, 633);
             this.m_ctrlCancelButton.Name = "m_ctrlCancelButton";
             this.m_ctrlCancelButton.Size = new System.Drawing.Size(80, 23);

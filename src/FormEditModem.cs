@@ -298,7 +298,7 @@ namespace IXRIRIO.GrafPro.HwForms
             this.msGrid2.toolTipText = "";
             this.msGrid2.MouseDoubleClick += new MouseEventHandler(this.msGrid2_MouseDoubleClick);
             this.msGrid2.MouseClick += new MouseEventHandler(this.msGrid2_MouseClick);
-            this.m_ctrlCancelButton.AccessibleName = "btnOK1";
+            this.m_ctrlCancelButton.AccessibleName = "btnCancel1";
             this.m_ctrlCancelButton.Location = new Point(0x27f, 0x242);
             this.m_ctrlCancelButton.Name = "m_ctrlCancelButton";
             this.m_ctrlCancelButton.Size = new Size(80, 0x17);
