@@ -33,6 +33,8 @@ namespace IXRIRIO.GrafPro.HwForms
         /// -1 means no row. Right-clicks on either grid and double-clicks on msGrid2 set it.
         /// </summary>
         private int currRowIndex = -1;
+        /// <summary>The number list's last context menu, disposed when the next one is made.</summary>
+        private ContextMenuStrip m_Menu = null;
         private IContainer components = null;
         private IXRIRIO.GrafPro.WmBibliothek.XML_Modem m_modem;
         private Button m_ctrlApplyButton;
@@ -483,7 +485,11 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     int num = this.msGrid2.rows.Count - 1;
                     this.currRow = this.msGrid2.rows[this.currRowIndex];
-                    ContextMenuStrip strip = new ContextMenuStrip();
+                    if (this.m_Menu != null)
+                    {
+                        this.m_Menu.Dispose();
+                    }
+                    ContextMenuStrip strip = this.m_Menu = new ContextMenuStrip();
                     ToolStripMenuItem item = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_AddRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.AddNum));
                     ToolStripMenuItem item2 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_EditRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.EditNum));
                     ToolStripMenuItem item3 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_DelRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.DelNum));
@@ -529,6 +535,8 @@ namespace IXRIRIO.GrafPro.HwForms
             // With no numbers, a double-click goes straight to adding one.
             if (this.m_modem.Rufnummern.Count == 0)
             {
+                // The placeholder row, which AddNum requires as the current row.
+                this.currRowIndex = 0;
                 this.AddNum(null, null);
             }
             else
