@@ -645,9 +645,11 @@ namespace IXRIRIO.GrafPro.HwForms
 				o.InitialDirectory  = initDir;
 				o.RestoreDirectory  = true;
 
-				if (o.ShowDialog() != DialogResult.OK) return;
-
+				answer = o.ShowDialog();
 				string newFileName  = o.FileName;
+				o.Dispose();
+				if (answer != DialogResult.OK) return;
+
 				string fileName     = Path.GetFileName(newFileName);
 				string srcPath      = Path.GetDirectoryName(newFileName);
 
@@ -658,12 +660,14 @@ namespace IXRIRIO.GrafPro.HwForms
                     try
                     {
                         string dstName = initDir + @"\" + fileName;
-                        // Overwrites an existing file of the same name. An IOException is
-                        // swallowed, and the grid still receives the file name below.
+                        // Overwrites an existing file of the same name. On an IOException the
+                        // error is shown and the grid and config keep their file.
                         File.Copy(newFileName, dstName, true);
                     }
-                    catch (IOException)
+                    catch (IOException ex)
                     {
+                        MessageBox.Show(LangUtils.Translate("ModbusPro.KopierFehler", newFileName, initDir, ex.Message), title);
+                        return;
                     }
                 }
 
