@@ -27,6 +27,8 @@ namespace IXRIRIO.GrafPro.HwForms
 
         int currRowIndex = -1;
         CGridRow currRow = null;
+        // The grid's last context menu, disposed when the next one is made.
+        ContextMenuStrip popupMenuLast = null;
 
         bool m_bModified = false;
 
@@ -321,7 +323,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
             #region Popup- MenuStrip
 
-            ContextMenuStrip popupMenu = new ContextMenuStrip();
+            if (popupMenuLast != null)
+                popupMenuLast.Dispose();
+            ContextMenuStrip popupMenu = popupMenuLast = new ContextMenuStrip();
 
             ToolStripMenuItem insertDevMenuItem = new ToolStripMenuItem(
                 LangUtils.Translate("ModbusPro.Insert"),
