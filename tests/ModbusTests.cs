@@ -199,6 +199,14 @@ namespace GProHwForms.Tests
                 Assert.Equal("MBB", IdMgr.GetKennerGroupFromID(GpConvert.ToUInt(Prop(neu, 13, "CheckDpID"))));
                 Assert.Same(Geraet(13), host.Find(EventHint.reloadHW_Modb_StationNo).Daten);
                 Assert.NotNull(host.Find(EventHint.Modified));
+
+                // without its station the device gets no station number list, but all its other properties
+                Geraet(13).IdAS = 99;
+                dlg = new FormEditModbus(Geraet(13));
+                dlg.Show();
+                Assert.Equal(new[] { "Bezeichnung", "Kommentar", "Baudrate", "Timeout", "CheckDP" },
+                    FormDriver.Find<CMSGrid>(dlg, "msGrid1").rows.Select(r => MsGridUtils.GetStrTag(r.cells[0])));
+                dlg.Close();
             }
         }
 
@@ -251,6 +259,13 @@ namespace GProHwForms.Tests
             XML_ModbusGeraet gespeichert = (XML_ModbusGeraet)neu.AlleGeraete().First(g => g.IdGeraet == 15);
             Assert.Equal("DE4", gespeichert.m_Typen.GetValue("Steckplatz2"));
             Assert.Null(gespeichert.m_ListenParameter);
+
+            // a template without coils of its own still shows the card's binary points
+            Geraet(15).st_Coils.Clear();
+            dlg = new FormEditModbus(Geraet(15));
+            dlg.Show();
+            Assert.Equal(new uint[] { 200, 201, 202, 203 }, FormDriver.Find<CMSGrid>(dlg, "msGrid3").rows.Select(r => ((ModbusDpkt)r.tag).Register));
+            dlg.Close();
         }
 
         [Fact]
@@ -334,6 +349,17 @@ namespace GProHwForms.Tests
             Assert.Equal(0x4D000031u, id.Upper32);
             Assert.Equal(3u, id.Lower32);
             Assert.Equal(new uint[] { 1, 40001, 40002, 40003 }, Register(Gespeichert(a), 13));
+
+            // picking another device drops the list chosen on the first one
+            dlg = new FormSelectModbus(0x05000004, 11, "ANALOG_LIST");
+            dlg.Show();
+            grid1 = FormDriver.Find<CMSGrid>(dlg, "msGrid1");
+            grid2 = FormDriver.Find<CMSGrid>(dlg, "msGrid2");
+            FormDriver.Call(dlg, "msGrid1_MouseDown", grid1, At(grid1, 0));
+            FormDriver.Call(dlg, "msGrid2_MouseDown", grid2, At(grid2, 0));
+            FormDriver.Call(dlg, "msGrid1_MouseDown", grid1, At(grid1, 1));
+            FormDriver.Call(dlg, "msGrid2_DoubleClick", grid2, EventArgs.Empty);
+            Assert.NotEqual(DialogResult.Yes, dlg.DialogResult);
         }
         #endregion
     }
