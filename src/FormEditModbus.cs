@@ -108,6 +108,8 @@ namespace IXRIRIO.GrafPro.HwForms
 		ModbusCoilList            tmp_CoilList    = null;
 
         CMSGrid currGrid = null;
+        // The last context menu of the holding and coil grids, disposed when the next one is made.
+        ContextMenuStrip m_ContextMenu = null;
         CGridRow currRow = null;
         CGridCell currCell = null;
 
@@ -1971,7 +1973,9 @@ namespace IXRIRIO.GrafPro.HwForms
             if (currGrid.rows.Count == 0)
                 return;
 
-            ContextMenuStrip ctm = new ContextMenuStrip();
+            if (m_ContextMenu != null)
+                m_ContextMenu.Dispose();
+            ContextMenuStrip ctm = m_ContextMenu = new ContextMenuStrip();
 
             ToolStripMenuItem m1 = new ToolStripMenuItem(LangUtils.Translate("Liste.ModbusDpkt_hinzu"),
                 ImageLib.GetInstanceImage("16_scroll_add.png"), new EventHandler(ListAdd_Command));

@@ -34,7 +34,7 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         private int currRowIndex = -1;
         /// <summary>The number list's last context menu, disposed when the next one is made.</summary>
-        private ContextMenuStrip m_Menu = null;
+        private ContextMenuStrip m_ContextMenu = null;
         private IContainer components = null;
         private IXRIRIO.GrafPro.WmBibliothek.XML_Modem m_modem;
         private Button m_ctrlApplyButton;
@@ -485,11 +485,11 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     int num = this.msGrid2.rows.Count - 1;
                     this.currRow = this.msGrid2.rows[this.currRowIndex];
-                    if (this.m_Menu != null)
+                    if (this.m_ContextMenu != null)
                     {
-                        this.m_Menu.Dispose();
+                        this.m_ContextMenu.Dispose();
                     }
-                    ContextMenuStrip strip = this.m_Menu = new ContextMenuStrip();
+                    ContextMenuStrip strip = this.m_ContextMenu = new ContextMenuStrip();
                     ToolStripMenuItem item = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_AddRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.AddNum));
                     ToolStripMenuItem item2 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_EditRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.EditNum));
                     ToolStripMenuItem item3 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_DelRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.DelNum));

@@ -28,7 +28,7 @@ namespace IXRIRIO.GrafPro.HwForms
         int currRowIndex = -1;
         CGridRow currRow = null;
         // The grid's last context menu, disposed when the next one is made.
-        ContextMenuStrip popupMenuLast = null;
+        ContextMenuStrip m_ContextMenu = null;
 
         bool m_bModified = false;
 
@@ -323,9 +323,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
             #region Popup- MenuStrip
 
-            if (popupMenuLast != null)
-                popupMenuLast.Dispose();
-            ContextMenuStrip popupMenu = popupMenuLast = new ContextMenuStrip();
+            if (m_ContextMenu != null)
+                m_ContextMenu.Dispose();
+            ContextMenuStrip popupMenu = m_ContextMenu = new ContextMenuStrip();
 
             ToolStripMenuItem insertDevMenuItem = new ToolStripMenuItem(
                 LangUtils.Translate("ModbusPro.Insert"),

@@ -1698,7 +1698,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     return;
 
                 if ( m_ContextMenu != null ) m_ContextMenu.Dispose();
-                ContextMenuStrip cms = m_ContextMenu = new ContextMenuStrip(components);
+                ContextMenuStrip cms = m_ContextMenu = new ContextMenuStrip();
                 // The menu clears the HW address of the focused cell through RemoveHwAdr, not of
                 // the clicked position.
                 ToolStripMenuItem cme1 = new ToolStripMenuItem(LangUtils.Translate("ModulHwAdrClr"), null, new EventHandler(RemoveHwAdr));
@@ -1725,7 +1725,7 @@ namespace IXRIRIO.GrafPro.HwForms
             if (!(e.Button == MouseButtons.Right)) return;
 
             if ( m_ContextMenu != null ) m_ContextMenu.Dispose();
-            ContextMenuStrip    cms = m_ContextMenu = new ContextMenuStrip(components);
+            ContextMenuStrip    cms = m_ContextMenu = new ContextMenuStrip();
             ToolStripMenuItem   cme = new ToolStripMenuItem(LangUtils.Translate("ModulNummerClr"), null, new EventHandler(RemoveLogAdr));
             Point p = ((CMSGrid)sender).focusedCellPosition;
             
