@@ -91,7 +91,7 @@ namespace IXRIRIO.GrafPro.HwForms {
             // 
             // m_ctrlCancelButton
             // 
-            this.m_ctrlCancelButton.AccessibleName = "btnOK1";
+            this.m_ctrlCancelButton.AccessibleName = "btnCancel1";
             this.m_ctrlCancelButton.Location = new System.Drawing.Point(1078, 633);
             this.m_ctrlCancelButton.Name = "m_ctrlCancelButton";
             this.m_ctrlCancelButton.Size = new System.Drawing.Size(80, 23);

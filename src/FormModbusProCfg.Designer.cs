@@ -46,7 +46,7 @@ namespace IXRIRIO.GrafPro.HwForms
             // 
             // m_ctrlCancelButton
             // 
-            this.m_ctrlCancelButton.AccessibleName = "btnOK1";
+            this.m_ctrlCancelButton.AccessibleName = "btnCancel1";
             this.m_ctrlCancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.m_ctrlCancelButton.Location = new System.Drawing.Point(643, 270);
             this.m_ctrlCancelButton.Name = "m_ctrlCancelButton";
