@@ -355,9 +355,10 @@ namespace IXRIRIO.GrafPro.HwForms
                                 else if ( td.TN == m_uiTNWinkStatNewSolution )
                                 {
                                     // The reply lists every module's last request, so the whole
-                                    // reply counts as one try: it confirms the command or not.
+                                    // reply counts as one try: it confirms the command or not. One
+                                    // without data confirms nothing.
                                     bool found = false;
-                                    foreach ( SaProperty prop in pList )
+                                    foreach ( SaProperty prop in pList ?? new SaPropertyList() )
                                     {
                                         uint   id      = prop.GetItemUInt("io_addr");
                                         String strWink = prop.GetItemString("req");
