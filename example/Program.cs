@@ -280,8 +280,8 @@ namespace IXRIRIO.GrafPro.HwForms.Example
             foreach (SaProperty p in modem.Verbindungen.ListAll()) Console.WriteLine(p.Name + "=" + p.Wert);
             foreach (ListObject o in modem.Rufnummern.Listen)
             {
-                SaPropertyList num = (SaPropertyList)o.MyObject;
-                Console.WriteLine("Rufnummer=" + num.GetValue("Rufnummer") + " IP=" + num.GetValue("IP") + " Name=" + num.GetValue("Name"));
+                SaPropertyList rNum = (SaPropertyList)o.MyObject;
+                Console.WriteLine("Rufnummer=" + rNum.GetValue("Rufnummer") + " IP=" + rNum.GetValue("IP") + " Name=" + rNum.GetValue("Name"));
             }
             return 0;
         }

@@ -26,11 +26,11 @@ namespace IXRIRIO.GrafPro.WmBibliothek
         /// <summary>A new, empty entry for the number list.</summary>
         public SaPropertyList NeueRufnummer()
         {
-            SaPropertyList num = new SaPropertyList();
-            num.Add(NeuerEintrag("Rufnummer", "$Modem_Dlg_Rufnummer", "String"));
-            num.Add(NeuerEintrag("IP", "DLG_TITLE_IP_Adresse", "IP4"));
-            num.Add(NeuerEintrag("Name", "$Modem_Dlg_Name", "String"));
-            return num;
+            SaPropertyList rNum = new SaPropertyList();
+            rNum.Add(NeuerEintrag("Rufnummer", "$Modem_Dlg_Rufnummer", "String"));
+            rNum.Add(NeuerEintrag("IP", "DLG_TITLE_IP_Adresse", "IP4"));
+            rNum.Add(NeuerEintrag("Name", "$Modem_Dlg_Name", "String"));
+            return rNum;
         }
 
         public override void ReadXml(XmlElement node)
