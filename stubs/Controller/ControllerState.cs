@@ -8,7 +8,7 @@ using System.IO;
 using System.Security;
 using System.Text;
 
-namespace ControllerStandIn
+namespace Controller
 {
     /// <summary>A section of the state or of a request: "[name]" with ordered "key=value" items.</summary>
     internal class Section

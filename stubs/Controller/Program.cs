@@ -15,7 +15,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
-namespace ControllerStandIn
+namespace Controller
 {
     internal static class Program
     {
