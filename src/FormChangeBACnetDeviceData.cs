@@ -29,7 +29,7 @@ namespace IXRIRIO.GrafPro.HwForms
 			m_uiDeviceID = uiDeviceID;
 			m_strAnlagenName = strAnlagenName;
 			InitializeComponent();
-			((IXRIRIO.ResourceManager.CLanguageResourceManager)IXRIRIO.E33_Utils.GrafPro.LangUtils.Manager).initForm(this);
+			IXRIRIO.E33_Utils.GrafPro.LangUtils.Manager.initForm(this);
 		}
 
 		private void FormChangeBACnetDeviceData_Load(object sender, EventArgs e)
