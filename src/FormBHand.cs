@@ -43,7 +43,7 @@ namespace IXRIRIO.GrafPro.HwForms
 		{
 			if (Globals.OnlineBetrieb) {
 				if (m_mgr == null)
-					m_mgr = CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager((object)this);
+					m_mgr = CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager(this);
 			} else {
 				if (m_mgr != null)
 					CpuConnectionManager.ModulConnectionManager.DeleteAccessManager(m_mgr);
@@ -263,47 +263,37 @@ namespace IXRIRIO.GrafPro.HwForms
 
 		private void ShowCalcValues()
 		{
-			String strValue;
-			String strText;
 			Int32 iVal;
 
 			String str_0 = LangUtils.TranslateCond(m_ea.m_PropList["Text0"].Wert);
 			String str_1 = LangUtils.TranslateCond(m_ea.m_PropList["Text1"].Wert);
 
-			UInt32 internID = m_ea.internID;
-			CpsDpkt cpdm = new CpsDpkt(m_mgr.ReadDP(internID));
+			CpsDpkt cpdm = new CpsDpkt(m_mgr.ReadDP(m_ea.internID));
 			if (cpdm == null)
 				return;
-			strValue = cpdm.sValue;
 			iVal = cpdm.iValue;
 			lblCalcValue.Text = iVal.ToString();
 			// 0 shows Text0, any other value shows Text1.
-			strText = iVal == 0 ? str_0 : str_1;
-			lblCalcText.Text = strText;
+			lblCalcText.Text = iVal == 0 ? str_0 : str_1;
 		}
 
 		private void ShowPresValues()
 		{
-			String strValue;
-			String strText;
 			Int32 iVal;
 
 			String str_0 = LangUtils.TranslateCond(m_ea.m_PropList["Text0"].Wert);
 			String str_1 = LangUtils.TranslateCond(m_ea.m_PropList["Text1"].Wert);
 
-			UInt32 pio = m_ea.PIO;
-			SaProperty dp = m_mgr.ReadDP(pio);
+			SaProperty dp = m_mgr.ReadDP(m_ea.PIO);
 			if (dp == null)
 				return;
 
 			CpsDpkt dpk = new CpsDpkt(dp);
 			if (dpk == null)
 				return;
-			strValue = dpk.sValue;
 			m_iVal = iVal = dpk.iValue;
 			lblValue.Text = iVal.ToString();
-			strText = iVal == 0 ? str_0 : str_1;
-			lblErsatztext.Text = strText;
+			lblErsatztext.Text = iVal == 0 ? str_0 : str_1;
 
 			// Once sHandWert is "0", or "1" after the first pass, the radio buttons are no longer
 			// refreshed, so polling does not undo a choice just clicked.
@@ -314,7 +304,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
 			CpsDpkt dpHand = new CpsDpkt(m_mgr.ReadDP(m_ea.zwangshandID));
 			// The manual value is taken only when the read returned a named point.
-			if (((SaProperty)dpHand).Name != "")
+			if (dpHand.Name != "")
 			{
 				sHandWert = dpHand.sValue;
 			}
@@ -323,7 +313,7 @@ namespace IXRIRIO.GrafPro.HwForms
 			UInt32 iStatus = dpk.uiStatus;
 			// Status bit 0x400 (1024) clear means automatic. When it is set, the present value
 			// selects off (0) or on (non-zero).
-			if ((iStatus & 0x400) == 0)
+			if ((iStatus & CpsDpkt.STATUS_HAND) == 0)
 			{
 				rbAuto.Checked = true;
 			}
