@@ -6,6 +6,7 @@ using IXRIRIO.E33_Utils.GrafPro;
 using IXRIRIO.GrafPro.WmBibliothek;
 using IXRIRIO.GrafPro.HwUtils;
 using IXRIRIO.GrafPro.Socket;
+using IXRIRIO.GrafPro.Datenpunkte;
 
 namespace IXRIRIO.GrafPro.HwForms
 {
@@ -118,9 +119,7 @@ public partial class FormAHand : Form
 
         byte[] cmd = GpConvert.ToByteArr(strCommand);
 
-		UInt64 tn = 0;
-
-        return tn;
+        return 0;
     }
     #endregion
 
@@ -245,7 +244,6 @@ public partial class FormAHand : Form
             iHand = this.iHand;
         else
             iHand = 2;
-        string s2 = (iHand >= 2) ? (1024L).ToString() : (0).ToString();
         string r_request = HwKommUtil.cmd_AHand(m_ea, fVal, iHand);
         komm_Util.SendIgnore(r_request);
     }
@@ -257,23 +255,23 @@ public partial class FormAHand : Form
     private void ShowValues(SaPropertyList pList)
     {
         // Reply entries are keyed by the hex form of each id.
-        string key = GpConvert.ToHex(m_ea.PIO);
-        string key2 = GpConvert.ToHex(m_ea.zwangshandID);
-        string key3 = GpConvert.ToHex(m_ea.internID);
-        SaProperty prop = pList[key];
-        SaProperty prop2 = pList[key2];
-        SaProperty prop3 = pList[key3];
+        string keyWert = GpConvert.ToHex(m_ea.PIO);
+        string keyZwangshand = GpConvert.ToHex(m_ea.zwangshandID);
+        string keyAuto = GpConvert.ToHex(m_ea.internID);
+        SaProperty propWert = pList[keyWert];
+        SaProperty propZwangshand = pList[keyZwangshand];
+        SaProperty propAuto = pList[keyAuto];
         string strValue;
 
-        if (prop != null)
+        if (propWert != null)
         {
-            strValue = prop["v"];
+            strValue = propWert["v"];
             this.lblVal.Text = this.FormatValue(strValue);			// Wert
         }
 
-        if (prop2 != null)
+        if (propZwangshand != null)
         {
-            strValue = prop2["v"];
+            strValue = propZwangshand["v"];
             this.lblZWH.Text = this.FormatValue(strValue);			// ZwangsHand-Wert
             // The controller state seeds the slider and mode only once, so later polls do not
             // overwrite what the operator has set.
@@ -281,10 +279,10 @@ public partial class FormAHand : Form
             {
                 // The slider is set before the radio button, because checking the button fires
                 // UpdateValue, which then writes back the controller's own forced value.
-                float val = GpConvert.ToSingle(prop2["v"]);			// Slider auf den ZwangsHand-Wert setzen
+                float val = GpConvert.ToSingle(propZwangshand["v"]);			// Slider auf den ZwangsHand-Wert setzen
                 this.SetSlider(val);
-                uint stateFlags = GpConvert.ToUInt(prop2["s"]);
-                if ((stateFlags & 0x00000400) != 0)					// ZwangsHand ist an
+                uint stateFlags = GpConvert.ToUInt(propZwangshand["s"]);
+                if ((stateFlags & CpsDpkt.STATUS_HAND) != 0)					// ZwangsHand ist an
                     radioButton2.Checked = true;						
                 else
                     radioButton0.Checked = true;
@@ -294,9 +292,9 @@ public partial class FormAHand : Form
 
             // The auto value is shown only when the forced value entry is also present in the
             // reply.
-            if (prop3 != null)
+            if (propAuto != null)
             {
-                strValue = prop3["v"];
+                strValue = propAuto["v"];
                 this.lblAuto.Text = this.FormatValue(strValue);			// Der Autowert
             }
         }
@@ -360,9 +358,7 @@ public partial class FormAHand : Form
         {
             // The controller gets the slider value, not the typed text: 15 in range 0..10 is sent
             // as 10, and 3.14159 becomes 3.14 because the slider has 1000 steps.
-            string strV = this.textBox1.Text;
-            float fV = GpConvert.ToFloat(strV);
-            SetSlider(fV);
+            SetSlider(GpConvert.ToFloat(this.textBox1.Text));
             UpdateValue();
         }
     }
