@@ -72,8 +72,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private void m_ctrlOKButton_Click(object sender, EventArgs e)
         {
             // Infoboder für Dateiablage im Semaphorenverzeichnis
-            string res = "ModbusPro.MsgVorlagenSpeichern";
-            MessageBox.Show(LangUtils.Translate(res), LangUtils.Translate("ModbusPro.DlgCaption"));
+            MessageBox.Show(LangUtils.Translate("ModbusPro.MsgVorlagenSpeichern"), LangUtils.Translate("ModbusPro.DlgCaption"));
 
             // Lösche gelöschte Temmplatedateien im Verzeichnis sofern nicht benutzt
             DeleteUnusedRemovedFiles();
@@ -308,7 +307,6 @@ namespace IXRIRIO.GrafPro.HwForms
             if (currRowIndex < 0)
                 return;
 
-            int lastRowIndex = msGrid1.rows.Count - 1;
             currRow = msGrid1.rows[currRowIndex];
 
             // Spezialfälle
@@ -523,9 +521,8 @@ namespace IXRIRIO.GrafPro.HwForms
                 // Gerätetliste updaten
                 geraeteListe = XmlUtil.FindChildren(geraeteNode, "Geraet");
             }
-            catch (SystemException ex)
+            catch (SystemException)
             {
-                string s = ex.Message;
             }
 
             InitData();
@@ -684,8 +681,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private int GetCurrRowIndex(object sender, MouseEventArgs e)
         {
             CMSGrid grid = (CMSGrid)sender;
-            int mouseRow = grid.getRowAt(e.Y);
-            return mouseRow;
+            return grid.getRowAt(e.Y);
         }
     }
 }
