@@ -233,13 +233,13 @@ namespace IXRIRIO.GrafPro.HwForms
             // neues Element einfügen
             if (geraeteListe.Count == 0)
             {
-                CGridRow Row2 = new CGridRow("");
+                CGridRow row = new CGridRow("");
                 CGridTextCell c0 = new CGridTextCell(LangUtils.Translate("GrafPro.MsGridTextNew"));
-                msGrid1.rows.Add(Row2);
-                Row2.cells.Add(c0);
-                Row2.cells.Add(new CGridTextCell());
-                Row2.cells.Add(new CGridTextCell());
-                Row2.cells.Add(new CGridTextCell());
+                msGrid1.rows.Add(row);
+                row.cells.Add(c0);
+                row.cells.Add(new CGridTextCell());
+                row.cells.Add(new CGridTextCell());
+                row.cells.Add(new CGridTextCell());
             }
             else
             {
@@ -376,8 +376,8 @@ namespace IXRIRIO.GrafPro.HwForms
             popupMenu.Items.AddRange(
                 new ToolStripItem[] { insertDevMenuItem, editDevMenuItem, removeDevMenuItem });
 
-            System.Drawing.Point clientPoint = this.PointToScreen(new System.Drawing.Point( e.X + 2, e.Y + 2));
-            popupMenu.Show(clientPoint);
+            System.Drawing.Point screenPoint = this.PointToScreen(new System.Drawing.Point( e.X + 2, e.Y + 2));
+            popupMenu.Show(screenPoint);
             #endregion 
 
         }
