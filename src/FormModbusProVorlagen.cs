@@ -44,9 +44,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
 		void FormModbusProVorlagen_Load(object sender, EventArgs e)
 		{
-			CLanguageResourceManager r = LangUtils.Manager;
+			CLanguageResourceManager manager = LangUtils.Manager;
 		        
-			r.initForm(this);
+			manager.initForm(this);
 			this.Text = LangUtils.Translate("ModbusPro.VorlagenDlgCaption");
 
 			LoadVorlagen();
@@ -65,8 +65,7 @@ namespace IXRIRIO.GrafPro.HwForms
 				return;
 			}
 			ModbusConfigPro cfgItem = (ModbusConfigPro)currRow.tag;
-			bool vorlageOk = CopyVorlage(cfgItem);
-			if (vorlageOk)
+			if (CopyVorlage(cfgItem))
 			{
 				DialogResult = DialogResult.OK;
 			}
@@ -276,15 +275,13 @@ namespace IXRIRIO.GrafPro.HwForms
 			
 			// The template configuration may hold several Modbus nodes, and their Geraet children
 			// are merged into one list.
-			List<XmlNode> geraeteList = modHwConfig.GetModbusNodeList();
-			if (geraeteList != null)
+			List<XmlNode> modbusNodes = modHwConfig.GetModbusNodeList();
+			if (modbusNodes != null)
 			{
 				geraeteListe = new ArrayList();
-				ArrayList node;
-				foreach (XmlNode n in geraeteList)
+				foreach (XmlNode n in modbusNodes)
 				{
-					node = XmlUtil.FindChildren(n, "Geraet");
-					geraeteListe.AddRange(node);
+					geraeteListe.AddRange(XmlUtil.FindChildren(n, "Geraet"));
 				}
 			}			
 			geraeteNodePro = modHwConfigPro.GetModbusGeraete();
@@ -356,8 +353,7 @@ namespace IXRIRIO.GrafPro.HwForms
 			// destination file for it.
 			for (int n = 0; n < 100; n++)
 			{
-				int i2 = n + i;
-				addDN = string.Concat("_", i2.ToString());
+				addDN = string.Concat("_", (n + i).ToString());
 				if (CheckVorlagen(dn + addDN)) continue;
 				if (cfgItem.CheckDestFile(addDN)) continue;
 				ok = true;
@@ -454,18 +450,16 @@ namespace IXRIRIO.GrafPro.HwForms
 		CGridRow GetCurrRow(object sender, MouseEventArgs e)
 		{
 			int index;
-			CMSGrid t = (CMSGrid)sender;
-			index = t.getRowAt(e.Y);
+			CMSGrid grid = (CMSGrid)sender;
+			index = grid.getRowAt(e.Y);
 			if (index < 0) return null;
-			return t.rows[index];
+			return grid.rows[index];
 		}
 		
 		int GetCurrRowIndex(object sender, MouseEventArgs e)
 		{
-			int index;
-			CMSGrid t = (CMSGrid)sender;
-			index = t.getRowAt(e.Y);
-			return index;
+			CMSGrid grid = (CMSGrid)sender;
+			return grid.getRowAt(e.Y);
 		}
 		
 		/// <summary>
@@ -484,9 +478,8 @@ namespace IXRIRIO.GrafPro.HwForms
 		
 		void msGrid1_KeyDown(object sender, KeyEventArgs e)
 		{
-			Point pt = msGrid1.focusedCellPosition;
 			// The keyboard selection follows the row of the focused cell.
-			CheckSelection(pt.Y);
+			CheckSelection(msGrid1.focusedCellPosition.Y);
 		}
 		
 		protected override void Dispose(bool disposing)
