@@ -560,7 +560,7 @@ namespace IXRIRIO.GrafPro.HwForms
             int iRowIndex = -1;
             int iColIndex = -1;
 
-            int z = MsGridUtils.GetRowCellIndex(grid, e, out iRowIndex, out iColIndex);
+            int iFound = MsGridUtils.GetRowCellIndex(grid, e, out iRowIndex, out iColIndex);
 
             if (iRowIndex < 0 || iColIndex < 0)
             {
@@ -631,23 +631,23 @@ namespace IXRIRIO.GrafPro.HwForms
 
 				if (!bStart) return;
 
-				OpenFileDialog o = new OpenFileDialog();
+				OpenFileDialog dlg = new OpenFileDialog();
 				DialogResult answer = System.Windows.Forms.DialogResult.No;
 
-				o.Title				= title;
-				o.Filter			= filter;
-				o.FilterIndex		= 1;
+				dlg.Title			= title;
+				dlg.Filter			= filter;
+				dlg.FilterIndex		= 1;
 
 				// Preselects the current value. msGrid1 has its single value column at 0, while
 				// msGrid2 keeps files in column 2.
-				if (sender == msGrid1) o.FileName = MsGridUtils.GetValue(selRow.cells[0]); 
-				else                o.FileName = MsGridUtils.GetValue(selRow.cells[2]); 
-				o.InitialDirectory  = initDir;
-				o.RestoreDirectory  = true;
+				if (sender == msGrid1) dlg.FileName = MsGridUtils.GetValue(selRow.cells[0]); 
+				else                dlg.FileName = MsGridUtils.GetValue(selRow.cells[2]); 
+				dlg.InitialDirectory  = initDir;
+				dlg.RestoreDirectory  = true;
 
-				answer = o.ShowDialog();
-				string newFileName  = o.FileName;
-				o.Dispose();
+				answer = dlg.ShowDialog();
+				string newFileName  = dlg.FileName;
+				dlg.Dispose();
 				if (answer != DialogResult.OK) return;
 
 				string fileName     = Path.GetFileName(newFileName);
