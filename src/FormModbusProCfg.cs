@@ -72,8 +72,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private void m_ctrlOKButton_Click(object sender, EventArgs e)
         {
             // Infoboder für Dateiablage im Semaphorenverzeichnis
-            string res = "ModbusPro.MsgVorlagenSpeichern";
-            MessageBox.Show(LangUtils.Translate(res), LangUtils.Translate("ModbusPro.DlgCaption"));
+            MessageBox.Show(LangUtils.Translate("ModbusPro.MsgVorlagenSpeichern"), LangUtils.Translate("ModbusPro.DlgCaption"));
 
             // Lösche gelöschte Temmplatedateien im Verzeichnis sofern nicht benutzt
             DeleteUnusedRemovedFiles();
@@ -234,13 +233,13 @@ namespace IXRIRIO.GrafPro.HwForms
             // neues Element einfügen
             if (geraeteListe.Count == 0)
             {
-                CGridRow Row2 = new CGridRow("");
+                CGridRow row = new CGridRow("");
                 CGridTextCell c0 = new CGridTextCell(LangUtils.Translate("GrafPro.MsGridTextNew"));
-                msGrid1.rows.Add(Row2);
-                Row2.cells.Add(c0);
-                Row2.cells.Add(new CGridTextCell());
-                Row2.cells.Add(new CGridTextCell());
-                Row2.cells.Add(new CGridTextCell());
+                msGrid1.rows.Add(row);
+                row.cells.Add(c0);
+                row.cells.Add(new CGridTextCell());
+                row.cells.Add(new CGridTextCell());
+                row.cells.Add(new CGridTextCell());
             }
             else
             {
@@ -308,7 +307,6 @@ namespace IXRIRIO.GrafPro.HwForms
             if (currRowIndex < 0)
                 return;
 
-            int lastRowIndex = msGrid1.rows.Count - 1;
             currRow = msGrid1.rows[currRowIndex];
 
             // Spezialfälle
@@ -378,8 +376,8 @@ namespace IXRIRIO.GrafPro.HwForms
             popupMenu.Items.AddRange(
                 new ToolStripItem[] { insertDevMenuItem, editDevMenuItem, removeDevMenuItem });
 
-            System.Drawing.Point clientPoint = this.PointToScreen(new System.Drawing.Point( e.X + 2, e.Y + 2));
-            popupMenu.Show(clientPoint);
+            System.Drawing.Point screenPoint = this.PointToScreen(new System.Drawing.Point( e.X + 2, e.Y + 2));
+            popupMenu.Show(screenPoint);
             #endregion 
 
         }
@@ -523,9 +521,8 @@ namespace IXRIRIO.GrafPro.HwForms
                 // Gerätetliste updaten
                 geraeteListe = XmlUtil.FindChildren(geraeteNode, "Geraet");
             }
-            catch (SystemException ex)
+            catch (SystemException)
             {
-                string s = ex.Message;
             }
 
             InitData();
@@ -684,8 +681,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private int GetCurrRowIndex(object sender, MouseEventArgs e)
         {
             CMSGrid grid = (CMSGrid)sender;
-            int mouseRow = grid.getRowAt(e.Y);
-            return mouseRow;
+            return grid.getRowAt(e.Y);
         }
     }
 }
