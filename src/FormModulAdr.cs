@@ -271,7 +271,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private void CheckReceive ( )
         {
             if (m_mgr == null) return;
-            String strErr = "";
+            String strAnlage = "";
             // This works on a snapshot, because entries are removed from m_tabTN inside the loop
             // and a Hashtable cannot change while it is enumerated.
             List<TNdata> lTNdata = CreateListTNdata();
@@ -298,10 +298,10 @@ namespace IXRIRIO.GrafPro.HwForms
                     if (tpd.ErrorText.Length <= 0)
                     {
                         // check local variable to avoid NullReferenceException
-                        uint x = 0;
+                        uint dataSize = 0;
 
                         if (tpd.RecTkata != null)
-                            x = tpd.RecTkata.nData;
+                            dataSize = tpd.RecTkata.nData;
                         else
                             continue;
 
@@ -309,7 +309,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         lbKommError.Visible = false;
                         KommError = false;
                         
-                        if (x!= 0)
+                        if (dataSize!= 0)
                         {       // Daten interpretieren
                             String strRec = GpConvert.FromByteArray(tpd.Data);
                             pList = new SaPropertyList(strRec, "\n");
@@ -464,8 +464,8 @@ namespace IXRIRIO.GrafPro.HwForms
                                 // section. SetModuleNr then refuses to address modules.
                                 SaProperty prop = ( pList != null ) ? pList.Find("0x01000000") : null;
                                 if ( prop != null )
-                                    strErr = prop.GetItemString("NAME");
-                                m_strAnlage = strErr;   // fuer Moduladressierung merken
+                                    strAnlage = prop.GetItemString("NAME");
+                                m_strAnlage = strAnlage;   // fuer Moduladressierung merken
                                 break;
                             }
                             case 9:
@@ -1515,7 +1515,7 @@ namespace IXRIRIO.GrafPro.HwForms
          */
         private void CheckList()
         {
-            int limit = 0;
+            int projNr = 0;
             int nr = 0;
 
             uint io = 0;
@@ -1527,7 +1527,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // means no address is configured. "2" means no connected module has that address.
                 // "1" means the module reports the same number as the project (both sides green).
                 // "-1" means it reports another number.
-                limit = gi.iNum;
+                projNr = gi.iNum;
                 io= gi.io_addr_UI;    // io-addresse im grid
                 if ( io == 0 )
                     gi.strStatus = "0"; 
@@ -1546,7 +1546,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         // reports 5 turns both rows green. If the module reports 7, both rows turn
                         // red. If it reports -1, the project row turns red and the module row
                         // stays plain.
-                        if ( nr == limit )
+                        if ( nr == projNr )
                         {
                             gi.strStatus = "1";
                             md.strStatus = "1";
@@ -1673,11 +1673,11 @@ namespace IXRIRIO.GrafPro.HwForms
         private List<TNdata> CreateListTNdata()
         {
             List <TNdata> lTNdata   = new List<TNdata>();
-            System.Collections.IDictionaryEnumerator enum1 = m_tabTN.GetEnumerator();
-            while ( enum1.MoveNext())
+            System.Collections.IDictionaryEnumerator entries = m_tabTN.GetEnumerator();
+            while ( entries.MoveNext())
             {
-                if (enum1.Value == null || !(enum1.Value is TNdata)) continue;
-                lTNdata.Add((TNdata)enum1.Value);
+                if (entries.Value == null || !(entries.Value is TNdata)) continue;
+                lTNdata.Add((TNdata)entries.Value);
             }
             return lTNdata;
         }
