@@ -202,9 +202,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // it. They are read on later ticks.
                 Thread.Sleep(1000);
 
-                String txt    = Text;
-                txt           += " IP: " + m_Cpu.IpAdr;
-                Text          = txt;
+                Text          += " IP: " + m_Cpu.IpAdr;
 
                 // The grids are built before Init. The list request it sends is answered through
                 // CheckReceive, which refreshes grids 1 and 2 again.
@@ -747,9 +745,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     cr.cells.Add(gridCell);
 
                     CGridCheckBoxCell cb = new CGridCheckBoxCell();
-                    bool val1 = mi.bWink;
                     cb.directClick = true;
-                    cb.Value       = val1;
+                    cb.Value       = mi.bWink;
                     // The tag holds the HW address string. Blink replies are matched to rows by
                     // comparing it as a number with the reply's io_addr.
                     cb.tag         = mi.io_addr;
@@ -880,7 +877,6 @@ namespace IXRIRIO.GrafPro.HwForms
 
         private void Parse ( SaPropertyList pList )
         {
-            int n        = pList.Count;
             SaProperty p = pList.Find("Operator unit");             // Operator unit entfernen
             if (p != null) pList.Remove(p);
 
@@ -1396,9 +1392,8 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (!(sender is CMSGrid)) return;
 
-            Point p1      = new Point(e.X, e.Y);
-            Point p2      = msGrid1.PointToClient(p1);
-            CGridCell cell= msGrid1.getCellAtScreen(p2.X, p2.Y); 
+            Point p       = msGrid1.PointToClient(new Point(e.X, e.Y));
+            CGridCell cell= msGrid1.getCellAtScreen(p.X, p.Y); 
             if (cell ==null)
             {
                 e.Effect  = DragDropEffects.None;
@@ -1502,7 +1497,6 @@ namespace IXRIRIO.GrafPro.HwForms
                 // having been built from the list in its current order.
                 ModulInfo modInfo   = ModulInfos[row];
                 String io_addr      = modInfo.io_addr;
-                int    nrChanged    = modInfo.iNum;
                 // Number -1 removes the module's number. Only the module is told; the project is
                 // not changed.
                 SetModuleNr(io_addr, -1);
@@ -1731,13 +1725,11 @@ namespace IXRIRIO.GrafPro.HwForms
             Point p = ((CMSGrid)sender).focusedCellPosition;
             
             if ( p.X != 1 ) return;
-            int l1 = msGrid2.Left;
-            int l2 = msGrid2.Top;
 
             cms.Items.Add(cme);
             // The mouse position is relative to the grid. Adding its Left and Top gives form
             // coordinates for PointToScreen, shifted 2 px.
-            p      = this.PointToScreen(new Point(e.X+2+l1, e.Y+2+l2));
+            p      = this.PointToScreen(new Point(e.X+2+msGrid2.Left, e.Y+2+msGrid2.Top));
             cms.Show(p);
         }
 
