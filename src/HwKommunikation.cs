@@ -87,9 +87,8 @@ namespace IXRIRIO.GrafPro.HwForms
 
         private void btnSend_Click(object sender, EventArgs e)
         {
-            string strCmd = textBox1.Text;
             // LF setzen
-            string strCmdL = strCmd.Replace("\r\n", "\n");
+            string strCmdL = textBox1.Text.Replace("\r\n", "\n");
             // Each list entry reads "number = name"; the number before '=' becomes TypData, e.g.
             // "23=KK_W_SYMSEC(TXT)" gives 23. An entry without '=' or starting with it sends
             // nothing.
@@ -316,18 +315,18 @@ namespace IXRIRIO.GrafPro.HwForms
 
                         case 13:     // KK_R_DYNSYMTAB
                             string xmlMessage_In  = "";
-                            SaPropertyList proplstSymtab2 = null;
+                            SaPropertyList proplstDynSymtab = null;
                             // A failed conversion is reported in a message box, but a property
                             // list that was still built is shown as well.
-                            if (!CreateSymTab.ConvertDynamicSymTabToGP(ref xmlMessage_In, ref proplstSymtab2, data.Data))
+                            if (!CreateSymTab.ConvertDynamicSymTabToGP(ref xmlMessage_In, ref proplstDynSymtab, data.Data))
                             {
                               // CPU-Firmware unterstützt noch keine dynamische SymTab
                               var errorMessage_In = LangUtils.Translate("GrafPro.ConvertDynamicSymTabToGP_ErrTxt1", data.LogAdr.ToString(), xmlMessage_In);
                               MessageBox.Show(errorMessage_In, LangUtils.Translate("GrafPro.FullTitle"));
                             }
-                            if (proplstSymtab2 != null)
+                            if (proplstDynSymtab != null)
                             {
-                              var strList = proplstSymtab2.ToStrList_WithExtraLineAfterSection();
+                              var strList = proplstDynSymtab.ToStrList_WithExtraLineAfterSection();
                               richTextBox1.Text += strList.ToString();
                             }
                             break;
