@@ -202,9 +202,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // it. They are read on later ticks.
                 Thread.Sleep(1000);
 
-                String txt    = Text;
-                txt           += " IP: " + m_Cpu.IpAdr;
-                Text          = txt;
+                Text          += " IP: " + m_Cpu.IpAdr;
 
                 // The grids are built before Init. The list request it sends is answered through
                 // CheckReceive, which refreshes grids 1 and 2 again.
@@ -271,7 +269,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private void CheckReceive ( )
         {
             if (m_mgr == null) return;
-            String strErr = "";
+            String strAnlage = "";
             // This works on a snapshot, because entries are removed from m_tabTN inside the loop
             // and a Hashtable cannot change while it is enumerated.
             List<TNdata> lTNdata = CreateListTNdata();
@@ -298,10 +296,10 @@ namespace IXRIRIO.GrafPro.HwForms
                     if (tpd.ErrorText.Length <= 0)
                     {
                         // check local variable to avoid NullReferenceException
-                        uint x = 0;
+                        uint dataSize = 0;
 
                         if (tpd.RecTkata != null)
-                            x = tpd.RecTkata.nData;
+                            dataSize = tpd.RecTkata.nData;
                         else
                             continue;
 
@@ -309,7 +307,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         lbKommError.Visible = false;
                         KommError = false;
                         
-                        if (x!= 0)
+                        if (dataSize!= 0)
                         {       // Daten interpretieren
                             String strRec = GpConvert.FromByteArray(tpd.Data);
                             pList = new SaPropertyList(strRec, "\n");
@@ -464,8 +462,8 @@ namespace IXRIRIO.GrafPro.HwForms
                                 // section. SetModuleNr then refuses to address modules.
                                 SaProperty prop = ( pList != null ) ? pList.Find("0x01000000") : null;
                                 if ( prop != null )
-                                    strErr = prop.GetItemString("NAME");
-                                m_strAnlage = strErr;   // fuer Moduladressierung merken
+                                    strAnlage = prop.GetItemString("NAME");
+                                m_strAnlage = strAnlage;   // fuer Moduladressierung merken
                                 break;
                             }
                             case 9:
@@ -747,9 +745,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     cr.cells.Add(gridCell);
 
                     CGridCheckBoxCell cb = new CGridCheckBoxCell();
-                    bool val1 = mi.bWink;
                     cb.directClick = true;
-                    cb.Value       = val1;
+                    cb.Value       = mi.bWink;
                     // The tag holds the HW address string. Blink replies are matched to rows by
                     // comparing it as a number with the reply's io_addr.
                     cb.tag         = mi.io_addr;
@@ -880,7 +877,6 @@ namespace IXRIRIO.GrafPro.HwForms
 
         private void Parse ( SaPropertyList pList )
         {
-            int n        = pList.Count;
             SaProperty p = pList.Find("Operator unit");             // Operator unit entfernen
             if (p != null) pList.Remove(p);
 
@@ -1396,9 +1392,8 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (!(sender is CMSGrid)) return;
 
-            Point p1      = new Point(e.X, e.Y);
-            Point p2      = msGrid1.PointToClient(p1);
-            CGridCell cell= msGrid1.getCellAtScreen(p2.X, p2.Y); 
+            Point p       = msGrid1.PointToClient(new Point(e.X, e.Y));
+            CGridCell cell= msGrid1.getCellAtScreen(p.X, p.Y); 
             if (cell ==null)
             {
                 e.Effect  = DragDropEffects.None;
@@ -1502,7 +1497,6 @@ namespace IXRIRIO.GrafPro.HwForms
                 // having been built from the list in its current order.
                 ModulInfo modInfo   = ModulInfos[row];
                 String io_addr      = modInfo.io_addr;
-                int    nrChanged    = modInfo.iNum;
                 // Number -1 removes the module's number. Only the module is told; the project is
                 // not changed.
                 SetModuleNr(io_addr, -1);
@@ -1515,7 +1509,7 @@ namespace IXRIRIO.GrafPro.HwForms
          */
         private void CheckList()
         {
-            int limit = 0;
+            int projNr = 0;
             int nr = 0;
 
             uint io = 0;
@@ -1527,7 +1521,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // means no address is configured. "2" means no connected module has that address.
                 // "1" means the module reports the same number as the project (both sides green).
                 // "-1" means it reports another number.
-                limit = gi.iNum;
+                projNr = gi.iNum;
                 io= gi.io_addr_UI;    // io-addresse im grid
                 if ( io == 0 )
                     gi.strStatus = "0"; 
@@ -1546,7 +1540,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         // reports 5 turns both rows green. If the module reports 7, both rows turn
                         // red. If it reports -1, the project row turns red and the module row
                         // stays plain.
-                        if ( nr == limit )
+                        if ( nr == projNr )
                         {
                             gi.strStatus = "1";
                             md.strStatus = "1";
@@ -1673,11 +1667,11 @@ namespace IXRIRIO.GrafPro.HwForms
         private List<TNdata> CreateListTNdata()
         {
             List <TNdata> lTNdata   = new List<TNdata>();
-            System.Collections.IDictionaryEnumerator enum1 = m_tabTN.GetEnumerator();
-            while ( enum1.MoveNext())
+            System.Collections.IDictionaryEnumerator entries = m_tabTN.GetEnumerator();
+            while ( entries.MoveNext())
             {
-                if (enum1.Value == null || !(enum1.Value is TNdata)) continue;
-                lTNdata.Add((TNdata)enum1.Value);
+                if (entries.Value == null || !(entries.Value is TNdata)) continue;
+                lTNdata.Add((TNdata)entries.Value);
             }
             return lTNdata;
         }
@@ -1731,13 +1725,11 @@ namespace IXRIRIO.GrafPro.HwForms
             Point p = ((CMSGrid)sender).focusedCellPosition;
             
             if ( p.X != 1 ) return;
-            int l1 = msGrid2.Left;
-            int l2 = msGrid2.Top;
 
             cms.Items.Add(cme);
             // The mouse position is relative to the grid. Adding its Left and Top gives form
             // coordinates for PointToScreen, shifted 2 px.
-            p      = this.PointToScreen(new Point(e.X+2+l1, e.Y+2+l2));
+            p      = this.PointToScreen(new Point(e.X+2+msGrid2.Left, e.Y+2+msGrid2.Top));
             cms.Show(p);
         }
 
