@@ -603,7 +603,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         {
                             mText.bChange = false;
                         }
-                        IXRIRIO.MSGrid.CGridCell cell = (mText.Typ == "Toggle") ? IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText) : IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText);
+                        IXRIRIO.MSGrid.CGridCell cell = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText);
                     }
                 }
             }
@@ -632,7 +632,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         {
                             mText.bChange = false;
                         }
-                        IXRIRIO.MSGrid.CGridCell cell = (mText.Typ == "Toggle") ? IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText) : IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText);
+                        IXRIRIO.MSGrid.CGridCell cell = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText);
                         if ((property.Name == "IP_CLIENT") || (property.Name == "IP_SERVER"))
                         {
                             string str2 = "0123456789.*";
