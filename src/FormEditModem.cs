@@ -54,8 +54,7 @@ namespace IXRIRIO.GrafPro.HwForms
             // initForm runs after InitializeComponent so the controls exist. The modem's
             // Bezeichnung is appended afterwards, giving "<title> - <Bezeichnung>".
             manager.initForm(this);
-            string text = this.Text;
-            this.Text = string.Concat(new object[] { text, " - ", this.m_modem.Bezeichnung });
+            this.Text = this.Text + " - " + this.m_modem.Bezeichnung;
         }
 
         private void AddNum(object sender, EventArgs e)
@@ -83,8 +82,7 @@ namespace IXRIRIO.GrafPro.HwForms
             {
                 // currRow is the row of the last right-click, and its tag is that number's
                 // property list.
-                IXRIRIO.E33_Utils.SaPropertyList tag = (IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag;
-                this.m_modem.Rufnummern.Remove(tag);
+                this.m_modem.Rufnummern.Remove((IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag);
                 this.UpdateMsGrid2(false);
                 this.m_ctrlApplyButton.Enabled = true;
                 this.b_modified = true;
@@ -104,8 +102,7 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (this.currRowIndex >= 0)
             {
-                IXRIRIO.E33_Utils.SaPropertyList tag = (IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag;
-                if (this.EditNum(tag))
+                if (this.EditNum((IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag))
                 {
                     this.UpdateMsGrid2(false);
                     this.m_ctrlApplyButton.Enabled = true;
@@ -119,25 +116,25 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         private bool EditNum(IXRIRIO.E33_Utils.SaPropertyList rNum)
         {
-            bool flag = false;
-            FormRufnummer num = new FormRufnummer();
+            bool bChanged = false;
+            FormRufnummer dlg = new FormRufnummer();
             // The first two entries of the number's property list are swapped for the editor
             // dialog. The same call at the end swaps them back, because reversing a two-entry
             // range twice restores it. Both calls must stay paired, and the restore runs whether
             // or not the dialog returned OK.
             rNum.Reverse(0, 2);
-            num.m_pList = rNum;
-            if (num.ShowDialog() == DialogResult.OK)
+            dlg.m_pList = rNum;
+            if (dlg.ShowDialog() == DialogResult.OK)
             {
-                if (num.m_Modified)
+                if (dlg.m_Modified)
                 {
-                    flag = true;
+                    bChanged = true;
                     this.b_modified = true;
                 }
             }
-            IXRIRIO.E33_Utils.Exception.Func.CHECK_DISPOSE(num, MethodBase.GetCurrentMethod());
+            IXRIRIO.E33_Utils.Exception.Func.CHECK_DISPOSE(dlg, MethodBase.GetCurrentMethod());
             rNum.Reverse(0, 2);
-            return flag;
+            return bChanged;
         }
 
         private void FormEditModem_Load(object sender, EventArgs e)
@@ -161,8 +158,7 @@ namespace IXRIRIO.GrafPro.HwForms
         private int GetCurrRowIndex(object sender, MouseEventArgs e)
         {
             CMSGrid grid = (CMSGrid)sender;
-            int rowAt = grid.getRowAt(e.Y);
-            return rowAt;
+            return grid.getRowAt(e.Y);
         }
 
         private IXRIRIO.MSGrid.CGridRow GetCurrRow(object sender, MouseEventArgs e)
@@ -172,22 +168,22 @@ namespace IXRIRIO.GrafPro.HwForms
             return
                 ((rowAt >= 0)
                      ? (grid.rows[rowAt])
-                     : ((IXRIRIO.MSGrid.CGridRow)null));
+                     : null);
         }
 
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(FormEditModem));
-            CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader> list = new CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader>();
-            CMSGridState state = new CMSGridState();
-            CNotifyList<IXRIRIO.MSGrid.CGridRow> list2 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
-            CNotifyList<int> list3 = new CNotifyList<int>();
-            CNotifyList<IXRIRIO.MSGrid.CGridRow> list4 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
-            CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader> list5 = new CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader>();
-            CMSGridState state2 = new CMSGridState();
-            CNotifyList<IXRIRIO.MSGrid.CGridRow> list6 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
-            CNotifyList<int> list7 = new CNotifyList<int>();
-            CNotifyList<IXRIRIO.MSGrid.CGridRow> list8 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
+            CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader> columnHeaders1 = new CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader>();
+            CMSGridState gridState1 = new CMSGridState();
+            CNotifyList<IXRIRIO.MSGrid.CGridRow> rows1 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
+            CNotifyList<int> selectedRowIndexes1 = new CNotifyList<int>();
+            CNotifyList<IXRIRIO.MSGrid.CGridRow> selectedRows1 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
+            CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader> columnHeaders2 = new CNotifyList<IXRIRIO.MSGrid.CGridColumnHeader>();
+            CMSGridState gridState2 = new CMSGridState();
+            CNotifyList<IXRIRIO.MSGrid.CGridRow> rows2 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
+            CNotifyList<int> selectedRowIndexes2 = new CNotifyList<int>();
+            CNotifyList<IXRIRIO.MSGrid.CGridRow> selectedRows2 = new CNotifyList<IXRIRIO.MSGrid.CGridRow>();
             this.tabControl1 = new TabControl();
             this.tabPage1 = new TabPage();
             this.msGrid1 = new CMSGrid();
@@ -233,10 +229,10 @@ namespace IXRIRIO.GrafPro.HwForms
             this.msGrid1.alternateRowBackColor = SystemColors.Window;
             this.msGrid1.BackColor = SystemColors.Info;
             this.msGrid1.columnHeaderHeight = 20;
-            this.msGrid1.columnHeaders = list;
+            this.msGrid1.columnHeaders = columnHeaders1;
             this.msGrid1.drawBorder = true;
             this.msGrid1.focusedCellPosition = new Point(-1, -1);
-            this.msGrid1.gridState = state;
+            this.msGrid1.gridState = gridState1;
             this.msGrid1.highlightColor = SystemColors.Highlight;
             this.msGrid1.highlightTextColor = SystemColors.HighlightText;
             this.msGrid1.Location = new Point(0, 5);
@@ -245,11 +241,11 @@ namespace IXRIRIO.GrafPro.HwForms
             this.msGrid1.rowBackColor = SystemColors.Window;
             this.msGrid1.rowHeadersWidth = 30;
             this.msGrid1.rowHeight = 0x18;
-            this.msGrid1.rows = list2;
+            this.msGrid1.rows = rows1;
             this.msGrid1.selectedRow = null;
             this.msGrid1.selectedRowIndex = -1;
-            this.msGrid1.selectedRowIndexes = list3;
-            this.msGrid1.selectedRows = list4;
+            this.msGrid1.selectedRowIndexes = selectedRowIndexes1;
+            this.msGrid1.selectedRows = selectedRows1;
             this.msGrid1.Size = new Size(0x326, 0x20b);
             this.msGrid1.TabIndex = 9;
             this.msGrid1.Text = "Bezeichnung";
@@ -275,10 +271,10 @@ namespace IXRIRIO.GrafPro.HwForms
             this.msGrid2.alternateRowBackColor = SystemColors.Window;
             this.msGrid2.BackColor = SystemColors.Info;
             this.msGrid2.columnHeaderHeight = 20;
-            this.msGrid2.columnHeaders = list5;
+            this.msGrid2.columnHeaders = columnHeaders2;
             this.msGrid2.drawBorder = true;
             this.msGrid2.focusedCellPosition = new Point(-1, -1);
-            this.msGrid2.gridState = state2;
+            this.msGrid2.gridState = gridState2;
             this.msGrid2.highlightColor = SystemColors.Highlight;
             this.msGrid2.highlightTextColor = SystemColors.HighlightText;
             this.msGrid2.Location = new Point(0, 5);
@@ -287,11 +283,11 @@ namespace IXRIRIO.GrafPro.HwForms
             this.msGrid2.rowBackColor = SystemColors.Window;
             this.msGrid2.rowHeadersWidth = 30;
             this.msGrid2.rowHeight = 0x18;
-            this.msGrid2.rows = list6;
+            this.msGrid2.rows = rows2;
             this.msGrid2.selectedRow = null;
             this.msGrid2.selectedRowIndex = -1;
-            this.msGrid2.selectedRowIndexes = list7;
-            this.msGrid2.selectedRows = list8;
+            this.msGrid2.selectedRowIndexes = selectedRowIndexes2;
+            this.msGrid2.selectedRows = selectedRows2;
             this.msGrid2.Size = new Size(0x326, 0x20b);
             this.msGrid2.TabIndex = 10;
             this.msGrid2.Text = "Bezeichnung";
@@ -427,10 +423,10 @@ namespace IXRIRIO.GrafPro.HwForms
                     IXRIRIO.MSGrid.CGridRow parentRow = cell.parentRow;
                     if (parentRow.tag is IXRIRIO.E33_Utils.SaProperty)
                     {
-                        IXRIRIO.E33_Utils.SaProperty tag = (IXRIRIO.E33_Utils.SaProperty)parentRow.tag;
+                        IXRIRIO.E33_Utils.SaProperty property = (IXRIRIO.E33_Utils.SaProperty)parentRow.tag;
                         // Only the two IP properties are checked. "*" is accepted as it stands;
                         // anything else must be a valid IP address.
-                        if (tag.Name == "IP_CLIENT" || tag.Name == "IP_SERVER")
+                        if (property.Name == "IP_CLIENT" || property.Name == "IP_SERVER")
                         {
                             string input = ((CGridTextBoxCell)cell).Value;
                             if (input != "*")
@@ -442,7 +438,7 @@ namespace IXRIRIO.GrafPro.HwForms
                                 {
                                     MessageBox.Show(LangUtils.Translate("MsgBoxIP_Ungueltig"), LangUtils.Translate("MsgBoxEingabefehler"));
                                     ((CGridTextBoxCell)cell).Value = "*";
-                                    tag.Wert = "*";
+                                    property.Wert = "*";
                                     e.Cancel = true;
                                     return;
                                 }
@@ -466,8 +462,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     IXRIRIO.MSGrid.CGridRow row = this.msGrid1.rows[this.currRowIndex];
                     if (row.tag as IXRIRIO.E33_Utils.SaProperty != null)
                     {
-                        IXRIRIO.E33_Utils.SaProperty tag = (IXRIRIO.E33_Utils.SaProperty)row.tag;
-                        if (tag.Name == "ModemInit")
+                        IXRIRIO.E33_Utils.SaProperty property = (IXRIRIO.E33_Utils.SaProperty)row.tag;
+                        if (property.Name == "ModemInit")
                         {
                             ContextMenuStrip strip = new ContextMenuStrip();
                         }
@@ -483,49 +479,40 @@ namespace IXRIRIO.GrafPro.HwForms
                 this.currRowIndex = this.GetCurrRowIndex(sender, e);
                 if (this.currRowIndex >= 0)
                 {
-                    int num = this.msGrid2.rows.Count - 1;
+                    int lastRowIndex = this.msGrid2.rows.Count - 1;
                     this.currRow = this.msGrid2.rows[this.currRowIndex];
                     if (this.m_ContextMenu != null)
                     {
                         this.m_ContextMenu.Dispose();
                     }
                     ContextMenuStrip strip = this.m_ContextMenu = new ContextMenuStrip();
-                    ToolStripMenuItem item = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_AddRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.AddNum));
-                    ToolStripMenuItem item2 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_EditRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.EditNum));
-                    ToolStripMenuItem item3 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_DelRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.DelNum));
+                    ToolStripMenuItem itemAdd = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_AddRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.AddNum));
+                    ToolStripMenuItem itemEdit = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_EditRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.EditNum));
+                    ToolStripMenuItem itemDel = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_DelRufnummer"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.DelNum));
                     ToolStripSeparator separator = new ToolStripSeparator();
-                    ToolStripMenuItem item4 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_MoveUp"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.MoveUp));
-                    ToolStripMenuItem item5 = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_MoveDown"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.MoveDown));
+                    ToolStripMenuItem itemUp = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_MoveUp"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.MoveUp));
+                    ToolStripMenuItem itemDown = new ToolStripMenuItem(LangUtils.Translate("Dlg.Modem_MoveDown"), ImageLib.GetInstanceImage("16_document_gear.png"), new EventHandler(this.MoveDown));
                     if (this.m_modem.Rufnummern.Listen.Count == 0)
                     {
-                        ToolStripMenuItem item6 = item2;
-                        ToolStripMenuItem item7 = item3;
-                        bool flag;
-                        bool flag2;
                         // This chained assignment disables Edit, Delete, Move up and Move down,
                         // leaving only Add when the list is empty.
-                        item4.Enabled = flag2 = item5.Enabled = false;
-                        item7.Enabled = flag = flag2;
-                        item6.Enabled = flag;
+                        itemEdit.Enabled = itemDel.Enabled = itemUp.Enabled = itemDown.Enabled = false;
                     }
                     if (this.currRowIndex == 0)
                     {
-                        item4.Enabled = false;
+                        itemUp.Enabled = false;
                     }
-                    // num is the last row index, so with three rows Move down is disabled at index
-                    // 2.
-                    if (this.currRowIndex >= num)
+                    // With three rows Move down is disabled at index 2, the last row index.
+                    if (this.currRowIndex >= lastRowIndex)
                     {
-                        item5.Enabled = false;
+                        itemDown.Enabled = false;
                     }
                     if (this.currRowIndex == 0)
                     {
-                        item4.Enabled = false;
+                        itemUp.Enabled = false;
                     }
-                    ToolStripItem[] items = new ToolStripItem[] { item, item2, item3, separator, item4, item5 };
-                    strip.Items.AddRange(items);
-                    Point location = ((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2));
-                    strip.Show(location);
+                    strip.Items.AddRange(new ToolStripItem[] { itemAdd, itemEdit, itemDel, separator, itemUp, itemDown });
+                    strip.Show(((Control)sender).PointToScreen(new Point(e.X + 2, e.Y + 2)));
                 }
             }
         }
@@ -545,8 +532,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 if (this.currRowIndex >= 0)
                 {
                     this.currRow = this.msGrid2.rows[this.currRowIndex];
-                    IXRIRIO.E33_Utils.SaPropertyList tag = (IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag;
-                    if (this.EditNum(tag))
+                    if (this.EditNum((IXRIRIO.E33_Utils.SaPropertyList)this.currRow.tag))
                     {
                         this.UpdateMsGrid2(false);
                         this.m_ctrlApplyButton.Enabled = true;
@@ -568,10 +554,10 @@ namespace IXRIRIO.GrafPro.HwForms
                     IXRIRIO.MSGrid.CGridCell cell = row.cells[0];
                     if (cell.tag is IXRIRIO.E33_Utils.GrafPro.SaZahlenwert)
                     {
-                        IXRIRIO.E33_Utils.GrafPro.SaZahlenwert tag = (IXRIRIO.E33_Utils.GrafPro.SaZahlenwert)cell.tag;
-                        if (tag.ValueChanged)
+                        IXRIRIO.E33_Utils.GrafPro.SaZahlenwert zw = (IXRIRIO.E33_Utils.GrafPro.SaZahlenwert)cell.tag;
+                        if (zw.ValueChanged)
                         {
-                            IXRIRIO.E33_Utils.SaProperty mProp = tag.PropertyRef;
+                            IXRIRIO.E33_Utils.SaProperty mProp = zw.PropertyRef;
                             if (mProp != null)
                             {
                                 mProp.Wert = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.GetValue(cell);
@@ -594,8 +580,8 @@ namespace IXRIRIO.GrafPro.HwForms
                     IXRIRIO.E33_Utils.GrafPro.SaZahlenwert mText = new IXRIRIO.E33_Utils.GrafPro.SaZahlenwert(property);
                     if (mText.Pos == "1")
                     {
-                        string str = property.GetItemString("DispCondition");
-                        if ((str != "") && (IXRIRIO.E33_Utils.GrafPro.Globals.GlobalFlag(str) == false))
+                        string dispCondition = property.GetItemString("DispCondition");
+                        if ((dispCondition != "") && (IXRIRIO.E33_Utils.GrafPro.Globals.GlobalFlag(dispCondition) == false))
                         {
                             continue;
                         }
@@ -619,10 +605,10 @@ namespace IXRIRIO.GrafPro.HwForms
                     // Only properties with Pos "1" are listed.
                     if (mText.Pos == "1")
                     {
-                        string str = property.GetItemString("DispCondition");
+                        string dispCondition = property.GetItemString("DispCondition");
                         // A property with a DispCondition is skipped unless that global flag is
                         // set; an empty condition always shows it.
-                        if ((str != "") && (IXRIRIO.E33_Utils.GrafPro.Globals.GlobalFlag(str) == false))
+                        if ((dispCondition != "") && (IXRIRIO.E33_Utils.GrafPro.Globals.GlobalFlag(dispCondition) == false))
                         {
                             continue;
                         }
@@ -635,8 +621,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         IXRIRIO.MSGrid.CGridCell cell = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(this.msGrid1, mText);
                         if ((property.Name == "IP_CLIENT") || (property.Name == "IP_SERVER"))
                         {
-                            string str2 = "0123456789.*";
-                            ((CGridTextBoxCell)cell).allowedChars = str2.ToCharArray();
+                            ((CGridTextBoxCell)cell).allowedChars = "0123456789.*".ToCharArray();
                             ((CGridTextBoxCell)cell).maxLength = 15;
                         }
                         // endCellEdit reads this tag to recognise the IP properties by name.
@@ -645,18 +630,17 @@ namespace IXRIRIO.GrafPro.HwForms
                         {
                             // col3.Wert names an item key that is read from each property for the
                             // read-only third column. An empty key adds no third cell.
-                            string item = col3.Wert;
-                            if (item != "")
+                            string itemKey = col3.Wert;
+                            if (itemKey != "")
                             {
-                                string str3 = property.GetItemString(item);
-                                if (str3 != "")
+                                string col3Text = property.GetItemString(itemKey);
+                                if (col3Text != "")
                                 {
-                                    str3 = IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond(str3);
+                                    col3Text = IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond(col3Text);
                                 }
                                 // The read-only cell goes onto the last row, which is taken as the
                                 // row just created for this property.
-                                IXRIRIO.MSGrid.CGridRow row = this.msGrid1.rows[this.msGrid1.rows.Count - 1];
-                                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell_RO(row, str3);
+                                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell_RO(this.msGrid1.rows[this.msGrid1.rows.Count - 1], col3Text);
                             }
                         }
                     }
@@ -675,11 +659,11 @@ namespace IXRIRIO.GrafPro.HwForms
             IXRIRIO.E33_Utils.GrafPro.MsGridUtils.SetDefault(this.msGrid1);
             IXRIRIO.E33_Utils.GrafPro.MsGridUtils.Alternate(this.msGrid1, false);
             this.msGrid1.Text = IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("m_ctrl_EA_Bezeichnung");
-            IXRIRIO.MSGrid.CGridColumnHeader item = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("m_ctrl_EA_Wert"));
-            item.minWidth = 150;
-            this.msGrid1.columnHeaders.Add(item);
+            IXRIRIO.MSGrid.CGridColumnHeader headerWert = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("m_ctrl_EA_Wert"));
+            headerWert.minWidth = 150;
+            this.msGrid1.columnHeaders.Add(headerWert);
             IXRIRIO.E33_Utils.SaProperty col3 = null;
-            IXRIRIO.MSGrid.CGridColumnHeader header2 = null;
+            IXRIRIO.MSGrid.CGridColumnHeader headerCol3 = null;
             // COL3 is looked up only when Eigenschaften has entries; without it the grid has just
             // the value column.
             if ((this.m_modem.Eigenschaften != null) && (this.m_modem.Eigenschaften.Count > 0))
@@ -687,15 +671,14 @@ namespace IXRIRIO.GrafPro.HwForms
                 col3 = this.m_modem.Eigenschaften.Find("COL3");
                 if (col3 != null)
                 {                        
-                    header2 = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond(col3.Bezeichnung));
-                    header2.minWidth = 300;
-                    header2.maxWidth = 700;
-                    this.msGrid1.columnHeaders.Add(header2);
+                    headerCol3 = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond(col3.Bezeichnung));
+                    headerCol3.minWidth = 300;
+                    headerCol3.maxWidth = 700;
+                    this.msGrid1.columnHeaders.Add(headerCol3);
                 }
             }
             // Connection properties are listed first, then Eigenschaften, each in list order.
-            IXRIRIO.E33_Utils.SaPropertyList pList = this.m_modem.Verbindungen.ListAll();
-            this.ShowPropList(pList, col3);
+            this.ShowPropList(this.m_modem.Verbindungen.ListAll(), col3);
             this.ShowPropList(this.m_modem.Eigenschaften, col3);
             this.msGrid1.rowHeadersWidth = 160;
             this.msGrid1.columnHeaders[0].minWidth = 200;
@@ -715,41 +698,41 @@ namespace IXRIRIO.GrafPro.HwForms
                 IXRIRIO.E33_Utils.GrafPro.MsGridUtils.Alternate(this.msGrid2, false);
                 this.msGrid2.Text = IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond("Index");
                 this.msGrid2.rowHeadersWidth = 100;
-                IXRIRIO.MSGrid.CGridColumnHeader item = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("DLG_TITLE_IP_Adresse"));
-                item.minWidth = 150;
-                this.msGrid2.columnHeaders.Add(item);
-                IXRIRIO.MSGrid.CGridColumnHeader header2 = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond("$Modem_Dlg_Rufnummer"));
-                header2.minWidth = 150;
-                this.msGrid2.columnHeaders.Add(header2);
-                IXRIRIO.MSGrid.CGridColumnHeader header3 = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond("$Modem_Dlg_Name"));
-                header3.minWidth = 150;
-                this.msGrid2.columnHeaders.Add(header3);
+                IXRIRIO.MSGrid.CGridColumnHeader headerIp = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("DLG_TITLE_IP_Adresse"));
+                headerIp.minWidth = 150;
+                this.msGrid2.columnHeaders.Add(headerIp);
+                IXRIRIO.MSGrid.CGridColumnHeader headerRufnummer = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond("$Modem_Dlg_Rufnummer"));
+                headerRufnummer.minWidth = 150;
+                this.msGrid2.columnHeaders.Add(headerRufnummer);
+                IXRIRIO.MSGrid.CGridColumnHeader headerName = new IXRIRIO.MSGrid.CGridColumnHeader(IXRIRIO.E33_Utils.GrafPro.LangUtils.TranslateCond("$Modem_Dlg_Name"));
+                headerName.minWidth = 150;
+                this.msGrid2.columnHeaders.Add(headerName);
                 this.msGrid2.endUpdate();
             }
             IXRIRIO.E33_Utils.GrafPro.MsGridUtils.ClearData(this.msGrid2);
             this.msGrid2.beginUpdate();
-            int num = 0;
-            foreach (IXRIRIO.E33_Utils.ListObject obj2 in this.m_modem.Rufnummern.Listen)
+            int index = 0;
+            foreach (IXRIRIO.E33_Utils.ListObject entry in this.m_modem.Rufnummern.Listen)
             {
-                IXRIRIO.E33_Utils.SaPropertyList myObject = obj2.MyObject as IXRIRIO.E33_Utils.SaPropertyList;
+                IXRIRIO.E33_Utils.SaPropertyList rNum = entry.MyObject as IXRIRIO.E33_Utils.SaPropertyList;
                 // The row header shows the zero-based list position. The move and delete handlers
                 // rely on row index equalling list position, and rows are added here in list
                 // order.
-                IXRIRIO.MSGrid.CGridRow row = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddRow(this.msGrid2, num.ToString());
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, myObject.GetValue("IP"));
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, myObject.GetValue("Rufnummer"));
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, myObject.GetValue("Name"));
-                row.tag = myObject;
-                num++;
+                IXRIRIO.MSGrid.CGridRow row = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddRow(this.msGrid2, index.ToString());
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, rNum.GetValue("IP"));
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, rNum.GetValue("Rufnummer"));
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row, rNum.GetValue("Name"));
+                row.tag = rNum;
+                index++;
             }
             // With no numbers, a placeholder row without a tag is added, so a right-click still
             // hits row 0 and the menu can offer Add.
             if (this.msGrid2.rows.Count == 0)
             {
-                IXRIRIO.MSGrid.CGridRow row2 = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddRow(this.msGrid2, "");
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row2, IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("GrafPro.MsGridTextNew"));
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row2, "");
-                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(row2, "");
+                IXRIRIO.MSGrid.CGridRow placeholder = IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddRow(this.msGrid2, "");
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(placeholder, IXRIRIO.E33_Utils.GrafPro.LangUtils.Translate("GrafPro.MsGridTextNew"));
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(placeholder, "");
+                IXRIRIO.E33_Utils.GrafPro.MsGridUtils.AddCell(placeholder, "");
             }
             this.msGrid2.endUpdate();
         }
