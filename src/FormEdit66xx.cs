@@ -411,8 +411,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (m_Geraet.m_oModbusExt != null && m_Geraet.m_oModbusExt.IsValid) {
                     // A copy is stored so that the device and this dialog do not share one
                     // extension object.
-                    ModbusExtension oModbusExt = new ModbusExtension(m_oModbusExtension);
-                    m_Geraet.m_oModbusExt = oModbusExt;
+                    m_Geraet.m_oModbusExt = new ModbusExtension(m_oModbusExtension);
                 }
                 else {
                     if (m_Geraet.m_PListModbus != null) {
@@ -651,9 +650,8 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Appends to the designer title, so it must run only once per dialog.
         /// </summary>
         private void PresetControls() {
-            String strStatus = this.Text;
             // The station is shown with two digits. For example, 3 gives "_03".
-            this.Text = strStatus + "  " + LangUtils.Translate("$Automationsstation") + "_" + m_Geraet.StationUInt.ToString("D2") + "   " + m_Geraet.Bezeichnung;
+            this.Text = this.Text + "  " + LangUtils.Translate("$Automationsstation") + "_" + m_Geraet.StationUInt.ToString("D2") + "   " + m_Geraet.Bezeichnung;
 
             if (m_Geraet.IsIoGeraet) {
                 this.Text += " " + LangUtils.Translate("$LfdNr") + m_Geraet.LogAdr;
@@ -684,8 +682,6 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Modbus and BACnet tabs leave both lists empty.
         /// </summary>
         private void tabControl1_SelectionChanged(TabControl sender, TabPage oldPage, TabPage newPage) {
-            bool online = Globals.OnlineBetrieb;
-
             if (m_Geraet == null) return;
             if (!InitOK) return;
 
@@ -896,8 +892,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 // The row header is the channel number with at least two digits. For example, 7
                 // becomes "07" and 123 stays "123".
                 int iKanalNummer = (int)GpConvert.ToUInt(ea.Kanalnummer);
-                string iRowNumber = iKanalNummer.ToString("00");
-                row.text = iRowNumber;
+                row.text = iKanalNummer.ToString("00");
                 row.tag = ea;
 
                 cell = new CGridTextCell(ea.FixName);
@@ -940,8 +935,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 CGridTextCell msI_Kom = new CGridTextCell(Kommentar);
                 row.cells.Add(msI_Kom);
 
-                string msI_Status1 = "";
-                CGridTextCell msI_Status = new CGridTextCell(msI_Status1);
+                CGridTextCell msI_Status = new CGridTextCell("");
                 msI_Status.selectable = false;
                 row.cells.Add(msI_Status);
 
@@ -977,18 +971,13 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                     eaVal val = new eaVal(ea);
 
-                    CGridCell temp;
-
-                    temp = msI_Wert;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Wert.tag = val;
                     val.value_cell = msI_Wert;
 
-                    temp = msI_Status;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Status.tag = val;
                     val.status_cell = msI_Status;
 
-                    temp = msI_Hand;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Hand.tag = val;
                     val.hand_cell = msI_Hand;
 
                     inputs.Add(val);
@@ -1052,8 +1041,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 CGridRow row = new CGridRow();
 
                 int iKanalNummer = GpConvert.ToInt(ea.Kanalnummer);
-                string iRowNumber = iKanalNummer.ToString("00");
-                row.text = iRowNumber;
+                row.text = iKanalNummer.ToString("00");
                 row.tag = ea;
 
                 msI_Wert = new CGridTextCell(ea.FixName);
@@ -1093,8 +1081,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 CGridTextCell msI_Kom = new CGridTextCell(strKommentar);
                 row.cells.Add(msI_Kom);
 
-                string msI_Status1 = "";
-                CGridTextCell msI_Status = new CGridTextCell(msI_Status1);
+                CGridTextCell msI_Status = new CGridTextCell("");
                 row.cells.Add(msI_Status);
 
                 CGridTextCell msI_Hand = new CGridTextCell("");
@@ -1244,9 +1231,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     // Shows or hides the Modbus tabs as soon as the mode cell changes. The mode
                     // value itself is taken over in msGrid1_endCellEdit.
                     if (prop != null && prop.Name == "Schnittstelle3") {
-                        List<XML_ModbusGeraet> list = null;
-                        list = HwInfo.GetModbusGeraete(m_Cpu.uID);
-                        int n = list.Count;
+                        int nModbusGeraete = HwInfo.GetModbusGeraete(m_Cpu.uID).Count;
 
                         if (cell is CGridComboBoxCell) {
                             CGridComboBoxCell cb = (CGridComboBoxCell)cell;
@@ -1259,7 +1244,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                     tabControl1.TabPages.Add(tabPage4);
                                     tabControl1.SelectedTab = tabPage4;
                                 }
-                            } else if (cb.Value.Contains("Modbus RTU Slave") && n == 0) {
+                            } else if (cb.Value.Contains("Modbus RTU Slave") && nModbusGeraete == 0) {
                                 if (!tabControl1.TabPages.Contains(tabPage4)) {
                                     if (tabControl1.TabPages.Contains(tabPage_ModbusEx))
                                         tabControl1.TabPages.Remove(tabPage_ModbusEx);
@@ -1391,10 +1376,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                             string newMode = MsGridUtils.GetValue(cell);
 
                             if (oldMode != newMode) {
-                                int n = 0;
-                                List<XML_ModbusGeraet> list = null;
-                                list = HwInfo.GetModbusGeraete(m_Cpu.uID);
-                                n = list.Count;
+                                int nModbusGeraete = HwInfo.GetModbusGeraete(m_Cpu.uID).Count;
 
                                 // Both the display text and the raw code are accepted, so the same
                                 // switch works for combo and text cells.
@@ -1414,7 +1396,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                             // The slave mode is rejected while Modbus devices
                                             // exist. The old value is restored, and the grid is
                                             // rebuilt before anything is written.
-                                            if (n == 0) m_uiModbusState = 2u;
+                                            if (nModbusGeraete == 0) m_uiModbusState = 2u;
                                             else {
                                                 MessageBox.Show(LangUtils.Translate("Modbus.SlaveNotAllowed"), LangUtils.TranslateCond("$RS485"));
                                                 MsGridUtils.SetValue(cell, oldMode);
@@ -1862,8 +1844,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Cut only remembers the channels. Nothing changes until PasteDpkt moves them.
         /// </summary>
         private void CutDpkt(object sender, EventArgs e) {
-            List<XML_EA> eas = GetSelectedEAs();
-            Globals.CopyListe = eas;
+            Globals.CopyListe = GetSelectedEAs();
         }
 
         private bool PasteDpkt_enabled() {
@@ -2235,9 +2216,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
             InfoPM pmInfo = new InfoPM();
 
-            IoInfo ioInfo = pmInfo.FindIoByID(ea.FB) as IoInfo;
-
-            return ioInfo;
+            return pmInfo.FindIoByID(ea.FB) as IoInfo;
         }
 
         public void Hand_Command(object sender, EventArgs e) {
@@ -2393,9 +2372,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                         // Binary values show Text1 for 1 and Text0 for anything else.
                         if (val.m_ea.IsBinary) {
-                            int i;
-                            i = dp.iValue;
-                            if (i == 1) wert = val.m_ea.m_PropList["Text1"].Wert;
+                            if (dp.iValue == 1) wert = val.m_ea.m_PropList["Text1"].Wert;
                             else wert = val.m_ea.m_PropList["Text0"].Wert;
 
                             wert = LangUtils.TranslateCond(wert);
@@ -2449,8 +2426,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                                                                 new object[] { source, args, bUseInvokeRequired });
                 }
                 else {
-                    uint rv = m_mCli.ProcessEventHint(args.Hint, source, args);
-                    return rv;
+                    return m_mCli.ProcessEventHint(args.Hint, source, args);
                 }
             } catch (Exception ex) { throw ex; }
 
@@ -2514,9 +2490,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
             Anlage proj = Daten.CurrentProjekt;
             if (proj != null) {
-                List<IItemBACnetObject> lst = proj.BACnet.GetListAllBACnetObjects();
-
-                return lst;
+                return proj.BACnet.GetListAllBACnetObjects();
             }
 
             return null;
@@ -2634,8 +2608,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                 string strSchedule = (bEqWeekly ? " " + LangUtils.Translate("DlgEditSchedule.State_WP") + " " : "");
                 strSchedule += (bEqException ? " " + LangUtils.Translate("DlgEditSchedule.State_A") + " " : "");
-                string strViewSchedule = (strSchedule.Trim().Length > 0 ? strSchedule : LangUtils.Translate("DlgEditSchedule.State_Kein"));
-                return strViewSchedule;
+                return (strSchedule.Trim().Length > 0 ? strSchedule : LangUtils.Translate("DlgEditSchedule.State_Kein"));
             }
             catch (Exception ) {
             }
