@@ -743,8 +743,8 @@ namespace IXRIRIO.GrafPro.HwForms {
                 }
 
                 if (Globals.Online) {
-                    string condition2 = prop.GetItemString("ChangeCondition");
-                    if (condition2 == "Offline") {
+                    string changeCondition = prop.GetItemString("ChangeCondition");
+                    if (changeCondition == "Offline") {
                         zh.bChange = false;
                     }
                 }
@@ -1028,7 +1028,7 @@ namespace IXRIRIO.GrafPro.HwForms {
             msGrid3.columnHeaders.Add(msColumn_Hand);
             msGrid3.columnHeaders.Add(msColumn_Quelle);
 
-            CGridTextCell msI_Wert = null;
+            CGridTextCell cell = null;
             InfoPM pmInfo = new InfoPM();
 
             outputs.Clear();
@@ -1044,38 +1044,38 @@ namespace IXRIRIO.GrafPro.HwForms {
                 row.text = iKanalNummer.ToString("00");
                 row.tag = ea;
 
-                msI_Wert = new CGridTextCell(ea.FixName);
+                cell = new CGridTextCell(ea.FixName);
 
                 if (ea.FB != 0) {
                     if (ea.Check.Length == 0)
-                        msI_Wert.icon = ImageLib.GProIcon("link");
+                        cell.icon = ImageLib.GProIcon("link");
                     else
-                        msI_Wert.icon = ImageLib.GProIcon("link_check");
+                        cell.icon = ImageLib.GProIcon("link_check");
                 }
                 else {
                     if (ea.Check.Length > 0)
-                        msI_Wert.icon = ImageLib.GProIcon("16_check");
+                        cell.icon = ImageLib.GProIcon("16_check");
                     else
-                        msI_Wert.icon = ImageLib.GProIcon("leer");
+                        cell.icon = ImageLib.GProIcon("leer");
                 }
-                row.cells.Add(msI_Wert);
+                row.cells.Add(cell);
 
                 XML_Klemme klemme = ea.GetKlemme();
                 string strNr = klemme.m_strNr;
-                msI_Wert = new CGridTextCell(strNr);
-                row.cells.Add(msI_Wert);
+                cell = new CGridTextCell(strNr);
+                row.cells.Add(cell);
 
                 string strTyp = LangUtils.TranslateCond(ea.Kanaltyp.StrTyp);
-                msI_Wert = new CGridTextCell(strTyp);
+                cell = new CGridTextCell(strTyp);
+                row.cells.Add(cell);
+
+                cell = new CGridTextCell(ea.Eigenname);
+                row.cells.Add(cell);
+                CGridTextCell msI_Wert = new CGridTextCell("");
                 row.cells.Add(msI_Wert);
 
-                msI_Wert = new CGridTextCell(ea.Eigenname);
-                row.cells.Add(msI_Wert);
-                CGridTextCell msI_Bestimmung = new CGridTextCell("");
-                row.cells.Add(msI_Bestimmung);
-
-                msI_Wert = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
-                row.cells.Add(msI_Wert);
+                cell = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
+                row.cells.Add(cell);
 
                 string strKommentar = LangUtils.TranslateCond(ea.Kommentar);
                 CGridTextCell msI_Kom = new CGridTextCell(strKommentar);
@@ -1110,9 +1110,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (bOnline) {
                     eaVal val = new eaVal(ea);
 
-                    // For outputs, the value column is msI_Bestimmung. msI_Wert is only reused to
-                    // build the other cells.
-                    val.value_cell = msI_Bestimmung;
+                    val.value_cell = msI_Wert;
                     val.status_cell = msI_Status;
                     val.hand_cell = msI_Hand;
 
