@@ -528,8 +528,8 @@ namespace IXRIRIO.GrafPro.HwForms {
                 }
 
                 if (Globals.Online) {
-                    string condition2 = prop.GetItemString("ChangeCondition");
-                    if (condition2 == "Offline") {
+                    string changeCondition = prop.GetItemString("ChangeCondition");
+                    if (changeCondition == "Offline") {
                         zh.bChange = false;
                     }
                 }
@@ -584,14 +584,14 @@ namespace IXRIRIO.GrafPro.HwForms {
                     return;
                 }
 
-                SaProperty propMP61 = m_pModbus.Find(pname);
-                if (propMP61 == null) return;
+                SaProperty prop = m_pModbus.Find(pname);
+                if (prop == null) return;
 
-                SaZahlenwert zhMP61 = new SaZahlenwert(propMP61);
-                if (zhMP61 == null) return;
+                SaZahlenwert zh = new SaZahlenwert(prop);
+                if (zh == null) return;
 
-                string neuMP61 = zhMP61.Wert;
-                if (neuMP61 == null) {
+                string alt = zh.Wert;
+                if (alt == null) {
                     return;
                 }
 
@@ -601,7 +601,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     if (cell.tag != null) {
                         if ((cell.tag is SaZahlenwert) && ((SaZahlenwert)(cell.tag)).Typ == "Enum") {
                             if (cell is CGridComboBoxCell) {
-                                SaWerteliste wtl = new SaWerteliste(zhMP61);
+                                SaWerteliste wtl = new SaWerteliste(zh);
                                 wert = wtl.TextToValue(((CGridComboBoxCell)cell).Value);
                             }
                         }
@@ -610,26 +610,26 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (wert == null)
                     wert = MsGridUtils.GetValue(cell);
 
-                zhMP61.Wert = wert;
-                string alt = zhMP61.ToString();
+                zh.Wert = wert;
+                string neu = zh.ToString();
 
-                if (alt != neuMP61) {
+                if (neu != alt) {
 
-                    if (zhMP61.TestBereich() == 0) {
-                        m_pModbus.SetValue(pname, alt);
+                    if (zh.TestBereich() == 0) {
+                        m_pModbus.SetValue(pname, neu);
 
-                        if (zhMP61.Typ == "Enum") {
-                            SaWerteliste wtl = new SaWerteliste(zhMP61);
-                            alt = wtl.ValueToText(alt);
+                        if (zh.Typ == "Enum") {
+                            SaWerteliste wtl = new SaWerteliste(zh);
+                            neu = wtl.ValueToText(neu);
                         }
 
-                        MsGridUtils.SetValue(cell, alt);
+                        MsGridUtils.SetValue(cell, neu);
                         cell.backColor = System.Drawing.SystemColors.Window;
                         b_modified = true;
                     }
                     else {
-                        MessageBox.Show(zhMP61.Status, LangUtils.TranslateCond("$Bereichsverletzung"));
-                        MsGridUtils.SetValue(cell, neuMP61);
+                        MessageBox.Show(zh.Status, LangUtils.TranslateCond("$Bereichsverletzung"));
+                        MsGridUtils.SetValue(cell, alt);
                     }
                 }
             }
