@@ -541,12 +541,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 }
 
                 CGridCell cell;
-                if (zh.Typ == "Toggle") {
-                    cell = MsGridUtils.AddCell(msGrid4, zh);
-                }
-                else {
-                    cell = MsGridUtils.AddCell(msGrid4, zh);
-                }
+                cell = MsGridUtils.AddCell(msGrid4, zh);
 
                 if (specialSlave) {
                     cell.backColor = zh.Wert == "0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;

@@ -802,10 +802,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                     }
 
-                    if (zh.Typ == "Toggle") {
-                        cell = MsGridUtils.AddCell(msGrid1, zh);
-                    }
-                    else cell = MsGridUtils.AddCell(msGrid1, zh);
+                    cell = MsGridUtils.AddCell(msGrid1, zh);
 
                     if (zh.Name == "IpAdr") {
                         cell.backColor = zh.Wert == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
