@@ -925,7 +925,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 row.cells.Add(msI_Wert);
 
 
-                cell = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
+                cell = new CGridTextCell(LangUtils.TranslateCond(ea.Messbereich.Dimension));
                 row.cells.Add(cell);
 
                 string Kommentar = LangUtils.TranslateCond(ea.Kommentar);
@@ -1071,7 +1071,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 CGridTextCell msI_Wert = new CGridTextCell("");
                 row.cells.Add(msI_Wert);
 
-                cell = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
+                cell = new CGridTextCell(LangUtils.TranslateCond(ea.Messbereich.Dimension));
                 row.cells.Add(cell);
 
                 string strKommentar = LangUtils.TranslateCond(ea.Kommentar);
@@ -1318,7 +1318,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (frm.Modified) {
                     string strNewAdr = frm.IpAdresse;
                     ((CGridTextBoxCell)cell).Value = strNewAdr;
-                    ((CGridCell)(CGridTextBoxCell)cell).backColor = strNewAdr == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
+                    cell.backColor = strNewAdr == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
 
                     // Only central devices store the address in m_pList. For other devices only
                     // the cell text changes.
@@ -2325,7 +2325,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     // For analog channels, a true result from ExtValue is formatted with the
                     // channel's measuring range.
                     if (defect && val.m_ea.IsAnalog) {
-                        SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                        SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                         zAna.Wert = wert;
                         wert = GpFormat.Format(wert, zAna);
                     }
@@ -2374,7 +2374,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                         }
                         else {
                             if (wert == "") {
-                                SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                                SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                                 zAna.Wert = wert;
                                 wert = GpFormat.Format(wert, zAna);
                             }
@@ -2391,7 +2391,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                             wert = LangUtils.TranslateCond(wert);
                         }
                         else {
-                            SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                            SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                             zAna.Wert = wert;
                             wert = GpFormat.Format(wert, zAna);
                         }
@@ -2679,7 +2679,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         public uint IdBACnet {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get IdBACnet fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get IdBACnet fails (BACnetObj referenced null)");
                 return oItem.IdBACnet;
             }
         }
@@ -2687,12 +2687,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public uint IdDevice {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get IdDevice fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get IdDevice fails (BACnetObj referenced null)");
                 return oItem.IdDevice;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set IdDevice fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set IdDevice fails (BACnetObj referenced null)");
                 oItem.IdDevice = value;
             }
         }
@@ -2700,12 +2700,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public string ObjectName {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get ObjectName fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get ObjectName fails (BACnetObj referenced null)");
                 return oItem.ObjectName;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set ObjectName fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set ObjectName fails (BACnetObj referenced null)");
                 oItem.ObjectName = value;
             }
         }
@@ -2713,12 +2713,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public string ObjectDescription {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get ObjectDescription fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get ObjectDescription fails (BACnetObj referenced null)");
                 return oItem.ObjectDescription;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set ObjectDescription fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set ObjectDescription fails (BACnetObj referenced null)");
                 oItem.ObjectDescription = value;
             }
         }
@@ -2726,20 +2726,20 @@ namespace IXRIRIO.GrafPro.HwForms {
         public bool Commandable {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get Commandable fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get Commandable fails (BACnetObj referenced null)");
                 return oItem.IsCommandable;
             }
         }
 
         public bool GetBACnetObjectInitProperties(out string strValue, string strNameProperty) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "get GetBACnetObjectInitProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "get GetBACnetObjectInitProperties fails (BACnetObj referenced null)");
             return oItem.GetBACnetObjectInitProperties(out strValue, strNameProperty);
         }
 
         public bool GetObjectProperties(out string strVal, string strName) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
             return oItem.GetObjectProperties(out strVal, strName);
         }
 
@@ -2756,14 +2756,14 @@ namespace IXRIRIO.GrafPro.HwForms {
 
         public void SetObjectProperties(string strName, string strValue) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
 
             oItem.SetObjectProperties(strName, strValue);
         }
 
         public void RemoveObjectProperties(string strName) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "RemoveObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "RemoveObjectProperties fails (BACnetObj referenced null)");
 
             oItem.RemoveObjectProperties(strName);
         }
