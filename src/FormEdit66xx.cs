@@ -411,8 +411,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (m_Geraet.m_oModbusExt != null && m_Geraet.m_oModbusExt.IsValid) {
                     // A copy is stored so that the device and this dialog do not share one
                     // extension object.
-                    ModbusExtension oModbusExt = new ModbusExtension(m_oModbusExtension);
-                    m_Geraet.m_oModbusExt = oModbusExt;
+                    m_Geraet.m_oModbusExt = new ModbusExtension(m_oModbusExtension);
                 }
                 else {
                     if (m_Geraet.m_PListModbus != null) {
@@ -651,9 +650,8 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Appends to the designer title, so it must run only once per dialog.
         /// </summary>
         private void PresetControls() {
-            String strStatus = this.Text;
             // The station is shown with two digits. For example, 3 gives "_03".
-            this.Text = strStatus + "  " + LangUtils.Translate("$Automationsstation") + "_" + m_Geraet.StationUInt.ToString("D2") + "   " + m_Geraet.Bezeichnung;
+            this.Text = this.Text + "  " + LangUtils.Translate("$Automationsstation") + "_" + m_Geraet.StationUInt.ToString("D2") + "   " + m_Geraet.Bezeichnung;
 
             if (m_Geraet.IsIoGeraet) {
                 this.Text += " " + LangUtils.Translate("$LfdNr") + m_Geraet.LogAdr;
@@ -684,8 +682,6 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Modbus and BACnet tabs leave both lists empty.
         /// </summary>
         private void tabControl1_SelectionChanged(TabControl sender, TabPage oldPage, TabPage newPage) {
-            bool online = Globals.OnlineBetrieb;
-
             if (m_Geraet == null) return;
             if (!InitOK) return;
 
@@ -747,8 +743,8 @@ namespace IXRIRIO.GrafPro.HwForms {
                 }
 
                 if (Globals.Online) {
-                    string condition2 = prop.GetItemString("ChangeCondition");
-                    if (condition2 == "Offline") {
+                    string changeCondition = prop.GetItemString("ChangeCondition");
+                    if (changeCondition == "Offline") {
                         zh.bChange = false;
                     }
                 }
@@ -806,10 +802,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                     }
 
-                    if (zh.Typ == "Toggle") {
-                        cell = MsGridUtils.AddCell(msGrid1, zh);
-                    }
-                    else cell = MsGridUtils.AddCell(msGrid1, zh);
+                    cell = MsGridUtils.AddCell(msGrid1, zh);
 
                     if (zh.Name == "IpAdr") {
                         cell.backColor = zh.Wert == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
@@ -896,8 +889,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 // The row header is the channel number with at least two digits. For example, 7
                 // becomes "07" and 123 stays "123".
                 int iKanalNummer = (int)GpConvert.ToUInt(ea.Kanalnummer);
-                string iRowNumber = iKanalNummer.ToString("00");
-                row.text = iRowNumber;
+                row.text = iKanalNummer.ToString("00");
                 row.tag = ea;
 
                 cell = new CGridTextCell(ea.FixName);
@@ -933,15 +925,14 @@ namespace IXRIRIO.GrafPro.HwForms {
                 row.cells.Add(msI_Wert);
 
 
-                cell = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
+                cell = new CGridTextCell(LangUtils.TranslateCond(ea.Messbereich.Dimension));
                 row.cells.Add(cell);
 
                 string Kommentar = LangUtils.TranslateCond(ea.Kommentar);
                 CGridTextCell msI_Kom = new CGridTextCell(Kommentar);
                 row.cells.Add(msI_Kom);
 
-                string msI_Status1 = "";
-                CGridTextCell msI_Status = new CGridTextCell(msI_Status1);
+                CGridTextCell msI_Status = new CGridTextCell("");
                 msI_Status.selectable = false;
                 row.cells.Add(msI_Status);
 
@@ -977,18 +968,13 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                     eaVal val = new eaVal(ea);
 
-                    CGridCell temp;
-
-                    temp = msI_Wert;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Wert.tag = val;
                     val.value_cell = msI_Wert;
 
-                    temp = msI_Status;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Status.tag = val;
                     val.status_cell = msI_Status;
 
-                    temp = msI_Hand;
-                    temp.tag = temp.tag = temp.tag = val;
+                    msI_Hand.tag = val;
                     val.hand_cell = msI_Hand;
 
                     inputs.Add(val);
@@ -1039,7 +1025,7 @@ namespace IXRIRIO.GrafPro.HwForms {
             msGrid3.columnHeaders.Add(msColumn_Hand);
             msGrid3.columnHeaders.Add(msColumn_Quelle);
 
-            CGridTextCell msI_Wert = null;
+            CGridTextCell cell = null;
             InfoPM pmInfo = new InfoPM();
 
             outputs.Clear();
@@ -1052,49 +1038,47 @@ namespace IXRIRIO.GrafPro.HwForms {
                 CGridRow row = new CGridRow();
 
                 int iKanalNummer = GpConvert.ToInt(ea.Kanalnummer);
-                string iRowNumber = iKanalNummer.ToString("00");
-                row.text = iRowNumber;
+                row.text = iKanalNummer.ToString("00");
                 row.tag = ea;
 
-                msI_Wert = new CGridTextCell(ea.FixName);
+                cell = new CGridTextCell(ea.FixName);
 
                 if (ea.FB != 0) {
                     if (ea.Check.Length == 0)
-                        msI_Wert.icon = ImageLib.GProIcon("link");
+                        cell.icon = ImageLib.GProIcon("link");
                     else
-                        msI_Wert.icon = ImageLib.GProIcon("link_check");
+                        cell.icon = ImageLib.GProIcon("link_check");
                 }
                 else {
                     if (ea.Check.Length > 0)
-                        msI_Wert.icon = ImageLib.GProIcon("16_check");
+                        cell.icon = ImageLib.GProIcon("16_check");
                     else
-                        msI_Wert.icon = ImageLib.GProIcon("leer");
+                        cell.icon = ImageLib.GProIcon("leer");
                 }
-                row.cells.Add(msI_Wert);
+                row.cells.Add(cell);
 
                 XML_Klemme klemme = ea.GetKlemme();
                 string strNr = klemme.m_strNr;
-                msI_Wert = new CGridTextCell(strNr);
-                row.cells.Add(msI_Wert);
+                cell = new CGridTextCell(strNr);
+                row.cells.Add(cell);
 
                 string strTyp = LangUtils.TranslateCond(ea.Kanaltyp.StrTyp);
-                msI_Wert = new CGridTextCell(strTyp);
+                cell = new CGridTextCell(strTyp);
+                row.cells.Add(cell);
+
+                cell = new CGridTextCell(ea.Eigenname);
+                row.cells.Add(cell);
+                CGridTextCell msI_Wert = new CGridTextCell("");
                 row.cells.Add(msI_Wert);
 
-                msI_Wert = new CGridTextCell(ea.Eigenname);
-                row.cells.Add(msI_Wert);
-                CGridTextCell msI_Bestimmung = new CGridTextCell("");
-                row.cells.Add(msI_Bestimmung);
-
-                msI_Wert = new CGridTextCell(LangUtils.TranslateCond(((SaZahlenwert)ea.Messbereich).Dimension));
-                row.cells.Add(msI_Wert);
+                cell = new CGridTextCell(LangUtils.TranslateCond(ea.Messbereich.Dimension));
+                row.cells.Add(cell);
 
                 string strKommentar = LangUtils.TranslateCond(ea.Kommentar);
                 CGridTextCell msI_Kom = new CGridTextCell(strKommentar);
                 row.cells.Add(msI_Kom);
 
-                string msI_Status1 = "";
-                CGridTextCell msI_Status = new CGridTextCell(msI_Status1);
+                CGridTextCell msI_Status = new CGridTextCell("");
                 row.cells.Add(msI_Status);
 
                 CGridTextCell msI_Hand = new CGridTextCell("");
@@ -1123,9 +1107,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (bOnline) {
                     eaVal val = new eaVal(ea);
 
-                    // For outputs, the value column is msI_Bestimmung. msI_Wert is only reused to
-                    // build the other cells.
-                    val.value_cell = msI_Bestimmung;
+                    val.value_cell = msI_Wert;
                     val.status_cell = msI_Status;
                     val.hand_cell = msI_Hand;
 
@@ -1244,9 +1226,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     // Shows or hides the Modbus tabs as soon as the mode cell changes. The mode
                     // value itself is taken over in msGrid1_endCellEdit.
                     if (prop != null && prop.Name == "Schnittstelle3") {
-                        List<XML_ModbusGeraet> list = null;
-                        list = HwInfo.GetModbusGeraete(m_Cpu.uID);
-                        int n = list.Count;
+                        int nModbusGeraete = HwInfo.GetModbusGeraete(m_Cpu.uID).Count;
 
                         if (cell is CGridComboBoxCell) {
                             CGridComboBoxCell cb = (CGridComboBoxCell)cell;
@@ -1259,7 +1239,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                     tabControl1.TabPages.Add(tabPage4);
                                     tabControl1.SelectedTab = tabPage4;
                                 }
-                            } else if (cb.Value.Contains("Modbus RTU Slave") && n == 0) {
+                            } else if (cb.Value.Contains("Modbus RTU Slave") && nModbusGeraete == 0) {
                                 if (!tabControl1.TabPages.Contains(tabPage4)) {
                                     if (tabControl1.TabPages.Contains(tabPage_ModbusEx))
                                         tabControl1.TabPages.Remove(tabPage_ModbusEx);
@@ -1338,7 +1318,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                 if (frm.Modified) {
                     string strNewAdr = frm.IpAdresse;
                     ((CGridTextBoxCell)cell).Value = strNewAdr;
-                    ((CGridCell)(CGridTextBoxCell)cell).backColor = strNewAdr == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
+                    cell.backColor = strNewAdr == "0.0.0.0" ? System.Drawing.Color.Red : System.Drawing.SystemColors.Window;
 
                     // Only central devices store the address in m_pList. For other devices only
                     // the cell text changes.
@@ -1391,10 +1371,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                             string newMode = MsGridUtils.GetValue(cell);
 
                             if (oldMode != newMode) {
-                                int n = 0;
-                                List<XML_ModbusGeraet> list = null;
-                                list = HwInfo.GetModbusGeraete(m_Cpu.uID);
-                                n = list.Count;
+                                int nModbusGeraete = HwInfo.GetModbusGeraete(m_Cpu.uID).Count;
 
                                 // Both the display text and the raw code are accepted, so the same
                                 // switch works for combo and text cells.
@@ -1414,7 +1391,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                             // The slave mode is rejected while Modbus devices
                                             // exist. The old value is restored, and the grid is
                                             // rebuilt before anything is written.
-                                            if (n == 0) m_uiModbusState = 2u;
+                                            if (nModbusGeraete == 0) m_uiModbusState = 2u;
                                             else {
                                                 MessageBox.Show(LangUtils.Translate("Modbus.SlaveNotAllowed"), LangUtils.TranslateCond("$RS485"));
                                                 MsGridUtils.SetValue(cell, oldMode);
@@ -1862,8 +1839,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         /// Cut only remembers the channels. Nothing changes until PasteDpkt moves them.
         /// </summary>
         private void CutDpkt(object sender, EventArgs e) {
-            List<XML_EA> eas = GetSelectedEAs();
-            Globals.CopyListe = eas;
+            Globals.CopyListe = GetSelectedEAs();
         }
 
         private bool PasteDpkt_enabled() {
@@ -2235,9 +2211,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
             InfoPM pmInfo = new InfoPM();
 
-            IoInfo ioInfo = pmInfo.FindIoByID(ea.FB) as IoInfo;
-
-            return ioInfo;
+            return pmInfo.FindIoByID(ea.FB) as IoInfo;
         }
 
         public void Hand_Command(object sender, EventArgs e) {
@@ -2351,7 +2325,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                     // For analog channels, a true result from ExtValue is formatted with the
                     // channel's measuring range.
                     if (defect && val.m_ea.IsAnalog) {
-                        SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                        SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                         zAna.Wert = wert;
                         wert = GpFormat.Format(wert, zAna);
                     }
@@ -2393,16 +2367,14 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                         // Binary values show Text1 for 1 and Text0 for anything else.
                         if (val.m_ea.IsBinary) {
-                            int i;
-                            i = dp.iValue;
-                            if (i == 1) wert = val.m_ea.m_PropList["Text1"].Wert;
+                            if (dp.iValue == 1) wert = val.m_ea.m_PropList["Text1"].Wert;
                             else wert = val.m_ea.m_PropList["Text0"].Wert;
 
                             wert = LangUtils.TranslateCond(wert);
                         }
                         else {
                             if (wert == "") {
-                                SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                                SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                                 zAna.Wert = wert;
                                 wert = GpFormat.Format(wert, zAna);
                             }
@@ -2419,7 +2391,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                             wert = LangUtils.TranslateCond(wert);
                         }
                         else {
-                            SaZahlenwert zAna = new SaZahlenwert((SaZahlenwert)val.m_ea.Messbereich);
+                            SaZahlenwert zAna = new SaZahlenwert(val.m_ea.Messbereich);
                             zAna.Wert = wert;
                             wert = GpFormat.Format(wert, zAna);
                         }
@@ -2449,8 +2421,7 @@ namespace IXRIRIO.GrafPro.HwForms {
                                                                                 new object[] { source, args, bUseInvokeRequired });
                 }
                 else {
-                    uint rv = m_mCli.ProcessEventHint(args.Hint, source, args);
-                    return rv;
+                    return m_mCli.ProcessEventHint(args.Hint, source, args);
                 }
             } catch (Exception ex) { throw ex; }
 
@@ -2514,9 +2485,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
             Anlage proj = Daten.CurrentProjekt;
             if (proj != null) {
-                List<IItemBACnetObject> lst = proj.BACnet.GetListAllBACnetObjects();
-
-                return lst;
+                return proj.BACnet.GetListAllBACnetObjects();
             }
 
             return null;
@@ -2634,8 +2603,7 @@ namespace IXRIRIO.GrafPro.HwForms {
 
                 string strSchedule = (bEqWeekly ? " " + LangUtils.Translate("DlgEditSchedule.State_WP") + " " : "");
                 strSchedule += (bEqException ? " " + LangUtils.Translate("DlgEditSchedule.State_A") + " " : "");
-                string strViewSchedule = (strSchedule.Trim().Length > 0 ? strSchedule : LangUtils.Translate("DlgEditSchedule.State_Kein"));
-                return strViewSchedule;
+                return (strSchedule.Trim().Length > 0 ? strSchedule : LangUtils.Translate("DlgEditSchedule.State_Kein"));
             }
             catch (Exception ) {
             }
@@ -2711,7 +2679,7 @@ namespace IXRIRIO.GrafPro.HwForms {
         public uint IdBACnet {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get IdBACnet fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get IdBACnet fails (BACnetObj referenced null)");
                 return oItem.IdBACnet;
             }
         }
@@ -2719,12 +2687,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public uint IdDevice {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get IdDevice fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get IdDevice fails (BACnetObj referenced null)");
                 return oItem.IdDevice;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set IdDevice fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set IdDevice fails (BACnetObj referenced null)");
                 oItem.IdDevice = value;
             }
         }
@@ -2732,12 +2700,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public string ObjectName {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get ObjectName fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get ObjectName fails (BACnetObj referenced null)");
                 return oItem.ObjectName;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set ObjectName fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set ObjectName fails (BACnetObj referenced null)");
                 oItem.ObjectName = value;
             }
         }
@@ -2745,12 +2713,12 @@ namespace IXRIRIO.GrafPro.HwForms {
         public string ObjectDescription {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get ObjectDescription fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get ObjectDescription fails (BACnetObj referenced null)");
                 return oItem.ObjectDescription;
             }
             set {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "set ObjectDescription fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "set ObjectDescription fails (BACnetObj referenced null)");
                 oItem.ObjectDescription = value;
             }
         }
@@ -2758,20 +2726,20 @@ namespace IXRIRIO.GrafPro.HwForms {
         public bool Commandable {
             get {
                 CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-                Func.CHECK((object)oItem == null, 20414, "get Commandable fails (BACnetObj referenced null)");
+                Func.CHECK(oItem == null, 20414, "get Commandable fails (BACnetObj referenced null)");
                 return oItem.IsCommandable;
             }
         }
 
         public bool GetBACnetObjectInitProperties(out string strValue, string strNameProperty) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "get GetBACnetObjectInitProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "get GetBACnetObjectInitProperties fails (BACnetObj referenced null)");
             return oItem.GetBACnetObjectInitProperties(out strValue, strNameProperty);
         }
 
         public bool GetObjectProperties(out string strVal, string strName) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
             return oItem.GetObjectProperties(out strVal, strName);
         }
 
@@ -2788,14 +2756,14 @@ namespace IXRIRIO.GrafPro.HwForms {
 
         public void SetObjectProperties(string strName, string strValue) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "GetObjectProperties fails (BACnetObj referenced null)");
 
             oItem.SetObjectProperties(strName, strValue);
         }
 
         public void RemoveObjectProperties(string strName) {
             CSaGPItemBACnetObject oItem = m_oWorkingCopyBACnetDevice;
-            Func.CHECK((object)oItem == null, 20414, "RemoveObjectProperties fails (BACnetObj referenced null)");
+            Func.CHECK(oItem == null, 20414, "RemoveObjectProperties fails (BACnetObj referenced null)");
 
             oItem.RemoveObjectProperties(strName);
         }
