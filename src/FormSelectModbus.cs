@@ -50,8 +50,7 @@ namespace IXRIRIO.GrafPro.HwForms
       Hashtable items = Daten.CurrentProjekt.FbCfg.AdminObj.CreateTabModbusObjects();
       if (items.ContainsKey(m_AdminID))
       {
-        object a = items[m_AdminID];
-        ItemModbusObject itemModbus = (ItemModbusObject)a;
+        ItemModbusObject itemModbus = (ItemModbusObject)items[m_AdminID];
         // A write-only assignment hides read-only points in FillGrid2, and a read-only one hides
         // write-only points.
         if (itemModbus.Kng == ItemModbusObject.KNG.nur_schreiben) m_RO = false;
@@ -187,8 +186,7 @@ namespace IXRIRIO.GrafPro.HwForms
         // Saving happens only when at least one register was actually added.
         if (bModbusListChanged)
         {
-          Anlage proj = Daten.CurrentProjekt;
-          proj.HwCfg.SaveModbus();
+          Daten.CurrentProjekt.HwCfg.SaveModbus();
         }
         return ret;
       }
@@ -308,9 +306,7 @@ namespace IXRIRIO.GrafPro.HwForms
           else
             cell1 = new CGridTextCell(dpcm.GeraeteKennung);
           newRow.cells.Add(cell1);
-          string prefix = dpcm.Prefix;
-          string reg = prefix + dpcm.RegisterString;
-          cell1 = new CGridTextCell(reg);
+          cell1 = new CGridTextCell(dpcm.Prefix + dpcm.RegisterString);
           newRow.cells.Add(cell1);
 
           cell1 = new CGridTextCell(dpcm.Bezeichnung);
@@ -388,8 +384,7 @@ namespace IXRIRIO.GrafPro.HwForms
             cell1 = new CGridTextCell(modbus.IdBibl);
             newRow.cells.Add(cell1);
 
-            string bez = prop.Bezeichnung;
-            cell1 = new CGridTextCell(LangUtils.TranslateCond(bez));
+            cell1 = new CGridTextCell(LangUtils.TranslateCond(prop.Bezeichnung));
             newRow.cells.Add(cell1);
 
             ModbusDpktRegList ll = SaHwTabUtils.SortedModbusDpktRegList(modbus);
@@ -449,13 +444,11 @@ namespace IXRIRIO.GrafPro.HwForms
     {
       CGridRow row = null;
       CGridCell cell = null;
-      int val = MsGridUtils.GetRowCell((CMSGrid)sender, e, ref row, ref cell);
-      int index = val;
+      int index = MsGridUtils.GetRowCell((CMSGrid)sender, e, ref row, ref cell);
 
       if (row != null)
       {
-        XML_ModbusGeraet modbus = (XML_ModbusGeraet)row.tag;
-        m_Geraet = modbus;
+        m_Geraet = (XML_ModbusGeraet)row.tag;
 
         if (m_strTyp.Contains("LIST"))
           FillGrid2a(m_Geraet);
@@ -475,8 +468,7 @@ namespace IXRIRIO.GrafPro.HwForms
     {
       CGridRow row = null;
       CGridCell cell = null;
-      int val = MsGridUtils.GetRowCell((CMSGrid)sender, e, ref row, ref cell);
-      int index = val;
+      int index = MsGridUtils.GetRowCell((CMSGrid)sender, e, ref row, ref cell);
 
       if (row != null)
       {
@@ -484,13 +476,11 @@ namespace IXRIRIO.GrafPro.HwForms
         // carry ModbusDpkt.
         if (m_strTyp.Contains("LIST"))
         {
-          SaProperty prop = (SaProperty)row.tag;
-          m_SelectedProp = prop;
+          m_SelectedProp = (SaProperty)row.tag;
         }
         else
         {
-          ModbusDpkt dpcm = (ModbusDpkt)row.tag;
-          m_SelectedDpkt = dpcm;
+          m_SelectedDpkt = (ModbusDpkt)row.tag;
         }
         m_ctrlOKButton.Enabled = true;
       }
