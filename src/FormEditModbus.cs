@@ -210,8 +210,8 @@ namespace IXRIRIO.GrafPro.HwForms
             }
 
             admin_ht = Daten.CurrentProjekt.FbCfg.AdminObj.CreateTabModbusObjects();
-            GlobListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus) as ModbusDpktRegList;
-            TempListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus) as ModbusDpktRegList;
+            GlobListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus);
+            TempListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus);
 
             m_pList = new SaPropertyList(m_Modbus.m_PropListStd);
             // Without card types an empty list is used, so ShowPropList, Modified and the edit
@@ -222,10 +222,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 m_pTypen = new SaPropertyList();
 
             m_Xml_Holdings = m_Modbus.st_Holdings;
-            tmp_HoldingList = SaHwTabUtils.ModbusHoldingListe(m_Modbus) as ModbusHoldingList;
+            tmp_HoldingList = SaHwTabUtils.ModbusHoldingListe(m_Modbus);
 
             m_Xml_Coils = m_Modbus.st_Coils;
-            tmp_CoilList = SaHwTabUtils.ModbusCoilListe(m_Modbus) as ModbusCoilList;
+            tmp_CoilList = SaHwTabUtils.ModbusCoilListe(m_Modbus);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // UpdateMsGrid2On and UpdateMsGrid3On only subscribe points while m_mgr exists, so
                 // it is created before them.
                 if (m_mgr == null)
-                    m_mgr = (AccessHandleDpManager)CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager(this);
+                    m_mgr = CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager(this);
 
                 radioButton1.Enabled = false;
                 radioButton2.Enabled = false;
@@ -1860,7 +1860,7 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (m_mCli == null)
             {
-                m_mCli = (GpMessengerClient)Globals.GrafProMessenger.CreateClient(this);
+                m_mCli = Globals.GrafProMessenger.CreateClient(this);
             }
         }
 
