@@ -511,7 +511,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
             this.msGrid2.Text = LangUtils.TranslateCond("$modHR-Nummer");
 
-            CGridColumnHeader c0;
+            CGridColumnHeader colHeader;
             // The "HoldingNr" field is the row header, and fields with Pos <= 0 get no column.
             foreach (SaProperty prop in m_Modbus.m_AnaFields)
             {
@@ -522,13 +522,13 @@ namespace IXRIRIO.GrafPro.HwForms
                     continue;
 
                 string name = LangUtils.TranslateCond(prop.Bezeichnung);
-                c0 = new CGridColumnHeader(name);
+                colHeader = new CGridColumnHeader(name);
 
                 int breite = prop.GetItemInt("Breite");
                 if (breite > 0)
-                    c0.minWidth = breite;
+                    colHeader.minWidth = breite;
 
-                msGrid2.columnHeaders.Add(c0);
+                msGrid2.columnHeaders.Add(colHeader);
             }
 
             //Suche nach allen HoldingList - Einträgen
@@ -554,14 +554,14 @@ namespace IXRIRIO.GrafPro.HwForms
                         dpktNew.IDGeraet = m_Modbus.IdGeraet;
 
                         uint idLink = 0;
-                        string se = "0";
+                        string sel = "0";
 
                         if (tmp_HoldingList.ContainsKey(dpktNew.Register))
                         {
                             ModbusDpkt d = tmp_HoldingList[dpktNew.Register];
                             idLink = d.IDLink;
                             dpktNew = new ModbusHolding(d);
-                            se = "1";
+                            sel = "1";
                         }
                         else
                         {
@@ -583,7 +583,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         if (idLink != 0)
                         {
                             row.icon = ImageLib.GProIcon("link");
-                            se = "1";
+                            sel = "1";
                         }
                         else
                             row.icon = ImageLib.GProIcon("leer");
@@ -600,7 +600,7 @@ namespace IXRIRIO.GrafPro.HwForms
                             // getHolding and RemoveHolding rely on.
                             if (prop.Name == "Auswahl")
                             {
-                                MsGridUtils.AddCheckBoxCell(row, se);
+                                MsGridUtils.AddCheckBoxCell(row, sel);
                             }
                             else if (prop.Name == "Link")
                             {
@@ -674,7 +674,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     if (dpkt.IsBinary)
                         continue;
 
-                    string s1 = "1";
+                    string sel = "1";
                     // The row header is the register string, not the name used for other devices.
                     string vn = dpkt.Prefix + dpkt.RegisterString;
 
@@ -705,7 +705,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
                         if (prop.Name == "Auswahl")
                         {
-                            cell = MsGridUtils.AddCheckBoxCell(row, s1);
+                            cell = MsGridUtils.AddCheckBoxCell(row, sel);
                             cell.readOnly = true;
                             cell.enabled = false;
                         }
@@ -744,15 +744,15 @@ namespace IXRIRIO.GrafPro.HwForms
 
                     // Plan + Anlage Spalte
 
-                    string anlage1 = "";
+                    string anlage = "";
                     if (idLink != 0)
                     {
                         SaObjectInfo oi = InfoPm.FindIoByID(idLink);
                         if (oi != null)
-                            anlage1 = oi.Pfad;
+                            anlage = oi.Pfad;
                     }
 
-                    MsGridUtils.AddCell(row, anlage1);
+                    MsGridUtils.AddCell(row, anlage);
                 }
                 catch (SystemException ex)
                 {
@@ -788,13 +788,13 @@ namespace IXRIRIO.GrafPro.HwForms
                     continue;
 
                 string name = LangUtils.TranslateCond(prop.Bezeichnung);
-                CGridColumnHeader c0 = new CGridColumnHeader(name);
+                CGridColumnHeader colHeader = new CGridColumnHeader(name);
 
                 int breite = prop.GetItemInt("Breite");
                 if (breite > 0)
-                    c0.minWidth = breite;
+                    colHeader.minWidth = breite;
 
-                msGrid3.columnHeaders.Add(c0);
+                msGrid3.columnHeaders.Add(colHeader);
             }
 
             if (m_Modbus.IsRomutec)
@@ -906,7 +906,7 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             CGridRow row = null;
 
-            string s1 = "1";
+            string sel = "1";
 
             foreach (ModbusDpkt dpkt in TempListe.Values)
             {
@@ -945,7 +945,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
                         if (prop.Name == "Auswahl")
                         {
-                            cell = MsGridUtils.AddCheckBoxCell(row, s1);
+                            cell = MsGridUtils.AddCheckBoxCell(row, sel);
                             cell.readOnly = true;
                             cell.enabled = false;
                         }
@@ -1101,7 +1101,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     CpsDpkt cpsDpkt = new CpsDpkt(pr);
 
-                    CGridCell cei = row.cells[(int)spalten_ana_on.Wert];
+                    CGridCell cellWert = row.cells[(int)spalten_ana_on.Wert];
                     CGridTextCell cellStatus = (CGridTextCell)row.cells[(int)spalten_ana_on.Status];
                     long AnZBits = 0;
                     string value = null, status = null;
@@ -1113,21 +1113,21 @@ namespace IXRIRIO.GrafPro.HwForms
                     SaZahlenwert zahl = new SaZahlenwert(value, 
                         GpConvert.ToUInt(dpkt.NkStelle));
 
-                    if (cei is CGridTextCell)
+                    if (cellWert is CGridTextCell)
                     {
                         string s = value;
                         if (ok)
                             s = GpFormat.Format(value, zahl);
 
-                        (cei as CGridTextCell).Value = s;
+                        (cellWert as CGridTextCell).Value = s;
                     }
-                    else if (cei is CGridTextBoxCell)
+                    else if (cellWert is CGridTextBoxCell)
                     {
                         string s = value;
                         if (ok)
                             s = GpFormat.Format(value, zahl);
 
-                        (cei as CGridTextBoxCell).Value = s;
+                        (cellWert as CGridTextBoxCell).Value = s;
                     }
 
                     cellStatus.Value = status;
@@ -1239,7 +1239,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     CpsDpkt cpsDpkt = new CpsDpkt(pr);
 
-                    CGridCell cei = row.cells[(int)spalten_bin_on.Wert];
+                    CGridCell cellWert = row.cells[(int)spalten_bin_on.Wert];
 
                     long AnZBits = 0;
                     string value = null, status = null;
@@ -1260,17 +1260,17 @@ namespace IXRIRIO.GrafPro.HwForms
                     // State texts go through TranslateCond, so a resource key is shown translated.
                     string wert = LangUtils.TranslateCond(value);
 
-                    if (cei is CGridTextCell)
+                    if (cellWert is CGridTextCell)
                     {
-                        (cei as CGridTextCell).Value = wert;
+                        (cellWert as CGridTextCell).Value = wert;
                     }
-                    else if (cei is CGridTextBoxCell)
+                    else if (cellWert is CGridTextBoxCell)
                     {
-                        (cei as CGridTextBoxCell).Value = wert;
+                        (cellWert as CGridTextBoxCell).Value = wert;
                     }
 
-                    CGridTextCell status2 = (CGridTextCell)row.cells[(int)spalten_bin_on.Status];
-                    status2.Value = status;
+                    CGridTextCell cellStatus = (CGridTextCell)row.cells[(int)spalten_bin_on.Status];
+                    cellStatus.Value = status;
                 }
             }
 
@@ -1316,17 +1316,17 @@ namespace IXRIRIO.GrafPro.HwForms
             SaProperty p = m_pTypen.Find(key);
             if (p != null)
             {
-                string str = m_pTypen.GetValue(key);
-                if (str == null) return;
+                string strOld = m_pTypen.GetValue(key);
+                if (strOld == null) return;
 
-                string str1 = MsGridUtils.GetValue(cell);
-                if (str1 == str) return;
+                string strNew = MsGridUtils.GetValue(cell);
+                if (strNew == strOld) return;
 
                 SaZahlenwert zahl = new SaZahlenwert(p);
                 if (zahl == null) return;
 
-                SelectRomutecCard(zahl, str1, str);
-                m_pTypen.SetValue(key, str1);
+                SelectRomutecCard(zahl, strNew, strOld);
+                m_pTypen.SetValue(key, strNew);
                 m_ctrlApplyButton.Enabled = true;
             }
             else
@@ -1351,19 +1351,19 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     // The grid shows the enum text, which is converted back to the stored value.
                     // Only a real change marks the dialog as modified.
-                    string p1 = pZahl.Wert;
-                    if (p1 == null)
+                    string prevalue = pZahl.Wert;
+                    if (prevalue == null)
                         return;
 
-                    string val1 = MsGridUtils.GetValue(cell);
-                    pZahl.Wert = val1;
+                    string wert = MsGridUtils.GetValue(cell);
+                    pZahl.Wert = wert;
 
                     string s = pZahl.ToString();
 
                     SaWerteliste wl = new SaWerteliste(pZahl);
 
                     string val = wl.TextToValue(s);
-                    if (val != p1)
+                    if (val != prevalue)
                     {
                         m_pList.SetValue(key, val);
                         b_modified = true;
@@ -1432,9 +1432,9 @@ namespace IXRIRIO.GrafPro.HwForms
             if (sender is CGridCheckBoxCell)
             {
                 CGridCheckBoxCell cb = (CGridCheckBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusHolding holding = (ModbusHolding)rowx.tag;
+                ModbusHolding holding = (ModbusHolding)row.tag;
                 // Adds the row tag, so the entry built in UpdateMsGrid2 becomes the selected
                 // instance.
                 if (cb.Value)
@@ -1465,9 +1465,9 @@ namespace IXRIRIO.GrafPro.HwForms
             else if (sender is CGridTextBoxCell)
             {
                 CGridTextBoxCell cb = (CGridTextBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusDpkt dpkt = (ModbusDpkt)rowx.tag;
+                ModbusDpkt dpkt = (ModbusDpkt)row.tag;
                 dpkt.Kommentar = cb.Value;
 
                 b_modified = true;
@@ -1482,9 +1482,9 @@ namespace IXRIRIO.GrafPro.HwForms
             if (sender is CGridCheckBoxCell)
             {
                 CGridCheckBoxCell cb = (CGridCheckBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusCoil coil = (ModbusCoil)rowx.tag;
+                ModbusCoil coil = (ModbusCoil)row.tag;
                 if (cb.Value)
                 {
                     tmp_CoilList.Add(coil.Register, coil);
@@ -1509,9 +1509,9 @@ namespace IXRIRIO.GrafPro.HwForms
             else if (sender is CGridTextBoxCell)
             {
                 CGridTextBoxCell cb = (CGridTextBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusDpkt dpkt = (ModbusDpkt)rowx.tag;
+                ModbusDpkt dpkt = (ModbusDpkt)row.tag;
                 dpkt.Kommentar = cb.Value;
 
                 b_modified = true;
@@ -1658,12 +1658,12 @@ namespace IXRIRIO.GrafPro.HwForms
             }
             else
             {
-                IdMgr m_IdMgr = Globals.IdMgr as IdMgr;
+                IdMgr idMgr = Globals.IdMgr as IdMgr;
 
                 //suche zuerst die ids für die Holding die nicht mehr in der Liste sind
                 //und mach diese ungültig
 
-                List<ModbusDpkt> l1 = new List<ModbusDpkt>();
+                List<ModbusDpkt> dropped = new List<ModbusDpkt>();
                 // A register stays if it is selected as a holding or as a coil. The rest are
                 // collected first and cleared afterwards, so GlobListe is not enumerated while
                 // clearing.
@@ -1671,10 +1671,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (!tmp_HoldingList.ContainsKey(dpkt.Register) &&
                         !tmp_CoilList.ContainsKey(dpkt.Register))
-                        l1.Add(dpkt);
+                        dropped.Add(dpkt);
                 }
 
-                foreach (ModbusDpkt dpkt in l1)
+                foreach (ModbusDpkt dpkt in dropped)
                 {
                     SaHwTabUtils.ClearModbusReg(dpkt.ID);
                     b_modified = true;
@@ -1689,9 +1689,9 @@ namespace IXRIRIO.GrafPro.HwForms
                     //neue Datenpunkte bekommen eine ID
                     if (dpkt.ID == 0)
                     {
-                        if (m_IdMgr != null)
+                        if (idMgr != null)
                         {
-                            uint v = m_IdMgr.GetId(IDKenner.ModuleModbusAnalog);
+                            uint v = idMgr.GetId(IDKenner.ModuleModbusAnalog);
                             dpkt.ID = v;
                             dpkt.m_Modbus = m_Modbus;
                         }
@@ -1710,9 +1710,9 @@ namespace IXRIRIO.GrafPro.HwForms
                     //neue Datenpunkte bekommen eine ID
                     if (dpkt.ID == 0)
                     {
-                        if (m_IdMgr != null)
+                        if (idMgr != null)
                         {
-                            uint v = m_IdMgr.GetId(IDKenner.ModuleModbusBinaer);
+                            uint v = idMgr.GetId(IDKenner.ModuleModbusBinaer);
                             dpkt.ID = v;
                             dpkt.m_Modbus = m_Modbus;
                         }
@@ -2148,8 +2148,8 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         public void DpktListAdd_Command(object sender, EventArgs e)
         {
-            uint ids = GetDpktID();
-            if (ids == 0)
+            uint dpktId = GetDpktID();
+            if (dpktId == 0)
                 return;
 
             uint link = GetLinkID();
@@ -2161,7 +2161,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
             object objX = admin_ht[link];
 
-            ItemModbusObject admin1 = (ItemModbusObject)objX;
+            ItemModbusObject admin = (ItemModbusObject)objX;
 
             // The ID list is created on first use.
             if (Globals.Dpkt_ID_Liste == null)
@@ -2170,8 +2170,8 @@ namespace IXRIRIO.GrafPro.HwForms
                 Globals.Dpkt_ID_Liste = liste;
             }
 
-            IdListe ids1 = (IdListe)Globals.Dpkt_ID_Liste;
-            ids1.Add(ids);
+            IdListe idListe = (IdListe)Globals.Dpkt_ID_Liste;
+            idListe.Add(dpktId);
 
             b_modified = true;
 
@@ -2431,9 +2431,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
             XML_ModbusGeraet templ = m_Modbus.GetModbusTemplate();
 
-            ModbusDpktRegList l1 = SaRomutecDpkt.MakeDpktRegList(m_Modbus, adr, modul, strNew);
+            ModbusDpktRegList cardDpkts = SaRomutecDpkt.MakeDpktRegList(m_Modbus, adr, modul, strNew);
 
-            foreach (ModbusDpkt d in l1.Values)
+            foreach (ModbusDpkt d in cardDpkts.Values)
                 TempListe.Add(d.Register, d);
 
             // Both grids are rebuilt when their tab is next selected.
