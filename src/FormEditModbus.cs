@@ -361,9 +361,7 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         private void PresetControls()
         {
-            string s = Text;
-
-            Text = s + "   " + LangUtils.Translate("$Automationsstation") + "_" + m_uiCpuStation.ToString("D2") + "   ";
+            Text = Text + "   " + LangUtils.Translate("$Automationsstation") + "_" + m_uiCpuStation.ToString("D2") + "   ";
             Text = Text + m_Modbus.Bezeichnung + " "
                         + LangUtils.Translate("Modbus.StationsAdr") + m_Modbus.LogAdr;
 
@@ -1041,8 +1039,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     row.icon = ImageLib.GProIcon("link");
                     row.iconAlignment = LeftRightAlignment.Right;
 
-                    string bez = dpkt.Bezeichnung;
-                    MsGridUtils.AddCell(row, bez);
+                    MsGridUtils.AddCell(row, dpkt.Bezeichnung);
 
                     MsGridUtils.AddCell(row, dpkt.Kommentar);
                     // Placeholders for value and status until the first live update arrives.
@@ -1187,8 +1184,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     row.icon = ImageLib.GProIcon("link");
                     row.iconAlignment = LeftRightAlignment.Right;
 
-                    string bez = dpkt.Bezeichnung;
-                    MsGridUtils.AddCell(row, bez);
+                    MsGridUtils.AddCell(row, dpkt.Bezeichnung);
                     MsGridUtils.AddCell(row, dpkt.Kommentar);
                     MsGridUtils.AddCell(row, " ***                      .");
                     MsGridUtils.AddCell(row, ".                         .");
@@ -1691,8 +1687,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     {
                         if (idMgr != null)
                         {
-                            uint v = idMgr.GetId(IDKenner.ModuleModbusAnalog);
-                            dpkt.ID = v;
+                            dpkt.ID = idMgr.GetId(IDKenner.ModuleModbusAnalog);
                             dpkt.m_Modbus = m_Modbus;
                         }
 
@@ -1712,8 +1707,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     {
                         if (idMgr != null)
                         {
-                            uint v = idMgr.GetId(IDKenner.ModuleModbusBinaer);
-                            dpkt.ID = v;
+                            dpkt.ID = idMgr.GetId(IDKenner.ModuleModbusBinaer);
                             dpkt.m_Modbus = m_Modbus;
                         }
 
@@ -2020,8 +2014,7 @@ namespace IXRIRIO.GrafPro.HwForms
             {
                 if (currRow != null)
                 {
-                    int idx = MsGridUtils.GetRowIndex(currGrid, currRow);
-                    currGrid.selectedRowIndex = idx;
+                    currGrid.selectedRowIndex = MsGridUtils.GetRowIndex(currGrid, currRow);
                 }
             }
 
@@ -2159,15 +2152,12 @@ namespace IXRIRIO.GrafPro.HwForms
             if (!admin_ht.ContainsKey(link))
                 return;
 
-            object objX = admin_ht[link];
-
-            ItemModbusObject admin = (ItemModbusObject)objX;
+            ItemModbusObject admin = (ItemModbusObject)admin_ht[link];
 
             // The ID list is created on first use.
             if (Globals.Dpkt_ID_Liste == null)
             {
-                IdListe liste = new IdListe();
-                Globals.Dpkt_ID_Liste = liste;
+                Globals.Dpkt_ID_Liste = new IdListe();
             }
 
             IdListe idListe = (IdListe)Globals.Dpkt_ID_Liste;
@@ -2192,8 +2182,7 @@ namespace IXRIRIO.GrafPro.HwForms
             if (!admin_ht.ContainsKey(id))
                 return;
 
-            object objX = admin_ht[id];
-            ItemModbusObject admin = (ItemModbusObject)objX;
+            ItemModbusObject admin = (ItemModbusObject)admin_ht[id];
 
             int PlanIndex = (int)admin.IdPlan;
 
@@ -2324,8 +2313,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (row.tag is ModbusHolding)
                     {
-                        ModbusHolding holding = (ModbusHolding)row.tag;
-                        return holding;
+                        return (ModbusHolding)row.tag;
                     }
                 }
             }
@@ -2352,8 +2340,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (row.tag is ModbusCoil)
                     {
-                        ModbusCoil coil = (ModbusCoil)row.tag;
-                        return coil;
+                        return (ModbusCoil)row.tag;
                     }
                 }
             }
