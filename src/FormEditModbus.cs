@@ -485,10 +485,6 @@ namespace IXRIRIO.GrafPro.HwForms
                     // window colour once the value is edited.
                     cell.backColor = (pZahl.Wert == "0") ? Color.Red : SystemColors.Window;
                 }
-                else if (pZahl.Typ == "Toggle")
-                {
-                    cell = MsGridUtils.AddCell(msGrid1, pZahl);
-                }
                 else
                     cell = MsGridUtils.AddCell(msGrid1, pZahl);
             }
