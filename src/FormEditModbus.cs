@@ -210,8 +210,8 @@ namespace IXRIRIO.GrafPro.HwForms
             }
 
             admin_ht = Daten.CurrentProjekt.FbCfg.AdminObj.CreateTabModbusObjects();
-            GlobListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus) as ModbusDpktRegList;
-            TempListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus) as ModbusDpktRegList;
+            GlobListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus);
+            TempListe = SaHwTabUtils.ModbusDpktRegListe(m_Modbus);
 
             m_pList = new SaPropertyList(m_Modbus.m_PropListStd);
             // Without card types an empty list is used, so ShowPropList, Modified and the edit
@@ -222,10 +222,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 m_pTypen = new SaPropertyList();
 
             m_Xml_Holdings = m_Modbus.st_Holdings;
-            tmp_HoldingList = SaHwTabUtils.ModbusHoldingListe(m_Modbus) as ModbusHoldingList;
+            tmp_HoldingList = SaHwTabUtils.ModbusHoldingListe(m_Modbus);
 
             m_Xml_Coils = m_Modbus.st_Coils;
-            tmp_CoilList = SaHwTabUtils.ModbusCoilListe(m_Modbus) as ModbusCoilList;
+            tmp_CoilList = SaHwTabUtils.ModbusCoilListe(m_Modbus);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 // UpdateMsGrid2On and UpdateMsGrid3On only subscribe points while m_mgr exists, so
                 // it is created before them.
                 if (m_mgr == null)
-                    m_mgr = (AccessHandleDpManager)CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager(this);
+                    m_mgr = CpuConnectionManager.ModulConnectionManager.CreateAccessDpManager(this);
 
                 radioButton1.Enabled = false;
                 radioButton2.Enabled = false;
@@ -361,9 +361,7 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         private void PresetControls()
         {
-            string s = Text;
-
-            Text = s + "   " + LangUtils.Translate("$Automationsstation") + "_" + m_uiCpuStation.ToString("D2") + "   ";
+            Text = Text + "   " + LangUtils.Translate("$Automationsstation") + "_" + m_uiCpuStation.ToString("D2") + "   ";
             Text = Text + m_Modbus.Bezeichnung + " "
                         + LangUtils.Translate("Modbus.StationsAdr") + m_Modbus.LogAdr;
 
@@ -487,10 +485,6 @@ namespace IXRIRIO.GrafPro.HwForms
                     // window colour once the value is edited.
                     cell.backColor = (pZahl.Wert == "0") ? Color.Red : SystemColors.Window;
                 }
-                else if (pZahl.Typ == "Toggle")
-                {
-                    cell = MsGridUtils.AddCell(msGrid1, pZahl);
-                }
                 else
                     cell = MsGridUtils.AddCell(msGrid1, pZahl);
             }
@@ -511,7 +505,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
             this.msGrid2.Text = LangUtils.TranslateCond("$modHR-Nummer");
 
-            CGridColumnHeader c0;
+            CGridColumnHeader colHeader;
             // The "HoldingNr" field is the row header, and fields with Pos <= 0 get no column.
             foreach (SaProperty prop in m_Modbus.m_AnaFields)
             {
@@ -522,13 +516,13 @@ namespace IXRIRIO.GrafPro.HwForms
                     continue;
 
                 string name = LangUtils.TranslateCond(prop.Bezeichnung);
-                c0 = new CGridColumnHeader(name);
+                colHeader = new CGridColumnHeader(name);
 
                 int breite = prop.GetItemInt("Breite");
                 if (breite > 0)
-                    c0.minWidth = breite;
+                    colHeader.minWidth = breite;
 
-                msGrid2.columnHeaders.Add(c0);
+                msGrid2.columnHeaders.Add(colHeader);
             }
 
             //Suche nach allen HoldingList - Einträgen
@@ -554,14 +548,14 @@ namespace IXRIRIO.GrafPro.HwForms
                         dpktNew.IDGeraet = m_Modbus.IdGeraet;
 
                         uint idLink = 0;
-                        string se = "0";
+                        string sel = "0";
 
                         if (tmp_HoldingList.ContainsKey(dpktNew.Register))
                         {
                             ModbusDpkt d = tmp_HoldingList[dpktNew.Register];
                             idLink = d.IDLink;
                             dpktNew = new ModbusHolding(d);
-                            se = "1";
+                            sel = "1";
                         }
                         else
                         {
@@ -583,7 +577,7 @@ namespace IXRIRIO.GrafPro.HwForms
                         if (idLink != 0)
                         {
                             row.icon = ImageLib.GProIcon("link");
-                            se = "1";
+                            sel = "1";
                         }
                         else
                             row.icon = ImageLib.GProIcon("leer");
@@ -600,7 +594,7 @@ namespace IXRIRIO.GrafPro.HwForms
                             // getHolding and RemoveHolding rely on.
                             if (prop.Name == "Auswahl")
                             {
-                                MsGridUtils.AddCheckBoxCell(row, se);
+                                MsGridUtils.AddCheckBoxCell(row, sel);
                             }
                             else if (prop.Name == "Link")
                             {
@@ -674,7 +668,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     if (dpkt.IsBinary)
                         continue;
 
-                    string s1 = "1";
+                    string sel = "1";
                     // The row header is the register string, not the name used for other devices.
                     string vn = dpkt.Prefix + dpkt.RegisterString;
 
@@ -705,7 +699,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
                         if (prop.Name == "Auswahl")
                         {
-                            cell = MsGridUtils.AddCheckBoxCell(row, s1);
+                            cell = MsGridUtils.AddCheckBoxCell(row, sel);
                             cell.readOnly = true;
                             cell.enabled = false;
                         }
@@ -744,15 +738,15 @@ namespace IXRIRIO.GrafPro.HwForms
 
                     // Plan + Anlage Spalte
 
-                    string anlage1 = "";
+                    string anlage = "";
                     if (idLink != 0)
                     {
                         SaObjectInfo oi = InfoPm.FindIoByID(idLink);
                         if (oi != null)
-                            anlage1 = oi.Pfad;
+                            anlage = oi.Pfad;
                     }
 
-                    MsGridUtils.AddCell(row, anlage1);
+                    MsGridUtils.AddCell(row, anlage);
                 }
                 catch (SystemException ex)
                 {
@@ -788,13 +782,13 @@ namespace IXRIRIO.GrafPro.HwForms
                     continue;
 
                 string name = LangUtils.TranslateCond(prop.Bezeichnung);
-                CGridColumnHeader c0 = new CGridColumnHeader(name);
+                CGridColumnHeader colHeader = new CGridColumnHeader(name);
 
                 int breite = prop.GetItemInt("Breite");
                 if (breite > 0)
-                    c0.minWidth = breite;
+                    colHeader.minWidth = breite;
 
-                msGrid3.columnHeaders.Add(c0);
+                msGrid3.columnHeaders.Add(colHeader);
             }
 
             if (m_Modbus.IsRomutec)
@@ -906,7 +900,7 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             CGridRow row = null;
 
-            string s1 = "1";
+            string sel = "1";
 
             foreach (ModbusDpkt dpkt in TempListe.Values)
             {
@@ -945,7 +939,7 @@ namespace IXRIRIO.GrafPro.HwForms
 
                         if (prop.Name == "Auswahl")
                         {
-                            cell = MsGridUtils.AddCheckBoxCell(row, s1);
+                            cell = MsGridUtils.AddCheckBoxCell(row, sel);
                             cell.readOnly = true;
                             cell.enabled = false;
                         }
@@ -1041,8 +1035,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     row.icon = ImageLib.GProIcon("link");
                     row.iconAlignment = LeftRightAlignment.Right;
 
-                    string bez = dpkt.Bezeichnung;
-                    MsGridUtils.AddCell(row, bez);
+                    MsGridUtils.AddCell(row, dpkt.Bezeichnung);
 
                     MsGridUtils.AddCell(row, dpkt.Kommentar);
                     // Placeholders for value and status until the first live update arrives.
@@ -1101,7 +1094,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     CpsDpkt cpsDpkt = new CpsDpkt(pr);
 
-                    CGridCell cei = row.cells[(int)spalten_ana_on.Wert];
+                    CGridCell cellWert = row.cells[(int)spalten_ana_on.Wert];
                     CGridTextCell cellStatus = (CGridTextCell)row.cells[(int)spalten_ana_on.Status];
                     long AnZBits = 0;
                     string value = null, status = null;
@@ -1113,21 +1106,21 @@ namespace IXRIRIO.GrafPro.HwForms
                     SaZahlenwert zahl = new SaZahlenwert(value, 
                         GpConvert.ToUInt(dpkt.NkStelle));
 
-                    if (cei is CGridTextCell)
+                    if (cellWert is CGridTextCell)
                     {
                         string s = value;
                         if (ok)
                             s = GpFormat.Format(value, zahl);
 
-                        (cei as CGridTextCell).Value = s;
+                        (cellWert as CGridTextCell).Value = s;
                     }
-                    else if (cei is CGridTextBoxCell)
+                    else if (cellWert is CGridTextBoxCell)
                     {
                         string s = value;
                         if (ok)
                             s = GpFormat.Format(value, zahl);
 
-                        (cei as CGridTextBoxCell).Value = s;
+                        (cellWert as CGridTextBoxCell).Value = s;
                     }
 
                     cellStatus.Value = status;
@@ -1187,8 +1180,7 @@ namespace IXRIRIO.GrafPro.HwForms
                     row.icon = ImageLib.GProIcon("link");
                     row.iconAlignment = LeftRightAlignment.Right;
 
-                    string bez = dpkt.Bezeichnung;
-                    MsGridUtils.AddCell(row, bez);
+                    MsGridUtils.AddCell(row, dpkt.Bezeichnung);
                     MsGridUtils.AddCell(row, dpkt.Kommentar);
                     MsGridUtils.AddCell(row, " ***                      .");
                     MsGridUtils.AddCell(row, ".                         .");
@@ -1239,7 +1231,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     CpsDpkt cpsDpkt = new CpsDpkt(pr);
 
-                    CGridCell cei = row.cells[(int)spalten_bin_on.Wert];
+                    CGridCell cellWert = row.cells[(int)spalten_bin_on.Wert];
 
                     long AnZBits = 0;
                     string value = null, status = null;
@@ -1260,17 +1252,17 @@ namespace IXRIRIO.GrafPro.HwForms
                     // State texts go through TranslateCond, so a resource key is shown translated.
                     string wert = LangUtils.TranslateCond(value);
 
-                    if (cei is CGridTextCell)
+                    if (cellWert is CGridTextCell)
                     {
-                        (cei as CGridTextCell).Value = wert;
+                        (cellWert as CGridTextCell).Value = wert;
                     }
-                    else if (cei is CGridTextBoxCell)
+                    else if (cellWert is CGridTextBoxCell)
                     {
-                        (cei as CGridTextBoxCell).Value = wert;
+                        (cellWert as CGridTextBoxCell).Value = wert;
                     }
 
-                    CGridTextCell status2 = (CGridTextCell)row.cells[(int)spalten_bin_on.Status];
-                    status2.Value = status;
+                    CGridTextCell cellStatus = (CGridTextCell)row.cells[(int)spalten_bin_on.Status];
+                    cellStatus.Value = status;
                 }
             }
 
@@ -1316,17 +1308,17 @@ namespace IXRIRIO.GrafPro.HwForms
             SaProperty p = m_pTypen.Find(key);
             if (p != null)
             {
-                string str = m_pTypen.GetValue(key);
-                if (str == null) return;
+                string strOld = m_pTypen.GetValue(key);
+                if (strOld == null) return;
 
-                string str1 = MsGridUtils.GetValue(cell);
-                if (str1 == str) return;
+                string strNew = MsGridUtils.GetValue(cell);
+                if (strNew == strOld) return;
 
                 SaZahlenwert zahl = new SaZahlenwert(p);
                 if (zahl == null) return;
 
-                SelectRomutecCard(zahl, str1, str);
-                m_pTypen.SetValue(key, str1);
+                SelectRomutecCard(zahl, strNew, strOld);
+                m_pTypen.SetValue(key, strNew);
                 m_ctrlApplyButton.Enabled = true;
             }
             else
@@ -1351,19 +1343,19 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     // The grid shows the enum text, which is converted back to the stored value.
                     // Only a real change marks the dialog as modified.
-                    string p1 = pZahl.Wert;
-                    if (p1 == null)
+                    string prevalue = pZahl.Wert;
+                    if (prevalue == null)
                         return;
 
-                    string val1 = MsGridUtils.GetValue(cell);
-                    pZahl.Wert = val1;
+                    string wert = MsGridUtils.GetValue(cell);
+                    pZahl.Wert = wert;
 
                     string s = pZahl.ToString();
 
                     SaWerteliste wl = new SaWerteliste(pZahl);
 
                     string val = wl.TextToValue(s);
-                    if (val != p1)
+                    if (val != prevalue)
                     {
                         m_pList.SetValue(key, val);
                         b_modified = true;
@@ -1432,9 +1424,9 @@ namespace IXRIRIO.GrafPro.HwForms
             if (sender is CGridCheckBoxCell)
             {
                 CGridCheckBoxCell cb = (CGridCheckBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusHolding holding = (ModbusHolding)rowx.tag;
+                ModbusHolding holding = (ModbusHolding)row.tag;
                 // Adds the row tag, so the entry built in UpdateMsGrid2 becomes the selected
                 // instance.
                 if (cb.Value)
@@ -1465,9 +1457,9 @@ namespace IXRIRIO.GrafPro.HwForms
             else if (sender is CGridTextBoxCell)
             {
                 CGridTextBoxCell cb = (CGridTextBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusDpkt dpkt = (ModbusDpkt)rowx.tag;
+                ModbusDpkt dpkt = (ModbusDpkt)row.tag;
                 dpkt.Kommentar = cb.Value;
 
                 b_modified = true;
@@ -1482,9 +1474,9 @@ namespace IXRIRIO.GrafPro.HwForms
             if (sender is CGridCheckBoxCell)
             {
                 CGridCheckBoxCell cb = (CGridCheckBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusCoil coil = (ModbusCoil)rowx.tag;
+                ModbusCoil coil = (ModbusCoil)row.tag;
                 if (cb.Value)
                 {
                     tmp_CoilList.Add(coil.Register, coil);
@@ -1509,9 +1501,9 @@ namespace IXRIRIO.GrafPro.HwForms
             else if (sender is CGridTextBoxCell)
             {
                 CGridTextBoxCell cb = (CGridTextBoxCell)sender;
-                CGridRow rowx = cb.parentRow;
+                CGridRow row = cb.parentRow;
 
-                ModbusDpkt dpkt = (ModbusDpkt)rowx.tag;
+                ModbusDpkt dpkt = (ModbusDpkt)row.tag;
                 dpkt.Kommentar = cb.Value;
 
                 b_modified = true;
@@ -1658,12 +1650,12 @@ namespace IXRIRIO.GrafPro.HwForms
             }
             else
             {
-                IdMgr m_IdMgr = Globals.IdMgr as IdMgr;
+                IdMgr idMgr = Globals.IdMgr as IdMgr;
 
                 //suche zuerst die ids für die Holding die nicht mehr in der Liste sind
                 //und mach diese ungültig
 
-                List<ModbusDpkt> l1 = new List<ModbusDpkt>();
+                List<ModbusDpkt> dropped = new List<ModbusDpkt>();
                 // A register stays if it is selected as a holding or as a coil. The rest are
                 // collected first and cleared afterwards, so GlobListe is not enumerated while
                 // clearing.
@@ -1671,10 +1663,10 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (!tmp_HoldingList.ContainsKey(dpkt.Register) &&
                         !tmp_CoilList.ContainsKey(dpkt.Register))
-                        l1.Add(dpkt);
+                        dropped.Add(dpkt);
                 }
 
-                foreach (ModbusDpkt dpkt in l1)
+                foreach (ModbusDpkt dpkt in dropped)
                 {
                     SaHwTabUtils.ClearModbusReg(dpkt.ID);
                     b_modified = true;
@@ -1689,10 +1681,9 @@ namespace IXRIRIO.GrafPro.HwForms
                     //neue Datenpunkte bekommen eine ID
                     if (dpkt.ID == 0)
                     {
-                        if (m_IdMgr != null)
+                        if (idMgr != null)
                         {
-                            uint v = m_IdMgr.GetId(IDKenner.ModuleModbusAnalog);
-                            dpkt.ID = v;
+                            dpkt.ID = idMgr.GetId(IDKenner.ModuleModbusAnalog);
                             dpkt.m_Modbus = m_Modbus;
                         }
 
@@ -1710,10 +1701,9 @@ namespace IXRIRIO.GrafPro.HwForms
                     //neue Datenpunkte bekommen eine ID
                     if (dpkt.ID == 0)
                     {
-                        if (m_IdMgr != null)
+                        if (idMgr != null)
                         {
-                            uint v = m_IdMgr.GetId(IDKenner.ModuleModbusBinaer);
-                            dpkt.ID = v;
+                            dpkt.ID = idMgr.GetId(IDKenner.ModuleModbusBinaer);
                             dpkt.m_Modbus = m_Modbus;
                         }
 
@@ -1860,7 +1850,7 @@ namespace IXRIRIO.GrafPro.HwForms
         {
             if (m_mCli == null)
             {
-                m_mCli = (GpMessengerClient)Globals.GrafProMessenger.CreateClient(this);
+                m_mCli = Globals.GrafProMessenger.CreateClient(this);
             }
         }
 
@@ -2020,8 +2010,7 @@ namespace IXRIRIO.GrafPro.HwForms
             {
                 if (currRow != null)
                 {
-                    int idx = MsGridUtils.GetRowIndex(currGrid, currRow);
-                    currGrid.selectedRowIndex = idx;
+                    currGrid.selectedRowIndex = MsGridUtils.GetRowIndex(currGrid, currRow);
                 }
             }
 
@@ -2148,8 +2137,8 @@ namespace IXRIRIO.GrafPro.HwForms
         /// </summary>
         public void DpktListAdd_Command(object sender, EventArgs e)
         {
-            uint ids = GetDpktID();
-            if (ids == 0)
+            uint dpktId = GetDpktID();
+            if (dpktId == 0)
                 return;
 
             uint link = GetLinkID();
@@ -2159,19 +2148,16 @@ namespace IXRIRIO.GrafPro.HwForms
             if (!admin_ht.ContainsKey(link))
                 return;
 
-            object objX = admin_ht[link];
-
-            ItemModbusObject admin1 = (ItemModbusObject)objX;
+            ItemModbusObject admin = (ItemModbusObject)admin_ht[link];
 
             // The ID list is created on first use.
             if (Globals.Dpkt_ID_Liste == null)
             {
-                IdListe liste = new IdListe();
-                Globals.Dpkt_ID_Liste = liste;
+                Globals.Dpkt_ID_Liste = new IdListe();
             }
 
-            IdListe ids1 = (IdListe)Globals.Dpkt_ID_Liste;
-            ids1.Add(ids);
+            IdListe idListe = (IdListe)Globals.Dpkt_ID_Liste;
+            idListe.Add(dpktId);
 
             b_modified = true;
 
@@ -2192,8 +2178,7 @@ namespace IXRIRIO.GrafPro.HwForms
             if (!admin_ht.ContainsKey(id))
                 return;
 
-            object objX = admin_ht[id];
-            ItemModbusObject admin = (ItemModbusObject)objX;
+            ItemModbusObject admin = (ItemModbusObject)admin_ht[id];
 
             int PlanIndex = (int)admin.IdPlan;
 
@@ -2324,8 +2309,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (row.tag is ModbusHolding)
                     {
-                        ModbusHolding holding = (ModbusHolding)row.tag;
-                        return holding;
+                        return (ModbusHolding)row.tag;
                     }
                 }
             }
@@ -2352,8 +2336,7 @@ namespace IXRIRIO.GrafPro.HwForms
                 {
                     if (row.tag is ModbusCoil)
                     {
-                        ModbusCoil coil = (ModbusCoil)row.tag;
-                        return coil;
+                        return (ModbusCoil)row.tag;
                     }
                 }
             }
@@ -2431,9 +2414,9 @@ namespace IXRIRIO.GrafPro.HwForms
 
             XML_ModbusGeraet templ = m_Modbus.GetModbusTemplate();
 
-            ModbusDpktRegList l1 = SaRomutecDpkt.MakeDpktRegList(m_Modbus, adr, modul, strNew);
+            ModbusDpktRegList cardDpkts = SaRomutecDpkt.MakeDpktRegList(m_Modbus, adr, modul, strNew);
 
-            foreach (ModbusDpkt d in l1.Values)
+            foreach (ModbusDpkt d in cardDpkts.Values)
                 TempListe.Add(d.Register, d);
 
             // Both grids are rebuilt when their tab is next selected.
